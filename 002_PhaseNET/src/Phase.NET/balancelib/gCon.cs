@@ -1,0 +1,6 @@
+namespace Phase.NET {
+  public static class gCon {
+    static gCon() {
+    }
+  }
+}

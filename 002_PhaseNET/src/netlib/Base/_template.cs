@@ -1,0 +1,5 @@
+namespace Phase.NET.Base {
+  public class _template {
+    
+  }
+}

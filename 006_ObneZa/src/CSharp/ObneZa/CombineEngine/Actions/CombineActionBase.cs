@@ -1,0 +1,42 @@
+using System;
+using Phase.NET.Base;
+using ObneZa.AdvObjects.Modifiers;
+using ObneZa.AdvObjects;
+using ObneZa.combineparams;
+using ObneZa.questengine;
+using ObneZa.AI;
+using ObneZa.battleengine;
+using ObneZa.AdvSys;
+using Phase.NET.Modules;
+using ObneZa.CombineEngine;
+using ObneZa.combineengine;
+
+namespace ObneZa.combineengine
+{
+    public abstract class CombineActionBase
+    {
+        #region Fields
+
+        protected CombineActionType mType;
+
+        #endregion
+
+        #region Properties
+
+        public CombineActionType Type
+        {
+            get { return mType; }
+        }
+
+        #endregion
+
+        #region Constructors
+
+        public CombineActionBase()
+        {
+            mType = CombineActionType.Unknown;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Xml;
+using ObneZa.AdvSys;
+using ObneZa.comexec;
+using ObneZa.AdvObjects;
+using ObneZa.AdvObjects.Modifiers;
+using ObneZa.AI;
+using ObneZa.questengine;
+using Phase.NET.Base;
+using Phase.NET.Modules;
+using ObneZa.CombineEngine;
+
+namespace ObneZa.combineengine
+{
+    public sealed class ExecuteComexecResult : CombineResult
+    {
+        #region Enums
+
+        public enum CommandType
+        {
+            DoNothing,
+            ShowOutroBackToMenu
+        }
+
+        #endregion
+
+        #region Fields
+
+        public CommandType Command;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// This constructor is only for XmlSerializer
+        /// </summary>
+        internal ExecuteComexecResult()
+        {
+
+        }
+
+        public ExecuteComexecResult(AdvWorld _worldreference)
+			: base(_worldreference)
+        {
+            mType = CombineResultType.ExecuteComexec;
+            Command = CommandType.DoNothing;
+        }
+
+
+        #endregion
+
+        #region Methods
+
+        #endregion
+
+        #region Overrides
+
+        public override bool Execute(CombineActionBase _action)
+        {
+            switch (Command)
+            {
+                case CommandType.ShowOutroBackToMenu:
+                    AdvSysComExecObjectShowOutroAndBackToMenu lComexec = new AdvSysComExecObjectShowOutroAndBackToMenu();
+                    mWorldRef.ComExec.QueueAddObject(lComexec);
+                    break;
+            }
+            return true;
+        }
+
+        #endregion
+
+        #region Overrides
+
+        public override void ReadXml(System.Xml.XmlReader reader)
+        {
+            base.ReadXml(reader);
+            Command = CodeUtils.Parse.Enum<CommandType>(reader.ReadElementString("Command"));
+            reader.ReadEndElement();
+        }
+
+        public override void WriteXml(System.Xml.XmlWriter writer)
+        {
+            base.WriteXml(writer);
+            writer.WriteElementString("Command", Command.ToString());
+        }
+
+        public override string ToString()
+        {
+            return mType.ToString() + " " +
+                Command.ToString();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObneZa.FxSystem
+{
+	public class EffectLooper : Effect
+	{
+		#region CTOR
+
+		public EffectLooper()
+		{
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,63 @@
+using ObneZa.AdvObjects;
+using ObneZa.comexec;
+
+namespace ObneZa.AI.Goals
+{
+  public class GoalOfficerHeal : Goal
+  {
+    public GoalOfficerHeal(AdvObjectAIControlled _owner)
+      : base(_owner)
+    {
+    }
+
+    public override void Activate()
+    {
+      base.Activate();
+    }
+
+    protected override bool _HandleMessage(Message _msg)
+    {
+      if (_msg is Message_GotAttacked)
+        this.mState = Goal.State.Completed;
+      return false;
+    }
+
+    public override Goal.State Process()
+    {
+      this.ActivateIfInactive();
+      if (this.ProcessSubgoals() == Goal.State.Active)
+        return Goal.State.Active;
+      bool _flag = false;
+      foreach (ObneZa.misc.BlueprintObject blueprintObject in this.mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(this.AIProfile.DropListNames[2]).mDropList)
+      {
+        foreach (ObneZa.AdvSys.ObjectBase container in this.mOwner.ContainerParent.Container.ContainerList)
+        {
+          if (container != this.mOwner)
+          {
+            AdvObjectAIControlled advObjectAiControlled = container as AdvObjectAIControlled;
+            if (advObjectAiControlled != null && advObjectAiControlled.GetTemplateObjectReferenceToken() == blueprintObject.mObjectTemplateToken)
+            {
+              _flag = true;
+              if ((double) advObjectAiControlled.LifeValue.PercentageFull() < 80.0)
+              {
+                AdvSysComExecObjectAddModifierFromTemplateToObject _cex = new AdvSysComExecObjectAddModifierFromTemplateToObject(advObjectAiControlled, this.mOwner, "TMPL_999_MOD_OFFICER_HEALBUFF", "AI_OFFICER_HEAL");
+                this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObject) _cex);
+              }
+            }
+          }
+        }
+      }
+      if (!_flag)
+      {
+        this.mOwner.ActiveAIProfile.AttackTrigger = AttackTrigger.OnEnemyInSameRoom;
+        this.mState = Goal.State.Completed;
+      }
+      else
+      {
+        this.mOwner.Midenor_StartCombatRound(0);
+        this.AddSubgoalToFront((Goal) new GoalIdle(this.mOwner, 8f));
+      }
+      return this.mState;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using Phase.NET.Base;
+
+namespace ObneZa.AI
+{
+    class MessageDispatcher
+    {
+        public MessageDispatcher()
+        {
+        }
+    }
+}

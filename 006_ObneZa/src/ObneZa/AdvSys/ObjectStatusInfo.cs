@@ -1,0 +1,9 @@
+namespace ObneZa.AdvSys
+{
+	class ObjectStatusInfo
+	{
+		public ObjectStatusInfo()
+		{
+		}
+	}
+}

@@ -1,0 +1,15 @@
+namespace ObneZa.comexec
+{
+	public class SolletixComExecObject
+	{
+		public SolletixComExecObject()
+		{
+
+		}
+
+		public virtual void Execute()
+		{
+
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace ObneZa.Enty
+{
+    class EntySystem
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace ObneZa.Enty
+{
+
+	class EntyMasterManager { public EntyMasterManager() {} }
+}	
