@@ -23,6 +23,7 @@ namespace Phase.NET.GfxBase
         PlayerFigur          = 500,
         PlayerFigurAccessories = 520,
         PlayerFigurDisplay  = 560,
+        Player              = PlayerFigur,
 
         GameAction          = 600,
 
@@ -55,6 +56,10 @@ namespace Phase.NET.GfxBase
         BottomLeft,
         BottomCenter,
         BottomRight,
+        None,
+        Left = TopLeft,
+        MiddleLeft = LeftCenter,
+        MiddleRight = RightCenter,
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 namespace Phase.NET.Modules {
+	[System.Serializable]
 	public struct Position2D<T> {
 		public T X;
 		public T Y;

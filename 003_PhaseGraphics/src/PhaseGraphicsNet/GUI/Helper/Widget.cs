@@ -1224,9 +1224,9 @@ namespace Phase.NET.GUI.Helper
                     return EventKey.PadX;
                 case PadButton.Y:
                     return EventKey.PadY;
-                case PadButton.L1:
+                case PadButton.LeftShoulder:
                     return EventKey.LShoulder;
-                case PadButton.R1:
+                case PadButton.RightShoulder:
                     return EventKey.RShoulder;
                 default:
                     return EventKey.PadA;

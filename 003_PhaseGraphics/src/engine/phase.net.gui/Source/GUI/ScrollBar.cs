@@ -10,7 +10,8 @@ namespace Phase.NET.GUI
     public enum ScrollBarType
     {
         Horizontal,
-        Vertical
+        Vertical,
+        Slider
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using Phase.NET.Base;
 using System.Runtime.InteropServices;
 
-namespace TELNEREX.Core
+namespace Phase.NET.Base
 {
     public class TimeSys
     {
@@ -20,14 +20,13 @@ namespace TELNEREX.Core
         /// </summary>
         private bool mAvailable;
 
-        [DllImport("kernel32")]
-        [System.Security.SuppressUnmanagedCodeSecurity]
-        private static extern bool QueryPerformanceFrequency(out long PerformanceFrequency);
+        // Stopwatch instead of kernel32 (not there under Mono on Linux); always available
+        private static bool QueryPerformanceFrequency(out long PerformanceFrequency)
+        { PerformanceFrequency = System.Diagnostics.Stopwatch.Frequency; return true; }
         private long mFrequency;
 
-        [DllImport("kernel32")]
-        [System.Security.SuppressUnmanagedCodeSecurity]
-        private static extern bool QueryPerformanceCounter(out long PerformanceCount);
+        private static bool QueryPerformanceCounter(out long PerformanceCount)
+        { PerformanceCount = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
 
         /// <summary>
         /// Init HighPerformance counter

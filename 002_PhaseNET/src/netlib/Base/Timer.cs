@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace TELNEREX.Core
+namespace Phase.NET.Base
 {
     public class Timer
     {

@@ -1,0 +1,3 @@
+namespace Phase.NET.Base {
+  public delegate void LogHook(BLLogLevel _lvl, string _log);
+}
