@@ -1,0 +1,6 @@
+// Stand-in for XNA 3.1 (Microsoft.Xna.Framework.Graphics.MultiSampleType): only the value the callers set, numbered as in XNA.
+namespace Microsoft.Xna.Framework.Graphics {
+	public enum MultiSampleType {
+		None = 0
+	}
+}
