@@ -570,7 +570,7 @@ namespace ObneZa.questengine
 			reader.ReadStartElement();
 
 			this.Name = reader.ReadElementString("QuestName");
-			at = Parse.Enum<QuestState>(reader.ReadElementString("BaseState"));
+			base.mState = Parse.Enum<QuestState>(reader.ReadElementString("BaseState"));
 			this.Description = reader.ReadElementString("Description");
 
 			mState = Parse.Enum<BQState>(reader.ReadElementString("State"));
@@ -651,7 +651,7 @@ namespace ObneZa.questengine
 		public void WriteXml(XmlWriter writer)
 		{
 			writer.WriteElementString("QuestName", this.Name);
-			writer.WriteElementString("BaseState", this.at.ToString());
+			writer.WriteElementString("BaseState", base.mState.ToString());
 			writer.WriteElementString("Description", this.Description);
 
 			writer.WriteElementString("State", this.mState.ToString());

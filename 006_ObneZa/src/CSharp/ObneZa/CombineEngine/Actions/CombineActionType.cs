@@ -1,0 +1,9 @@
+namespace ObneZa.combineengine
+{
+    public enum CombineActionType
+    {
+        Unknown,
+        Use,
+        Combine
+    }
+}

@@ -1,0 +1,11 @@
+namespace ObneZa.libfunc
+{
+    public enum QuestState
+    {
+        NotAvailable,
+        Available,
+        Started,
+        Solved,
+        Failed
+    }
+}
