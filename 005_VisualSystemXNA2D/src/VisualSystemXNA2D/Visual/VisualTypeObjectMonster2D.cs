@@ -186,7 +186,7 @@ namespace VisualSystemXNA2D.Visual {
 
     private void mMonsterButton_GotMouse(object sender, EventArgs e) {
       mShowAttackButtons = true;
-      if (mLivingRef.LivingStateValue == AdvObjectLiving.LivingState.Alive) {
+      if (mLivingRef.LivingStateValue == AdvObjectLiving.LivingState.Living) {
         FadeHealthBar(true);
         if (mCrossHairSprite != null)
           mCrossHairSprite.Visible = true;
@@ -283,7 +283,7 @@ namespace VisualSystemXNA2D.Visual {
       mMonsterButton.Area = mSprite.Area;
 
       // hide crosshair if monster died
-      if (mLivingRef.LivingStateValue != AdvObjectLiving.LivingState.Alive && mCrossHairSprite != null)
+      if (mLivingRef.LivingStateValue != AdvObjectLiving.LivingState.Living && mCrossHairSprite != null)
         mCrossHairSprite.Visible = false;
 
       if (mDebugText != null) {
@@ -344,8 +344,8 @@ namespace VisualSystemXNA2D.Visual {
     }
     private bool IsAttackAllowed(AdvObjectLiving attacker) {
       return attacker.Midenor_CheckCombatStartPossible()
-        && mLivingRef.LivingStateValue == AdvObjectLiving.LivingState.Alive
-        && attacker.LivingStateValue == AdvObjectLiving.LivingState.Alive;
+        && mLivingRef.LivingStateValue == AdvObjectLiving.LivingState.Living
+        && attacker.LivingStateValue == AdvObjectLiving.LivingState.Living;
     }
 
     public override void RenderGfx() {

@@ -626,7 +626,7 @@ public class AdvObjectFigur : AdvObjectAIControlled
                         if (box.OperationEnabled)
                         {
 
-                            if (box.SearchBoxValue.mSearchState == SearchBox.SearchState.NOTSEARCHED)
+                            if (box.SearchBoxValue.mSearchState == SearchBox.SearchState.Waiting)
                             {
                                 mouseobjlist.Add(new AdvSysComExecObjectSearchBoxStart(plr, box));
                             }

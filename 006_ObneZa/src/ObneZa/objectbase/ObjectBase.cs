@@ -105,7 +105,7 @@ namespace ObneZa.AdvSys
             mContainer.Initialize(this);
 
             // create a meta information if enabled by system
-            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == SystemData.MetaSetting.Enabled)
+            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == AdvSysSettingData.MetaSetting.UseMeta)
             {
                 mMetainfo = new MetaInformation();
             }
@@ -342,7 +342,7 @@ namespace ObneZa.AdvSys
             mActive = _dataobj.Active;
             this.mContainer.RelocateFromDataObject(_advsyscontext, _dataobj.mContainer);
 
-            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == SystemData.MetaSetting.Enabled)
+            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == AdvSysSettingData.MetaSetting.UseMeta)
             {
                 if (_dataobj.mMetainfo != null)
                 {

@@ -1105,7 +1105,7 @@ namespace ObneZa.comexec
 
                     // Für den Fall, dass noch ein Waffen-Koll-Event auftritt,
                     // wenn der Monster schon tot ist.
-                    if (monster.LivingStateValue != AdvObjectLiving.LivingState.Alive)
+                    if (monster.LivingStateValue != AdvObjectLiving.LivingState.Living)
                         return;
 
                     KampfElementAngriff attacker = new KampfElementAngriff();
@@ -1300,7 +1300,7 @@ namespace ObneZa.comexec
         public void PlayerFigurDead(AdvPlayer _plr)
         {
             FxSystem.Effect eff;
-            if (_plr.Figur.LivingStateValue != AdvObjectLiving.LivingState.Alive)
+            if (_plr.Figur.LivingStateValue != AdvObjectLiving.LivingState.Living)
                 return;
             _plr.Figur.Died();
             RemoveAllBuffFromObject(_plr.Figur);
@@ -1486,7 +1486,7 @@ namespace ObneZa.comexec
 
         public void SearchBoxStart(AdvObjectSearchBox _searchbox, AdvPlayer _player)
         {
-            if(_searchbox.SearchBoxValue.mSearchState != SearchBox.SearchState.NotSearching)
+            if(_searchbox.SearchBoxValue.mSearchState != SearchBox.SearchState.Waiting)
                 return;
 
             _searchbox.StartSearch();

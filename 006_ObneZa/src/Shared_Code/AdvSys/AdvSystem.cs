@@ -939,7 +939,8 @@ namespace ObneZa.AdvSys
         public enum AdvSysTargetPlatform
         {
             MovementAction3D,
-            MobileLayered2D
+            MobileLayered2D,
+            Windows
         }
     }
 

@@ -147,7 +147,7 @@ namespace GameClient.Frames
             // Set up AdventureSystem
             mAdvSys = new AdvSystem();
             mAdvSys.Startup(AdvSystem.AdvSysTargetPlatform.Windows, this.StateMgr.App.BasicSystem, true,
-                            AdvSysSettingData.MetaSetting.AdvSysSetting, this.StateMgr.App.Engine.GuiMgr);
+                            AdvSysSettingData.MetaSetting.IgnoreMeta, this.StateMgr.App.Engine.GuiMgr);
             mAdvSys.Load(set.EPISODE_PATH + "/" + episode + "/" + set.RES_TYPES_FILENAME,
                          set.EPISODE_PATH + "/" + episode + "/" + set.RES_ADVSYS_FILENAME);
 
@@ -390,7 +390,7 @@ namespace GameClient.Frames
 
             if (mShowMousePos)
             {
-                IBitmapFont font = this.StateMgr.App.BasicSystem.TextMgr.GetFont(FontType.Tiny);
+                IBitmapFont font = this.StateMgr.App.BasicSystem.TextMgr.GetFont(FontType.Display12);
                 if (font != null)
                     this.StateMgr.App.Engine.Gfx.Screen.Print(font, 10.0f, 40.0f, "( " + mMousePos.X + " | " + mMousePos.Y + " )");
             }

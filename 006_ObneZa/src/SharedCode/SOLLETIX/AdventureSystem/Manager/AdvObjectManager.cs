@@ -609,7 +609,7 @@ namespace ObneZa.AdvSys
             ObjectLockResult returnvalue = new ObjectLockResult();
             bool hatschon = false;
 
-            if (_lockobj.mLockState == GameLock.LockState.Disabled)
+            if (_lockobj.mLockState == GameLock.LockState.Open)
             {
                 returnvalue.mStatus = ObjectLockStatus.Open;
                 return returnvalue;
