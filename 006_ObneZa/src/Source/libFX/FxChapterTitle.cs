@@ -109,7 +109,7 @@ namespace ObneZa.FxSystem
 				FxText2D fxText = new FxText2D();
 				fxText.Text = line;
 				fxText.Position = new Position2D<float>(x, y);
-				fxText.CoordMode = ObneZa.Defines.CoordMode.Pixel;
+				fxText.CoordMode = ObneZa.Defines.CoordMode.Absolute;
 				fxText.TimeOut = TimeOut - preDelay;
 				fxText.PreDelay = preDelay;
 				fxText.DeletedOn = DeletedOn.StateChange;

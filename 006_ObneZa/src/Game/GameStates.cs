@@ -1,0 +1,10 @@
+namespace ObneZa.libfunc
+{
+	/// <summary>
+	/// The states of the GameStateMgr
+	/// </summary>
+	public enum GameStates
+	{
+		None
+	}
+}
