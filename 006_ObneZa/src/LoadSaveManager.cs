@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.CodeUtils;
+using CodeUtils;
 using ObneZa.Journal;
 using ObneZa.main;
 using Phase.NET.Base;

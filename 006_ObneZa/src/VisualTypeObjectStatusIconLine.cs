@@ -14,7 +14,6 @@ using ObneZa.libfunc;
 using ObneZa.AdvObjects;
 using ObneZa.Visual;
 using ObneZa.midenor;
-using ObneZa.libfunc.spezial;
 
 #endregion
 

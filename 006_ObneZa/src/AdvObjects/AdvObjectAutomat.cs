@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.GfxApp;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
 using ObneZa.AdvType;

@@ -1,13 +1,10 @@
 using System;
 
 using Phase.NET.Modules;
-using Phase.NET.Modules.SceneRendering;
-using Phase.NET.Modules.Collision;
 using Phase.NET.Base;
 
 using ObneZa.Defines;
 using ObneZa.AdvSys;
-using ObneZa.IO;
 using ObneZa.res;
 using ObneZa.Visual;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.GfxApp;
 using Phase.NET.GfxBase;
-using Phase.NET.GfxIO;
 using ObneZa.AdvType;
 using ObneZa.AdvSys;
 using ObneZa.AdvObjects;

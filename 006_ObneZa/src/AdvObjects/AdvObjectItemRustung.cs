@@ -2,16 +2,12 @@ using System;
 using System.Windows.Forms;
 
 using Phase.NET.Modules;
-using Phase.NET.Modules.SceneRendering;
-using Phase.NET.Modules.Collision;
 using Phase.NET.Base;
 
 using ObneZa.Defines;
 using ObneZa.AdvSys;
 using ObneZa.res;
 
-using ObneZa.IO;
-using ObneZa.Helpers;
 using ObneZa.Visual;
 using ObneZa.midenor;
 

@@ -2,9 +2,6 @@ using System;
 using Phase.NET.Base;
 using ObneZa.AdvSys;
 using ObneZa.AdvObjects;
-using ObneZa.Objs;
-using ObneZa.Map;
-using ObneZa.AdvObjects.Events;
 using ObneZa.AdvType;
 
 

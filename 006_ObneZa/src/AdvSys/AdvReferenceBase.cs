@@ -1,6 +1,4 @@
 using System;
-using phasereset;
-using SOLLETIXEditor;
 
 namespace ObneZa.AdvSys
 {

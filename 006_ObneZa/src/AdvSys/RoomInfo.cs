@@ -1,4 +1,3 @@
-using Phase.NET.Base.Baselib;
 
 namespace ObneZa.AdvSys
 {

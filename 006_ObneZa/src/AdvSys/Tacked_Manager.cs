@@ -1,11 +1,6 @@
 using System;
 
 using Phase.NET.Base;
-using Phase.NET.Base.Baselib;
-using Phase.NET.Base.Baselib.Files;
-using Phase.NET.Base.Baselib.Services.ResourceMgr;
-using Phase.NET.Base.CodeUtils.Services;
-using Phase.NET.Base.CodeUtils.Services.Factory;
 using Phase.NET.GfxBase;
 
 namespace ObneZa.AdvSys

@@ -1,10 +1,5 @@
 namespace ObneZa.comexec
 {
-	using AdvSys;
-	using libfunc;
-	using Visual;
-	using AdvObjects;
-	using FxSystem;
 
 	public class AdvSysComExecObj : CommandExecutiveObjectBase
 	{

@@ -2,8 +2,6 @@ namespace ObneZa.Storyengine
 {
 	using ObneZa.AdvObjects;
 	using ObneZa.AdvSys;
-	using Visual2D;
-	using Visual;
 	using Phase.NET;
 	using Phase.NET.Base;
 	using Phase.NET.GUI;

@@ -1,6 +1,5 @@
 using System;
 using Phase.NET.Base;
-using Phase.NET.Input;
 using Phase.NET.Modules;
 
 namespace ObneZa.libfunc

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 
 namespace ObneZa.misc
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Phase.NET.GfxBase;
-using Phase.NET.NetBase;
 using Phase.NET.Modules;
 using Phase.NET.Base;
 using ObneZa.AdvObjects;

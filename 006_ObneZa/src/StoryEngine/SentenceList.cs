@@ -2,11 +2,9 @@ using System;
 
 namespace ObneZa.Storyengine
 {
-	using libfunc;
 	using System.IO;
 	using System.Collections.Generic;
 	using System.Text;
-	using res;
 
 	/// <summary>
 	/// A list of sentences. A story consists of multiple sentences, some of them with graphics.

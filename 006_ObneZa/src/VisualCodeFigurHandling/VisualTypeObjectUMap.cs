@@ -6,19 +6,13 @@ using Phase.NET.Modules;
 
 using Phase.NET.GfxBase;
 using Phase.NET.GUI;
-using GameResources;
-using Phase.NET.Sound;
 
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.Visual;
-using ObneZa.Visual.FigurStateHandling;
 using ObneZa.libfunc;
-using ObneZa.TextAndSpeech;
 using ObneZa.FxSystem;
-using ObneZa.AITasks;
-using ObneZa.Path;
 using Phase.NET.Base;
 
 namespace ObneZa.Visual2D

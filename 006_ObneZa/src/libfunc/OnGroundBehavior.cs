@@ -1,11 +1,7 @@
 using System;
-using Phase.NET.Base.Baselib;
-using Phase.NET.Base.Baselib.Files ;
 using Phase.NET.GfxBase ;
 using Phase.NET.Modules ;
 
-using Phase.NET.Base.CodeUtils.Services;
-using Phase.NET.Base.CodeUtils.Services.Factory ;
 
 namespace ObneZa.libfunc
 {

@@ -1,5 +1,5 @@
 using System;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 using Phase.NET.Base;
 
 using ObneZa.midenor;

@@ -8,7 +8,6 @@ using ObneZa.libfunc;
 using Phase.NET.GfxBase;
 using ObneZa.Visual;
 using Phase.NET.Modules;
-using Phase.NET.Geometry;
 using Phase.NET.Base;
 using ObneZa.effect;
 using ObneZa.FxSystem;

@@ -1,14 +1,8 @@
 using Phase.NET;
 using Phase.NET.Base;
-using Phase.NET.GfxApp;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
-using Phase.NET.GfxGui;
-using Phase.NET.GfxResources;
-using Phase.NET.GfxIO;
-using Phase.NET.GfxRendering;
 #if SOLLETIX_WINDOWS
-using Phase.NET.GraphicsHandling;
 #endif
 
 using ObneZa.AdvObjects;
@@ -16,7 +10,6 @@ using ObneZa.AdvType;
 using ObneZa.Visual;
 using ObneZa.Visual2D;
 using ObneZa.libfunc;
-using ObneZa.story;
 using ObneZa.midenor;
 
 

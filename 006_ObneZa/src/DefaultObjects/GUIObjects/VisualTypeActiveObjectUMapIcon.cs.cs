@@ -1,20 +1,15 @@
 using System;
 
 using Phase.NET.GfxBase;
-using Phase.NET.NetBase;
 using Phase.NET.Modules;
 using Phase.NET.Base;
-using Phase.NET.RendererGL;
 
-using Illumina;
 
 using ObneZa.Visual2D;
 using ObneZa.Visual;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
-using ObneZa.File;
-using ObneZa.GUI;
 using ObneZa.Input;
 using ObneZa.res;
 

@@ -1,6 +1,5 @@
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.FileFormatParser;
 using Phase.NET.GfxBase;
 
 using ObneZa.Visual;
@@ -8,7 +7,6 @@ using ObneZa.FxSystem;
 using ObneZa.Input;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
-using ObneZa.GUI;
 
 namespace ObneZa.Storyengine
 {

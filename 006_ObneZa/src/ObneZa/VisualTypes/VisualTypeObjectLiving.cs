@@ -4,14 +4,9 @@ using Phase.NET.GfxBase;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
-using ObneZa.Infobubbles;
 using ObneZa.Visual;
-using ObneZa.VisualLayers.Visual2d;
 using ObneZa.libfunc;
-using ObneZa.AdvSys.Defaults;
 using Phase.NET.Modules;
-using Phase.NET.GfxBase.Base;
-using ObneZa.VisualLayers;
 using ObneZa.FxSystem;
 
 namespace ObneZa.Visual2D

@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using ObneZa.Visual;
 using ObneZa.AdvSys;
-using Phase.NET.Serialize;
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
-using ObneZa.Infobubbles;
 using Phase.NET.GfxBase;
 using Phase.NET.Base;
 using ObneZa.libfunc;
-using ObneZa.AdvSys.Defaults;
-using Phase.NET.GfxBase.Base;
-using ObneZa.VisualLayers.Visual2d;
-using ObneZa.VisualLayers;
 using Phase.NET.Modules;
 
 namespace ObneZa.Visual2D

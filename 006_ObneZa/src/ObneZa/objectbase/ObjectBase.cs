@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.Serialize;
 using ObneZa;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.Actions;
 using ObneZa.AdvType;
 using ObneZa.libfunc;
 

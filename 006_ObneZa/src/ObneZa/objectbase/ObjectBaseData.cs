@@ -1,10 +1,8 @@
 using System;
 using Phase.NET.Base;
-using Phase.NET.Serialize;
 using ObneZa;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.Actions;
 using ObneZa.AdvType;
 using ObneZa.libfunc;
 

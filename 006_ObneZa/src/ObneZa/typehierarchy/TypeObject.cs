@@ -1,6 +1,5 @@
 using System;
 using Phase.NET.Base;
-using Phase.NET.Serialize;
 using ObneZa.AdvSys;
 using ObneZa.FxSystem;
 

@@ -2,12 +2,10 @@ using System;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
-using Phase.NET.Serialize;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using ObneZa.FxSystem;
-using ObneZa.Infobubbles;
 using ObneZa.libfunc;
 
 namespace ObneZa.Visual

@@ -1,5 +1,4 @@
 using System;
-using Phase.NET.Serialize;
 
 namespace ObneZa.Visual
 {

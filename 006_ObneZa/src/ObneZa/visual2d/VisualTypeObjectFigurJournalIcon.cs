@@ -7,7 +7,6 @@ using ObneZa.AdvType;
 using ObneZa.AdvSys;
 using ObneZa.Input;
 using Phase.NET.Modules;
-using Phase.NET.GfxPlus;
 
 namespace ObneZa.Visual2D
 {

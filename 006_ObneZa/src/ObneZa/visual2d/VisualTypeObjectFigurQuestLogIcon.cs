@@ -5,7 +5,6 @@ namespace ObneZa.Visual2D
     using ObneZa.AdvObjects;
     using ObneZa.AdvSys;
     using ObneZa.Visual;
-    using ObneZa.Visual.GUI;
 
     public class VisualTypeObjectFigurQuestLogIcon : VisualTypeObjectFigurIcon
     {

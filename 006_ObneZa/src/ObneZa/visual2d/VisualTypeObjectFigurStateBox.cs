@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using Phase.NET.Base;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
-using Phase.NET.Framework;
 using ObneZa.Visual;
 using ObneZa.AdvObjects;
 using ObneZa.AdvType;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.AdvSystem;
-using ObneZa.Logic;
+using static ObneZa.AdvSys.AdvSystem;
 using ObneZa.libfunc;
-using ObneZa.Threads;
 using ObneZa.FxSystem;
 using ObneZa.Defines;
 

@@ -2,14 +2,10 @@ using System;
 using System.Xml.Serialization;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
-using Phase.NET.Framework;
-using ObneZa.Logic;
 using ObneZa.Visual;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.AdvSystem;
 using ObneZa.AdvType;
 using ObneZa.libfunc;
-using Phase.NET.libfunc;
 
 
 namespace ObneZa.Visual3DOgre

@@ -3,7 +3,6 @@ using System;
 using ObneZa.AdvSys;
 using ObneZa.AI;
 using ObneZa.AI.Goals;
-using ObneZa.AI.Formations;
 using ObneZa.AI.Math;
 
 namespace ObneZa.AdvObjects

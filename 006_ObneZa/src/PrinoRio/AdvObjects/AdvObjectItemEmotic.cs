@@ -3,7 +3,6 @@ using System;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
 using ObneZa.AdvSys;
-using ObneZa.sound;
 
 namespace ObneZa.AdvObjects {
 public class AdvObjectItemEmotic:AdvObjectItem {

@@ -1,7 +1,6 @@
 using System;
 
 using Phase.NET.Base;
-using Phase.NET.Core;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
 

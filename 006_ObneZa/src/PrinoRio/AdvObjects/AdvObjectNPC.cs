@@ -1,8 +1,6 @@
 using System;
 using CodeUtils;
-using Phase.Drivers;
 using Phase.NET.Base;
-using Phase.NET.Base.Display;
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
 using ObneZa.questengine;

@@ -2,14 +2,11 @@ using Phase.NET.GfxBase;
 using Phase.NET.Modules;
 using ObneZa.AdvSys;
 using ObneZa.res;
-using ObneZa.Visual.FigurStateHandling;
 using ObneZa.libfunc;
 using ObneZa.effect;
 using ObneZa.FxSystem;
 using Phase.NET.GUI;
-using ObneZa.TextAndSpeech;
 using ObneZa.Visual2D;
-using Phase.NET.Sound;
 
 namespace ObneZa.Visual
 {

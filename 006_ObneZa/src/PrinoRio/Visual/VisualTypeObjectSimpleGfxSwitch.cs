@@ -7,7 +7,6 @@ using Phase.NET.GfxBase;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
-using ObneZa.primitives;
 
 namespace ObneZa.Visual {
 // -----------------------------------------------------------------------------------------------

@@ -2,18 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using Phase.NET.Base;
-using Phase.NET.Graphics;
 using Phase.NET.GfxBase;
-using Phase.NET.Input;
 using Phase.NET.Modules;
-using Phase.NET.Resource;
 
 using ObneZa.AdvSys;
 using ObneZa.AdvObjects;
 using ObneZa.AdvType;
 using ObneZa.Visual;
 using ObneZa.libfunc;
-using ObneZa.ScriptSys;
 
 namespace ObneZa.Visual2D
 {

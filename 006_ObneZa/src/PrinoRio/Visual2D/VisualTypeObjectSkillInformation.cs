@@ -3,9 +3,7 @@ using System.Windows.Forms;
 
 using Phase.NET.Base;
 using Phase.NET.GUI;
-using Phase.NET.GUI.Controls;
 using Phase.NET.GfxBase;
-using Phase.NET.GfxGDI;
 using Phase.NET.Modules;
 using ObneZa.libfunc;
 using ObneZa.AdvSys;

@@ -8,7 +8,6 @@ using ObneZa.AdvSys;
 using ObneZa.Visual;
 using ObneZa.libfunc;
 using ObneZa.AdvObjects;
-using ObneZa.sound;
 
 namespace ObneZa.misc {
 public class VisualInventoryObjectEntry {

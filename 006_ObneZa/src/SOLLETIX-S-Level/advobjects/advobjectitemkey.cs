@@ -1,19 +1,13 @@
 using System;
 
-using Phase.Graphics;
 
-using Phase.MDX.Graphics.Texture;
 
-using Phase.MDX.Utility;
 
 using Phase.NET.Base;
-using Phase.NET.Data;
 
-using Microsoft.DirectX;
 
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
-using ObneZa.defs;
 using ObneZa;
 
 namespace ObneZa.AdvObjects

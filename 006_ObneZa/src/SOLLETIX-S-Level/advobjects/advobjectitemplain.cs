@@ -1,18 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using Phase.Graphics;
 using Phase.NET.Base;
-using Phase.MDX.Graphics.Texture;
-using Microsoft.DirectX;
-using Phase.MDX.Utility;
-using Phase.NET.Utility;
 
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
-using ObneZa.defs;
 using ObneZa;
-using ObneZa.comexec.goal;
 
 namespace ObneZa.AdvObjects
 {

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using Phase.Graphics;
 using Phase.NET.Base;
-using Phase.MDX.Graphics.Texture;
-using Microsoft.DirectX;
-using Phase.MDX.Utility;
-using Phase.NET.Utility;
 
-using ObneZa.defs;
 using ObneZa.libfunc;
 using ObneZa.comexec;
 using ObneZa.AdvSys;

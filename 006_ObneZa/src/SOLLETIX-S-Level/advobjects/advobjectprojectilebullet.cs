@@ -1,20 +1,14 @@
 using System;
 
-using Phase.Graphics;
 
-using Phase.MDX.Graphics.Texture;
 
-using Phase.MDX.Utility;
 
 using Phase.NET.Base;
-using Phase.NET.Data;
 
-using Microsoft.DirectX;
 
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
 using ObneZa.comexec;
-using ObneZa.defs;
 using ObneZa.midenor;
 
 namespace ObneZa.AdvObjects {

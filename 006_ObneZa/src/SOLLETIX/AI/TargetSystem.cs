@@ -6,7 +6,6 @@ using Phase.NET.Modules;
 
 using ObneZa;
 using ObneZa.AdvObjects;
-using ObneZa.AdvSys.AdvEquipment;
 using ObneZa.AI.Math;
 using ObneZa.Skillsystem;
 

@@ -7,8 +7,6 @@ using ObneZa.Visual;		// VisualContext
 using ObneZa.Interfaces;	// VisualFactory
 using ObneZa.AdvObjects;
 using ObneZa.Visual2D;
-using ObneZa.Visual.GUI;
-using ObneZa.AdvItems;
 using ObneZa;
 using Phase.NET.Base;
 

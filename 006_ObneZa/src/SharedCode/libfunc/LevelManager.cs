@@ -1,7 +1,6 @@
 using Phase.NET;
 
 using ObneZa;
-using ObneZa.Helper;
 
 using BraroVel;
 

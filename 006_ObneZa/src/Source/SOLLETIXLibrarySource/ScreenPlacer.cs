@@ -1,14 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 using Phase.NET.Modules;
-using Phase.NET.Base.Structs.NamedTypes;
 
 using ObneZa.AdvObjects;
 
-using Phase.NET.Interfaces.SettingsGui;
-using Phase.NET.Interfaces.Settings;
 using Phase.NET.GfxBase;
 
 namespace ObneZa.libfunc

@@ -6,18 +6,10 @@ using System.Text;
 using Phase.NET.Base;
 using Phase.NET.GUI;
 using Phase.NET.GfxBase;
-using Phase.NET.Input;
 using Phase.NET.Modules;
-using Phase.NET.World2D;
 
-using ObneZa.AdvActions;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.AnimSystem;
-using ObneZa.codelayer;
-using ObneZa.GfxManip;
-using ObneZa.gui.debug;
-using ObneZa.gui.manip;
 using ObneZa.libfunc;
 using ObneZa.LoadSave;
 using ObneZa.main;

@@ -1,5 +1,4 @@
 using System;
-using Phase.NET.Serialize;
 using ObneZa.Visual;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;

@@ -1,4 +1,3 @@
-using ObneZa.AI.SteeringBehaviors;
 using ObneZa.AdvObjects;
 
 namespace ObneZa.AI.Goals

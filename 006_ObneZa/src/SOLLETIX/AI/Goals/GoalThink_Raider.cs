@@ -1,4 +1,3 @@
-using ObneZa.AI.SteeringBehaviors;
 using ObneZa.AI.Goals;
 using ObneZa.AI.Math;
 using ObneZa.AdvObjects;

@@ -1,5 +1,4 @@
 using System;
-using ObneZa.Container;
 using Phase.NET.Modules;
 using ObneZa.AdvSys;
 using System.Xml.Serialization;

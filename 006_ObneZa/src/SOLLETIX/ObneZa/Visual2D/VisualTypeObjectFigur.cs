@@ -10,7 +10,6 @@ using ObneZa.FxSystem;
 using Phase.NET.GUI.Helper;
 using Phase.NET.GUI;
 using Phase.NET.Modules;
-using Phase.NET.Base.Baselib;
 
 namespace ObneZa.Visual2D
 {

@@ -1,6 +1,5 @@
 using System;
 
-using ObneZa.Helper;
 using ObneZa.AdvType;
 using ObneZa.AdvSys;
 

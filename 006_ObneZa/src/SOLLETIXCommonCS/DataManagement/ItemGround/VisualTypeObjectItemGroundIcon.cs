@@ -7,8 +7,6 @@ using Phase.NET.Affectors;
 using Phase.NET.Base;
 
 using ObneZa;
-using ObneZa.Helper;
-using ObneZa.MessageSys;
 using ObneZa.AdvSys;
 using ObneZa.AdvObjects;
 using ObneZa.AdvType;

@@ -5,7 +5,6 @@ using Phase.NET.GfxBase;
 using Phase.NET.Base;
 using Phase.NET.Modules;
 using ObneZa.AdvSys;
-using ObneZa.Anim;
 using ObneZa.libfunc;
 using ObneZa.Visual;
 

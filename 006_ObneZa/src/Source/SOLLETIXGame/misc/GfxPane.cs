@@ -1,5 +1,4 @@
 using Phase.NET.GfxBase;
-using Phase.NET.GfxBase.GLGfx;
 
 namespace ObneZa.libfunc
 {

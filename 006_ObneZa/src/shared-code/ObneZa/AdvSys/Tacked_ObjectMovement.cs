@@ -1,15 +1,12 @@
 using Phase.NET.Base;
-using Phase.NET.Base.Baselib;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
 
 using ObneZa.libfunc;
 using ObneZa.AdvObjects;
-using ObneZa.Language;
 using ObneZa.AI.Math;
 using ObneZa.Defines;
 
-using Phase.NET.CollisionSys;
 
 namespace ObneZa.AdvSys
 {

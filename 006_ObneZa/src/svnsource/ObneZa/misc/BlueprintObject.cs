@@ -3,7 +3,6 @@ using Phase.NET.Modules;
 using ObneZa.libfunc;
 using Phase.NET.Base;
 using ObneZa.AdvSys;
-using ObneZa.misc.LevelGenerator;
 
 namespace ObneZa.misc
 {

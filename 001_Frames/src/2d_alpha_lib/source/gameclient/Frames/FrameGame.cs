@@ -12,7 +12,7 @@ using ObneZa.AdvSys.AdvEquipment;
 using ObneZa.comexec;
 using ObneZa.FxSystem;
 using ObneZa.Input;
-using ObneZa.libfunc.TextManager;
+using static ObneZa.libfunc.TextManager;
 using ObneZa.Visual2D;
 
 namespace GameClient.Frames

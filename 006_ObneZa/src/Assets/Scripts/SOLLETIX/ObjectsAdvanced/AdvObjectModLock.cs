@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Phase.NET;
 using Phase.NET.Base;
-using Phase.NET.Drawing;
-using Phase.NET.Drawing.Filter;
 using ObneZa.libfunc;
 
 namespace ObneZa.AdvObjects

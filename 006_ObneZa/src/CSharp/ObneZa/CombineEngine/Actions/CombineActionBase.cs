@@ -1,14 +1,10 @@
 using System;
 using Phase.NET.Base;
-using ObneZa.AdvObjects.Modifiers;
 using ObneZa.AdvObjects;
-using ObneZa.combineparams;
 using ObneZa.questengine;
 using ObneZa.AI;
-using ObneZa.battleengine;
 using ObneZa.AdvSys;
 using Phase.NET.Modules;
-using ObneZa.CombineEngine;
 using ObneZa.combineengine;
 
 namespace ObneZa.combineengine

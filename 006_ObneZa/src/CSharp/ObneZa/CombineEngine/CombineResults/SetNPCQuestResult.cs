@@ -2,12 +2,10 @@ using System.Xml;
 using ObneZa.AdvSys;
 using ObneZa.comexec;
 using ObneZa.AdvObjects;
-using ObneZa.AdvObjects.Modifiers;
 using ObneZa.AI;
 using ObneZa.questengine;
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using ObneZa.CombineEngine;
 
 namespace ObneZa.combineengine
 {

@@ -3,7 +3,6 @@ using System.Xml;
 using ObneZa.AdvSys;
 using ObneZa.comexec;
 using ObneZa.AdvObjects;
-using ObneZa.CombineEngine;
 using ObneZa.AI;
 
 namespace ObneZa.combineengine

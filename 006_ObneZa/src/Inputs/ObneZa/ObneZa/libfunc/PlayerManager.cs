@@ -1,8 +1,5 @@
 using Phase.NET.GfxBase;
-using Phase.NET.Scripting;
 using Phase.NET.Base;
-using Phase.NET.Assets;
-using Phase.NET.GfxEvents;
 using ObneZa.AdvSys;
 using ObneZa.AdvObjects;
 

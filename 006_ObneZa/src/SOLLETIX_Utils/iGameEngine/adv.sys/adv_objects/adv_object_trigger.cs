@@ -1,13 +1,10 @@
 using System;
 using System.Xml.Serialization;
 using Phase.NET.Modules;
-using Phase.NET.Helper; 
 using Phase.NET.Base;
-using ObneZa.AdvGlobals;
 using ObneZa.AdvSys;
 using ObneZa.Visual;
 using ObneZa.FxSystem;
-using ObneZa.Objects;
 using ObneZa.misc;
 using ObneZa.libfunc;
 using ObneZa.effect;

@@ -1,5 +1,4 @@
 using System;
-using Phase.NET.Base.XMLExchange;
 using Phase.NET.Modules;
 
 ///\file Tacked_ObjectPosition.cs

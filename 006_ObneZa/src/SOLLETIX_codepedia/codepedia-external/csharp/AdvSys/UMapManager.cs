@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.Base.XMLExchange;
 using Phase.NET.Modules;
 
 ///\file UMapManager.cs

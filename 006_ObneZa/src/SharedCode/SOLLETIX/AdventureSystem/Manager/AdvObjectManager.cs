@@ -8,7 +8,6 @@ using ObneZa.AI;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
 using ObneZa.libfunc;
-using AdvSystem;
 
 namespace ObneZa.AdvSys
 {

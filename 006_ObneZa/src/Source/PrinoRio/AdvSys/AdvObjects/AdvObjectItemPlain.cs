@@ -2,7 +2,6 @@
 
 using System;
 
-using phasergame.libfunc;
 using Phase.NET.Base;
 
 using ObneZa.libfunc;
@@ -10,7 +9,6 @@ using ObneZa.libfunc;
 using ObneZa.AdvSys;
 
 using ObneZa.Visual2D;
-using Phase.NET.Base.Event;
 
 #endregion
 

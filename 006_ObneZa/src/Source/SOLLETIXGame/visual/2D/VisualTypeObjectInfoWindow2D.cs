@@ -8,8 +8,6 @@ using Phase.NET.GUI;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
-using ObneZa.Animation;
-using ObneZa.Visual.Background;
 
 namespace ObneZa.Visual2D
 {

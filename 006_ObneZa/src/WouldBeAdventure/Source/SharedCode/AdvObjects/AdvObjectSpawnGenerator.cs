@@ -3,10 +3,7 @@ using ObneZa.AdvType;
 using ObneZa.AdvSys;
 using ObneZa.FxSystem;
 using ObneZa.Visual;
-using ObneZa.Visual3D;
-using ObneZa.DEBUG;
 using ObneZa.libfunc;
-using ObneZa.MusicSystem;
 using Phase.NET.Modules;
 using Phase.NET.Base;
 

@@ -3,8 +3,6 @@ using System;
 using Phase.NET;
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.GBL;
-using Phase.NET.GFX;
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
 using ObneZa.midenor;

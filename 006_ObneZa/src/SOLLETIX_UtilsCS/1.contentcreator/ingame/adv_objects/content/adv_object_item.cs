@@ -2,12 +2,9 @@ using System;
 using System.Xml.Serialization;
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.Helper; 
 using ObneZa.Visual;
-using ObneZa.AdvGlobals;
 using ObneZa.AdvSys;
 using ObneZa.FxSystem;
-using ObneZa.Objects;
 using ObneZa.misc;
 using ObneZa.libfunc;
 

@@ -1,6 +1,5 @@
 using System;
 using Phase.NET.Base;
-using Phase.NET.Base.XMLExchange;
 using ObneZa.AdvSys;
 
 ///\file BlueprintObjectAdvObj.cs

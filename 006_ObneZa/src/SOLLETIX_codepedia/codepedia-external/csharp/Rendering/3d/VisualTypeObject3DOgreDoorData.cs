@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using ObneZa.Visual;
-using Phase.NET.Base.XMLExchange;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
 

@@ -1,10 +1,7 @@
 using Phase.NET;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
-using Phase.NET.Gui;
-using Phase.NET.IO;
 using Phase.NET.Modules;
-using Phase.NET.PhysicsBase;
 
 
 

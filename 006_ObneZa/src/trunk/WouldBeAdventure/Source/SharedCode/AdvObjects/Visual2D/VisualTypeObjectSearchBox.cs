@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using ObneZa.Visual;
-using ObneZa.Visual3D;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using Phase.NET.Modules;
-using ObneZa.ResourceSystem;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
-using ObneZa.DEBUG;
-using ObneZa.AdvModules;
 using ObneZa.libfunc;
 using ObneZa.FxSystem;
 

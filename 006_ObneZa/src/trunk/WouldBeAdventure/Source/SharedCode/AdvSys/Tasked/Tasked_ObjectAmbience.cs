@@ -1,14 +1,9 @@
 using ObneZa.AdvType;
-using ObneZa.AdvModules;
 using ObneZa.AdvObjects;
 using ObneZa.Visual;
-using ObneZa.Visual3D;
-using ObneZa.DEBUG;
 using ObneZa.libfunc;
 using Phase.NET.GfxBase;
 using Phase.NET.Base;
-using ObneZa.SndSystem;
-using ObneZa.DataParse;
 using ObneZa.FxSystem;
 
 namespace ObneZa.AdvSys

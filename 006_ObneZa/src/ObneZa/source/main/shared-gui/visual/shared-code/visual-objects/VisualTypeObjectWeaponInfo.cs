@@ -2,9 +2,6 @@ using System;
 
 using Phase.NET;
 using Phase.NET.Base;
-using Phase.NET.Gui;
-using Phase.NET.IO;
-using Phase.NET.Simulator;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
 

@@ -4,9 +4,6 @@ using Phase.NET;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
 using Phase.NET.Base;
-using Phase.NET.Simulator;
-using Phase.NET.Gui;
-using Phase.NET.IO;
 
 using ObneZa;
 using ObneZa.AdvSys;
