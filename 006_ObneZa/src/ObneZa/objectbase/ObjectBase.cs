@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.Serialize;
 using ObneZa;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.Actions;
 using ObneZa.AdvType;
 using ObneZa.libfunc;
 
@@ -105,7 +103,7 @@ namespace ObneZa.AdvSys
             mContainer.Initialize(this);
 
             // create a meta information if enabled by system
-            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == SystemData.MetaSetting.Enabled)
+            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == AdvSysSettingData.MetaSetting.UseMeta)
             {
                 mMetainfo = new MetaInformation();
             }
@@ -342,7 +340,7 @@ namespace ObneZa.AdvSys
             mActive = _dataobj.Active;
             this.mContainer.RelocateFromDataObject(_advsyscontext, _dataobj.mContainer);
 
-            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == SystemData.MetaSetting.Enabled)
+            if (AdvSystem.AdvSysMgr.SysData.mMetaSetting == AdvSysSettingData.MetaSetting.UseMeta)
             {
                 if (_dataobj.mMetainfo != null)
                 {

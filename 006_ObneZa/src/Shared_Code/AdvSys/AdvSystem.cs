@@ -5,14 +5,10 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.XML;
-using Phase.NET.Maths;
 using Phase.NET.GfxBase;
 using Phase.NET.GUI;
 using ObneZa.AdvObjects;
 using ObneZa.AdvType;
-using ObneZa.AdvIO.XML;
-using ObneZa.interfaces;
 using ObneZa.libfunc;
 using ObneZa.Storyengine;
 using ObneZa.Visual;
@@ -939,7 +935,8 @@ namespace ObneZa.AdvSys
         public enum AdvSysTargetPlatform
         {
             MovementAction3D,
-            MobileLayered2D
+            MobileLayered2D,
+            Windows
         }
     }
 

@@ -2,19 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Phase.NET.Base.Baselib;
-using Phase.NET.Timerun;
-using Phase.NET.Base.Structs.NamedTypes;
 using Phase.NET.Modules;
 using ObneZa;
 using ObneZa.Defines;
 using ObneZa.FxSystem;
 using ObneZa.Interfaces;
-using ObneZa.Storage3;
 using ObneZa.libfunc;
 
-using Phase.NET.Interfaces.SettingsGui;
-using Phase.NET.Interfaces.Settings;
 using Phase.NET.GfxBase;
 
 namespace ObneZa.FxSystem
@@ -109,7 +103,7 @@ namespace ObneZa.FxSystem
 				FxText2D fxText = new FxText2D();
 				fxText.Text = line;
 				fxText.Position = new Position2D<float>(x, y);
-				fxText.CoordMode = ObneZa.Defines.CoordMode.Pixel;
+				fxText.CoordMode = ObneZa.Defines.CoordMode.Absolute;
 				fxText.TimeOut = TimeOut - preDelay;
 				fxText.PreDelay = preDelay;
 				fxText.DeletedOn = DeletedOn.StateChange;

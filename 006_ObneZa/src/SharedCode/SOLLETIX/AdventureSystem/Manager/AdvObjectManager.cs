@@ -8,7 +8,6 @@ using ObneZa.AI;
 using Phase.NET.Base;
 using Phase.NET.GfxBase;
 using ObneZa.libfunc;
-using AdvSystem;
 
 namespace ObneZa.AdvSys
 {
@@ -609,7 +608,7 @@ namespace ObneZa.AdvSys
             ObjectLockResult returnvalue = new ObjectLockResult();
             bool hatschon = false;
 
-            if (_lockobj.mLockState == GameLock.LockState.Disabled)
+            if (_lockobj.mLockState == GameLock.LockState.Open)
             {
                 returnvalue.mStatus = ObjectLockStatus.Open;
                 return returnvalue;
