@@ -3,7 +3,6 @@ using ObneZa.AdvSys;
 using ObneZa.AI.Math;
 using ObneZa.main;
 using Phase.NET.Base;
-using Phase.NET.Modules.EntityModule.Elements;
 
 namespace ObneZa.AI.Goals
 {

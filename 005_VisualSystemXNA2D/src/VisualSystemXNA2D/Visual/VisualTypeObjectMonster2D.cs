@@ -10,7 +10,7 @@ using Phase.NET.GfxBase;
 using ObneZa.AdvSys;
 using ObneZa.AI;
 using ObneZa.AdvSys.AdvObjectSystem;
-using ObneZa.libfunc.CombatUseSpeed;
+using static ObneZa.libfunc.CombatUseSpeed;
 using ObneZa.Visual;
 using ObneZa.Visual2D;
 
@@ -225,7 +225,7 @@ namespace VisualSystemXNA2D.Visual {
         if (_args.Self == mAttackButton[1])
           combatmode = CombatUseSpeedMode.Normal;
         if (_args.Self == mAttackButton[2])
-          combatmode = CombatUseSpeedMode.Slow;
+          combatmode = CombatUseSpeedMode.Aimed;
       }
 
       // check if attack is allowed
@@ -314,7 +314,7 @@ namespace VisualSystemXNA2D.Visual {
               if (att == 1)
                 combatmode = CombatUseSpeedMode.Normal;
               if (att == 2)
-                combatmode = CombatUseSpeedMode.Slow;
+                combatmode = CombatUseSpeedMode.Aimed;
               if (IsAttackAllowed(playerfigur, combatmode)) {
                 mAttackButton[att].Visible = true;
                 mAttackButton[att].Enabled = true;

@@ -1,6 +1,5 @@
 using System;
 using Phase.NET.Modules;
-using Phase.NET.Base.Baselib;
 using ObneZa.AdvObjects;
 
 namespace ObneZa.AI.Goals

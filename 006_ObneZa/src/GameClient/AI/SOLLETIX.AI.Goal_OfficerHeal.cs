@@ -28,7 +28,7 @@ namespace ObneZa.AI.Goals
       if (this.ProcessSubgoals() == Goal.State.Active)
         return Goal.State.Active;
       bool _flag = false;
-      foreach (ObneZa.misc.BlueprintObject blueprintObject in this.mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(this.AIProfile.DropListNames[2]).mDropList)
+      foreach (ObneZa.misc.BlueprintObject blueprintObject in this.mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[2]).mDropList)
       {
         foreach (ObneZa.AdvSys.ObjectBase container in this.mOwner.ContainerParent.Container.ContainerList)
         {

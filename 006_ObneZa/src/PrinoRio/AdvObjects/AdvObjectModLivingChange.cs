@@ -1,11 +1,8 @@
 using System;
 using CodeUtils;
 using Phase.NET.Base;
-using Phase.NET.Base.Geom;
-using Phase.NET.DisplayGeom;
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
-using XnaGeom;
 
 namespace ObneZa.AdvObjects
 {

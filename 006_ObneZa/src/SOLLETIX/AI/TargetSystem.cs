@@ -6,7 +6,7 @@ using Phase.NET.Modules;
 
 using ObneZa;
 using ObneZa.AdvObjects;
-using ObneZa.AdvSys.AdvEquipment;
+using static ObneZa.AdvSys.AdvEquipment;
 using ObneZa.AI.Math;
 using ObneZa.Skillsystem;
 

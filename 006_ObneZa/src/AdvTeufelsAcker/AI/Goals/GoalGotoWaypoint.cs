@@ -3,7 +3,7 @@ using ObneZa.AI.Math;
 using ObneZa.AdvObjects;
 using Phase.NET.Modules;
 using Phase.NET.Base;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 
 namespace ObneZa.AI.Goals
 {

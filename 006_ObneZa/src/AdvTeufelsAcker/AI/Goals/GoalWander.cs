@@ -3,7 +3,7 @@ using Phase.NET.Modules;
 using ObneZa.AI.Math;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 using Phase.NET.Base;
 
 namespace ObneZa.AI.Goals

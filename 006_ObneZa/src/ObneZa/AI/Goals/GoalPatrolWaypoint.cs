@@ -4,13 +4,11 @@ using ObneZa.AdvObjects;
 using ObneZa.AI.Math;
 using ObneZa.AdvSys;
 using ObneZa.AI.Goals;
-using ObneZa.PathFinder;
 using ObneZa.libfunc;
 
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.Base.Baselib;
-using Phase.NET.CollisionSys;
+using static Phase.NET.Base.Baselib;
 
 namespace ObneZa.AI.Goals
 {

@@ -3,7 +3,6 @@ using System.Linq;
 
 using Phase.NET.Base;
 
-using ObneZa.AI.SteeringBehaviors;
 using ObneZa.AI.Math;
 using ObneZa.AdvObjects;
 using ObneZa.misc;

@@ -1,4 +1,3 @@
-using ObneZa.AI.SteeringBehaviors;
 using ObneZa.AI.Goals;
 using ObneZa.AI.Math;
 using ObneZa.AdvObjects;
@@ -51,7 +50,7 @@ namespace ObneZa.AI.Goals
 						Vector goal = new Vector(mOwner.RoomPos.Pos);
 						goal.X += Baselib.Zufall.Next(200) + 500;
 						mOwner.MoveSpeed = 1200.0f;
-						AddSubgoalToFront(new GoalSeekToPosition(mOwner, goal));
+						AddSubgoalToFront(new GoalSeekToPosition(mOwner, goal, 0, 1, 10f));
 						mRaidState = RaiderState.Attack;
 						return;
 					}
@@ -77,7 +76,7 @@ namespace ObneZa.AI.Goals
 					goal.X = 140.0f;
 				}
 				mOwner.MoveSpeed = 300.0f;
-				AddSubgoalToFront(new GoalSeekToPosition(mOwner, goal));
+				AddSubgoalToFront(new GoalSeekToPosition(mOwner, goal, 0, 1, 10f));
 				mRaidState = RaiderState.Attack;
 			}
 			else if (mRaidState == RaiderState.Attack)

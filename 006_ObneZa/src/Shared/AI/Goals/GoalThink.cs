@@ -249,7 +249,7 @@ namespace ObneZa.AI.Goals {
                         mOwner.IsInActiveRoom) {
                         SwitchToAttack(msgobj.Obj);
 
-                        if (mOwner.ActiveAIProfile.GroupAggroList != AIProfile.DropListEnum.NotAssigned) {
+                        if (mOwner.ActiveAIProfile.GroupAggroList != DropListRef.NotAssigned) {
                             DropList droplist =
                                 mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(
                                     AIProfile.DropListNames[(int)mOwner.ActiveAIProfile.GroupAggroList]);

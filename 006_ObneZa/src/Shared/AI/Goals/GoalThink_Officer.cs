@@ -18,7 +18,7 @@ namespace ObneZa.AI.Goals {
 
             // Find Healer
             DropList grouplist =
-                mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[(int)AIProfile.DropListEnum.Healers]);
+                mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[(int)DropListRef.Healers]);
             foreach (BlueprintObject blueobj in grouplist.mDropList) {
                 foreach (ObjectBase groupobj in mOwner.ContainerParent.Container.ContainerList) {
                     if (groupobj != mOwner) {
@@ -51,7 +51,7 @@ namespace ObneZa.AI.Goals {
                     return true;
                 }
 
-                if (m.IsMemberOfDropListGroup(AIProfile.DropListNames[(int)AIProfile.DropListEnum.Healers])) {
+                if (m.IsMemberOfDropListGroup(AIProfile.DropListNames[(int)DropListRef.Healers])) {
                     AddSubgoalToFront(new GoalOfficerHeal(mOwner));
                     return true;
                 }

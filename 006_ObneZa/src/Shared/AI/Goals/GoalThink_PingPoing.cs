@@ -12,7 +12,7 @@ namespace ObneZa.AI.Goals {
         protected override bool _HandleMessage(Message _msg) {
             if (_msg is Message_GotAttacked) {
                 DropList pongpongs =
-                    mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[(int) AIProfile.DropListEnum.PingPongs]);
+                    mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[(int) DropListRef.PingPongs]);
 
                 var listEntity = new List<AdvObjectAIControlled>();
 

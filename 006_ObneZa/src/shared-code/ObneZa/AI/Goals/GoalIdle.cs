@@ -1,9 +1,8 @@
 using ObneZa.AI.Math;
 using ObneZa.AI.Goals;
-using ObneZa.PathFinder;
 
 using Phase.NET.Base;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 using Phase.NET.Modules;
 using ObneZa.AdvObjects;
 

@@ -1,7 +1,6 @@
 using System;
 using ObneZa.AdvObjects;
 using ObneZa.AI;
-using ObneZa.AI.Messages;
 using Phase.NET.Modules;
 
 namespace ObneZa.AI.Goals

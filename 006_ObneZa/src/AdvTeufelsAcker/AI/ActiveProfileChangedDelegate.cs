@@ -1,0 +1,9 @@
+namespace ObneZa.AI
+{
+//-----------------------------------------------------------------------------
+/// <summary>
+/// Raised by AIProfileSelector when the active profile role has changed.
+/// </summary>
+public delegate void ActiveProfileChangedDelegate();
+//-----------------------------------------------------------------------------
+}

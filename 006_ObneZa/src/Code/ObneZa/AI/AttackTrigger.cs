@@ -1,0 +1,15 @@
+namespace ObneZa.AI
+{
+    /// <summary>
+    /// What makes an AI controlled creature start to attack.
+    /// </summary>
+    public enum AttackTrigger
+    {
+        NoAttack,
+        OnDamageReceived,
+        OnEnemyTouch,
+        OnEnemyInSameRoom,
+        OnEnemyInFront,
+        OnEnemyNear
+    }
+}
