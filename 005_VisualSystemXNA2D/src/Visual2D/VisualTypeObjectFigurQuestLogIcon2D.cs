@@ -14,12 +14,12 @@ namespace VisualSystemXNA2D.Visual
     {
         public VisualTypeObjectFigurQuestLogIcon2D(VisualManagerContext _visualcontext, ObjectBaseManager _objmgrref) : base(_visualcontext, _objmgrref)
         {
-            mObjectType = TypeObjectType.FigurQuestLogIcon2D;
+            mObjectType = TypeObjectType.VisualFigurQuestLogIcon;
         }
 
         public VisualTypeObjectFigurQuestLogIcon2D(VisualTypeObjectFigurQuestLogIcon _obj) : base(_obj)
         {
-            mObjectType = TypeObjectType.FigurQuestLogIcon2D;
+            mObjectType = TypeObjectType.VisualFigurQuestLogIcon;
 
             mIcon = null;
             mReferenceFigur = null;            

@@ -23,13 +23,13 @@ namespace VisualSystemXNA2D.Visual
         public VisualTypeObjectFigurJournalIcon2D(ObneZa.Visual.VisualManagerContext _visualcontext, ObjectBaseManager _objmgrref)
             : base(_visualcontext, _objmgrref)
         {
-            mObjectType = ObneZa.AdvType.TypeObjectType.JOURNALICON;
+            mObjectType = ObneZa.AdvType.TypeObjectType.VisualFigurJournalIcon;
         }
 
         public VisualTypeObjectFigurJournalIcon2D(VisualTypeObjectFigurJournalIcon _obj)
             : base(_obj)
         {
-            mObjectType = ObneZa.AdvType.TypeObjectType.JOURNALICON;
+            mObjectType = ObneZa.AdvType.TypeObjectType.VisualFigurJournalIcon;
             mIcon = null;
             mReferenceFigur = null;
         }

@@ -19,13 +19,13 @@ namespace VisualSystemXNA2D.Visual
     public VisualTypeObjectFigurActionBubble2D(ObneZa.Visual.VisualManagerContext _visualcontext, ObneZa.AdvSys.ObjectBaseManager _objmgrref)
       : base(_visualcontext, _objmgrref)
     {
-      this.mObjectType = TypeObjectType.OBJ_TYPE_FIGURACTIONBUBBLE;
+      this.mObjectType = TypeObjectType.VisualFigurActionBubble;
     }
 
     public VisualTypeObjectFigurActionBubble2D(ObneZa.Visual2D.VisualTypeObjectFigurActionBubble _obj)
       : base(_obj)
     {
-      this.mObjectType = TypeObjectType.OBJ_TYPE_FIGURACTIONBUBBLE;
+      this.mObjectType = TypeObjectType.VisualFigurActionBubble;
     }
 
     public override ObneZa.AdvSys.ObjectBase CopyMe()

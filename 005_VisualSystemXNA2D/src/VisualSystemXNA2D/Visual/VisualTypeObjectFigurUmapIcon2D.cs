@@ -15,13 +15,13 @@ namespace VisualSystemXNA2D.Visual
     public VisualTypeObjectFigurUmapIcon2D(ObneZa.Visual.VisualManagerContext _visualcontext, ObneZa.AdvSys.ObjectBaseManager _objmgrref)
       : base(_visualcontext, _objmgrref)
     {
-      mObjectType = ObneZa.AdvType.TypeObjectType.OBJ_TYPE_FIGURURMAPICON;
+      mObjectType = ObneZa.AdvType.TypeObjectType.VisualFigurUMapIcon;
     }
 
     public VisualTypeObjectFigurUmapIcon2D(ObneZa.Visual2D.VisualTypeObjectFigurUMapIcon _obj)
       : base(_obj)
     {
-      this.mObjectType = ObneZa.AdvType.TypeObjectType.OBJ_TYPE_FIGURURMAPICON;
+      this.mObjectType = ObneZa.AdvType.TypeObjectType.VisualFigurUMapIcon;
       this.mIcon = null;
       this.mReferenceFigur = null;
     }

@@ -18,75 +18,75 @@ namespace VisualSystemXNA2D {
             VisualTypeObject newobj = null;
             switch(_type) {
                 #region INTERACTIVE OBJECTS
-                case TypeObjectType.OBJECT_DOOR: {
+                case TypeObjectType.VisualDoor: {
                         newobj = new VisualTypeObjectDoor2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_ITEM: {
+                case TypeObjectType.VisualItem: {
                         newobj = new VisualTypeObjectItem2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_NPC: {
+                case TypeObjectType.VisualNPC: {
                         newobj = new VisualTypeObjectNPC2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_SIGN: {
+                case TypeObjectType.VisualSign: {
                         newobj = new VisualTypeObjectSign2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_MONSTER: {
+                case TypeObjectType.VisualMonster: {
                         newobj = new VisualTypeObjectMonster2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_SEARCHBOX: {
+                case TypeObjectType.VisualSearchBox: {
                         newobj = new VisualTypeObjectSearchbox2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_SIMPLEGFX: {
+                case TypeObjectType.VisualSimpleGfx2D: {
                         newobj = new VisualTypeObjectSimpleGfx2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
                 #endregion
                 #region SCREENTYPE OBJECTS
-                case TypeObjectType.SCREENTYPE_FIGURINVENTORY: {
+                case TypeObjectType.VisualFigurInventoryScreen: {
                         newobj = new VisualTypeObjectFigurInventoryScreen2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.SCREENTYPE_OBJECTINFORMATION: {
+                case TypeObjectType.VisualObjectInformation: {
                         newobj = new VisualTypeObjectObjectInformation2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_ACTIONBUBBLE: {
+                case TypeObjectType.VisualFigurActionBubble: {
                         newobj = new VisualTypeObjectFigurActionBubble2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
-                case TypeObjectType.SCREENTYPE_FIGURQUESTLOG: {
+                case TypeObjectType.VisualFigurQuestLogScreen: {
                         newobj = new VisualTypeObjectFigurQuestLogScreen2D(_context, _mgr as AdvObjectManager, _context.GuiManager);
                         break;
                     }
-                case TypeObjectType.SCREENTYPE_FIGURJOURNAL: {
+                case TypeObjectType.VisualFigurJournalScreen: {
                         newobj = new VisualTypeObjectFigurJournalScreen2D(_context, _mgr as AdvObjectManager, _context.GuiManager);
                         break;
                     }
-                case TypeObjectType.OBJECT_SKILL_INFORMATION: {
+                case TypeObjectType.VisualSkillInformation: {
                         newobj = new VisualTypeObjectSkillInformation2D(_context, _mgr as AdvObjectManager);
                         break;
                     }
                 #endregion
                 #region STATUS BUTTONS
-                case TypeObjectType.ICON_FIGURINVENTORYSACK: {
+                case TypeObjectType.VisualFigurInventorySackIcon: {
                         newobj = new VisualTypeObjectFigurInventorySackIcon2D(_context, _mgr);
                         break;
                     }
-                case TypeObjectType.ICON_FIGURQUESTLOG: {
+                case TypeObjectType.VisualFigurQuestLogIcon: {
                         newobj = new VisualTypeObjectFigurQuestLogIcon2D(_context, _mgr);
                         break;
                     }
-                case TypeObjectType.ICON_FIGURUMAP: {
+                case TypeObjectType.VisualFigurUMapIcon: {
                         newobj = new VisualTypeObjectFigurUmapIcon2D(_context, _mgr);
                         break;
                     }
-                case TypeObjectType.ICON_FIGURJOURNAL: {
+                case TypeObjectType.VisualFigurJournalIcon: {
                         newobj = new VisualTypeObjectFigurJournalIcon2D(_context, _mgr);
                         break;
                     }

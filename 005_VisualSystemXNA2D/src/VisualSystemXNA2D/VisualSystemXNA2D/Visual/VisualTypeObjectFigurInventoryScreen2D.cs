@@ -586,7 +586,7 @@ namespace VisualSystemXNA2D.Visual
             : base(_visualcontext, _objmgrref)
         {
             // Init member vars.
-            mObjectType = TypeObjectType.FigurInventoryScreen;
+            mObjectType = TypeObjectType.VisualFigurInventoryScreen;
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace VisualSystemXNA2D.Visual
         public VisualTypeObjectFigurInventoryScreen2D(VisualTypeObjectFigurInventoryScreen2D _obj)
             : base(_obj)
         {
-            mObjectType = TypeObjectType.FigurInventoryScreen;
+            mObjectType = TypeObjectType.VisualFigurInventoryScreen;
         }
 
         /// <summary>
@@ -2405,7 +2405,7 @@ namespace VisualSystemXNA2D.Visual
 
             if (showItem is AdvObjectItemWaffe)
             {
-                var bmp = showItem.ObjectMgrReference.AdvWorldRef.AdvSystem.TypeMgr.CreateNewVisualTypeObject(TypeObjectType.WeaponInfoScreen) as VisualTypeObjectWeaponInfo;
+                var bmp = showItem.ObjectMgrReference.AdvWorldRef.AdvSystem.TypeMgr.CreateNewVisualTypeObject(TypeObjectType.VisualWeaponInfo) as VisualTypeObjectWeaponInfo;
                 bmp.Initialize(showItem, showItem.Token);
                 bmp.RenderGfx();
 
@@ -2415,7 +2415,7 @@ namespace VisualSystemXNA2D.Visual
             }
             else if (showItem is AdvObjectItemRustung)
             {
-                var bmp = showItem.ObjectMgrReference.AdvWorldRef.AdvSystem.TypeMgr.CreateNewVisualTypeObject(TypeObjectType.ArmorInfoScreen) as VisualTypeObjectArmorInfo;
+                var bmp = showItem.ObjectMgrReference.AdvWorldRef.AdvSystem.TypeMgr.CreateNewVisualTypeObject(TypeObjectType.VisualArmorInfo) as VisualTypeObjectArmorInfo;
                 bmp.Initialize(showItem, showItem.Token);
                 bmp.RenderGfx();
 
