@@ -4,7 +4,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Phase.NET.Base;
 
-namespace ObneZa.CodeUtils
+namespace CodeUtils
 {
 	/// <summary>
 	/// Reads and writes objects as XML files with the XmlSerializer
