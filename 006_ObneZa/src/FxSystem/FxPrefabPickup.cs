@@ -8,7 +8,6 @@ using System.ComponentModel;
 using ObneZa.Visual2D;
 using ObneZa.AdvObjects;
 using ObneZa.FxSystem;
-using Phase.NET.Base.Baselib;
 
 namespace ObneZa.FxSystem
 {

@@ -1,4 +1,3 @@
-using Phase.NET.Base.Baselib ;
 using Phase.NET.GfxBase ;
 using Phase.NET.Modules ;
 

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Phase.NET.Base;
-using Phase.NET.GfxApp;
 using Phase.NET.GfxBase;
 using Phase.NET.Modules;
-using Phase.NET.GfxGui;
-using Phase.NET.GfxRendering;
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;

@@ -3,7 +3,6 @@ using Phase.NET;
 using Phase.NET.Base;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
-using Phase.NET.System.Win;
 
 /// ************************************************************************************************************************
 /// Wanderers Amazing Ignorant Quest

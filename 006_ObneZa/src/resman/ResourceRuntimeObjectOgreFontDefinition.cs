@@ -1,6 +1,5 @@
 using System;
 using Phase.NET.GfxBase;
-using Phase.NET.GfxBase.GfxText;
 
 /// ************************************************************************************************************************
 /// Wanderers Amazing Ignorant Quest

@@ -9,7 +9,6 @@ using Phase.NET.Modules;
 using ObneZa.AdvType;
 using ObneZa.AdvObjects;
 using Phase.NET.Base;
-using Phase.NET.CollisionSys;
 
 namespace ObneZa.FxSystem
 {

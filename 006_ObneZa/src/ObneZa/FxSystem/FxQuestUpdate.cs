@@ -6,7 +6,6 @@ using ObneZa.Defines;
 using Phase.NET.GfxBase;
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using ObneZa.libfunc.TextManager;
 
 namespace ObneZa.FxSystem
 {

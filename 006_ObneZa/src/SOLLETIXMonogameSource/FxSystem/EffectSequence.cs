@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Phase.NET.GfxBase;
-using Phase.NET.Base.Baselib;
-using Phase.NET.Timerun;
-using Phase.NET.Base.Structs.NamedTypes;
 using ObneZa.Interfaces;
 using ObneZa.Defines;
 

@@ -2,15 +2,11 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using Phase.NET.GfxBase;
-using Phase.NET.Base.Baselib;
+using static Phase.NET.Base.Baselib;
 using Phase.NET.Modules;
-using Phase.NET.Timerun;
-using Phase.NET.Base.Structs.NamedTypes;
 using ObneZa.Interfaces;
 using ObneZa.Defines;
 
-using Phase.NET.Interfaces.SettingsGui;
-using Phase.NET.Interfaces.Settings;
 
 namespace ObneZa.FxSystem
 {

@@ -14,8 +14,6 @@ using ObneZa.FxSystem;
 using ObneZa.Defines;
 
 using ObneZa.AdvObjects;
-using ObneZa.Shared;
-using ObneZa.AdvItems;
 
 namespace ObneZa.FxSystem
 {

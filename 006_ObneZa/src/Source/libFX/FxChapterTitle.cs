@@ -2,19 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Phase.NET.Base.Baselib;
-using Phase.NET.Timerun;
-using Phase.NET.Base.Structs.NamedTypes;
 using Phase.NET.Modules;
 using ObneZa;
 using ObneZa.Defines;
 using ObneZa.FxSystem;
 using ObneZa.Interfaces;
-using ObneZa.Storage3;
 using ObneZa.libfunc;
 
-using Phase.NET.Interfaces.SettingsGui;
-using Phase.NET.Interfaces.Settings;
 using Phase.NET.GfxBase;
 
 namespace ObneZa.FxSystem

@@ -5,7 +5,6 @@ namespace ObneZa.res
 	
 	using Phase.NET;
 	using Phase.NET.Base;
-	using PhaseNETXml;
 	using Phase.NET.GfxBase;
 	
 	

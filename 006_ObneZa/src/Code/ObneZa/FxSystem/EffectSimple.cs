@@ -1,6 +1,5 @@
 namespace ObneZa.FxSystem
 {
-    using Phase.NET.CoreGfx;
     using Phase.NET.GfxBase;
     using Phase.NET.Modules;
     using System;

@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.Xml.Serialization;
 using Phase.NET.Modules;
 using ObneZa.AdvObjects;
-using ObneZa.AdvWorld;
 
 namespace ObneZa.FxSystem
 {

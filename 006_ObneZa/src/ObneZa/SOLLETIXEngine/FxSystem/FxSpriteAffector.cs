@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.Xml.Serialization;
 using Phase.NET.GfxBase;
 using ObneZa.AdvObjects;
-using ObneZa.AdvWorld;
 using ObneZa.Visual2D;
 
 namespace ObneZa.FxSystem

@@ -1,8 +1,6 @@
 using ObneZa.AdvSys;
 using Phase.NET.Base;
-using ObneZa.GfxEngine;
 using Phase.NET.GfxBase;
-using Phase.NET.GfxBase.Base;
 
 namespace ObneZa.res
 {

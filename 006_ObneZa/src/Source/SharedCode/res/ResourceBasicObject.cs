@@ -1,6 +1,4 @@
-using ObneZa.DataParse;
 using Phase.NET.Base;
-using ObneZa.libfiles;
 
 namespace ObneZa.res
 {

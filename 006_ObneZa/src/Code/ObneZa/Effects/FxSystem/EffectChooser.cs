@@ -1,6 +1,6 @@
 namespace ObneZa.FxSystem
 {
-    using Phase.NET.Base.Baselib;
+    using static Phase.NET.Base.Baselib;
     using Phase.NET.GfxBase;
     using System;
     using System.Runtime.CompilerServices;

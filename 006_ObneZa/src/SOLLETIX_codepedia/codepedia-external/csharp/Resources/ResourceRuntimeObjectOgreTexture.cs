@@ -1,5 +1,4 @@
 using Phase.NET.Base;
-using Phase.NET.Base.XMLExchange;
 
 ///\file ResourceRuntimeObjectOgreTexture.cs
 

@@ -6,10 +6,7 @@ using ObneZa.AdvType;
 using ObneZa.AdvObjects;
 using Phase.NET.Base; 
 using Phase.NET.Modules;
-using Phase.NET.Loaders;
 using Phase.NET.GfxBase;
-using Phase.NET.GfxMap;
-using Phase.NET.Managers;         
 using ObneZa.AdvSys;
 using Phase.NET.Affectors;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using ObneZa.FxSystem.FxPrefabs;
 using Phase.NET.Base;
 using Phase.NET.Modules;
 
