@@ -145,6 +145,14 @@ namespace ObneZa.FxSystem
         }
 
         /// <summary>
+        /// Create a copy of the effect of the specified token with its own parameters and add it to the effect queue.
+        /// </summary>
+        public Effect QueueEffect(string _token)
+        {
+            return QueueEffect(_token, null);
+        }
+
+        /// <summary>
         /// Create a copy of the specified effect of the effects store.
         /// </summary>
         /// <param name="_token"></param>

@@ -6,6 +6,7 @@ using ObneZa.Defines;
 using Phase.NET.GfxBase;
 using Phase.NET.Base;
 using Phase.NET.Modules;
+using static ObneZa.libfunc.TextManager;
 
 namespace ObneZa.FxSystem
 {
