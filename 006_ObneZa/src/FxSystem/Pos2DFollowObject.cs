@@ -74,6 +74,14 @@ namespace ObneZa.FxSystem
 
 		#region CTOR
 		/// <summary>
+		/// construct a follower without followee, as the XmlSerializer of EffectStore needs it.
+		/// </summary>
+		public Pos2DFollowObject()
+			: this(0f, 0f, null)
+		{
+		}
+
+		/// <summary>
 		/// construct a follower of the object _followeeToken.
 		/// </summary>
 		/// <param name="_predelay">Time before following</param>

@@ -27,9 +27,10 @@ namespace ObneZa.FxSystem
         private eTimeMode mTimeMode;
 
         /// <summary>
-        /// Constructor for the serializers.
+        /// Constructor for the XmlSerializer; the owner sets the parents of the added effects itself.
         /// </summary>
         public EffectList()
+            : this(null)
         {
         }
 
