@@ -209,7 +209,7 @@ namespace ObneZa.AdvObjects
             // process room
             base.Process(_actualtimer, _frameTime);
 
-            if (mProcessTimerInterval.CheckProcessTimerIntervalAndReset(_actualtimer) == false)
+            if (mProcessTimerInterval.CheckProcessTimerIntervalAndReset(_actualtimer) == 0)
                 return;
 
             // Process Room specific things ..
