@@ -374,17 +374,13 @@ namespace ObneZa.AdvObjects
         }
 
         /// <summary>
-        /// Called on every game tick: processes the modifiers inside this object.
+        /// Called on every game tick (independent of the process interval): an object whose life time is over gets deleted.
         /// </summary>
         public virtual void ProcessGameTick(int _actualtimer)
         {
-            foreach (ObjectBase obj in mContainer.ContainerList.ToArray())
+            if (!mDeleteMark && !mLifeTime.CheckAlive(_actualtimer))
             {
-                AdvObject advobj = obj as AdvObject;
-                if (advobj != null && advobj.mActive && advobj.CheckIsThisObjectAModifier())
-                {
-                    advobj.ProcessGameTick(_actualtimer);
-                }
+                mObjectMgrReference.MarkObjectForDelete(this);
             }
         }
 
@@ -442,12 +438,14 @@ namespace ObneZa.AdvObjects
         }
 
         /// <summary>
-        /// Receives a message from another object.
+        /// Receives a message from an object this object created (or is linked to):
+        /// the object got destroyed or was taken into a container, so it is not in the world anymore.
         /// </summary>
         public virtual void MessageFromObject(AdvObject _sender, ObjectMessageType _msg)
         {
             switch (_msg)
             {
+                case ObjectMessageType.InsideContainer:
                 case ObjectMessageType.Destroy:
                     if (mObjectLink.LinkedObject == _sender)
                     {
@@ -456,20 +454,22 @@ namespace ObneZa.AdvObjects
                     mCollisionActual.Remove(_sender);
                     mCollisionPartners.Remove(_sender);
                     break;
-                case ObjectMessageType.InsideContainer:
-                    _sender.SetPosition(mPositionToken, mRoomPos.XPos, mRoomPos.YPos, mRoomPos.ZPos);
-                    break;
             }
         }
 
+        /// <summary>
+        /// The object was taken into a container (not a room): its creator gets informed.
+        /// </summary>
         protected override void MovedInsideContainer(ObjectBase _obj)
         {
             base.MovedInsideContainer(_obj);
 
-            AdvObject parent = _obj as AdvObject;
-            if (parent != null)
+            if (_obj is AdvObjectRoom)
+                return;
+
+            if (mCreatorObjectLink.CheckLinkActive())
             {
-                parent.MessageFromObject(this, ObjectMessageType.InsideContainer);
+                mCreatorObjectLink.LinkedObject.MessageFromObject(this, ObjectMessageType.InsideContainer);
             }
         }
 
