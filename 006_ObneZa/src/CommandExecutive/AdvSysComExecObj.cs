@@ -1,3 +1,5 @@
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
 namespace ObneZa.comexec
 {
 

@@ -8,6 +8,8 @@ namespace ObneZa.Storyengine
 	using Phase.NET.Modules;
 	using Phase.NET.GfxBase;
 	using ObneZa.libfunc;
+	using ObneZa.Visual;
+	using ObneZa.Visual2D;
 
 	/// <summary>
 	/// wrapper construct for the info window GUIscreen; Now requires a reference to itself and a VisualManagerContext for rendering.

@@ -5,6 +5,7 @@ namespace ObneZa.Storyengine
 	using System.IO;
 	using System.Collections.Generic;
 	using System.Text;
+	using ObneZa.libfunc;
 
 	/// <summary>
 	/// A list of sentences. A story consists of multiple sentences, some of them with graphics.
