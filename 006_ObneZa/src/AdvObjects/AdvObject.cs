@@ -1007,6 +1007,18 @@ namespace ObneZa.AdvObjects
             MarkAsContextObject();
             return mObjectMgrReference.AdvWorldRef.VisDefaultContextRef.Director.QueueEffect(_effect);
         }
+
+        public Effect PlayEffect(Effect _effect, string _effectName)
+        {
+            VisualTypeEffectGeneric fxvisual = FindVisualOfType<VisualTypeEffectGeneric>();
+            if (fxvisual != null)
+            {
+                return fxvisual.PlayEffect(_effect, _effectName);
+            }
+
+            MarkAsContextObject();
+            return mObjectMgrReference.AdvWorldRef.VisDefaultContextRef.Director.QueueEffect(_effect, _effectName);
+        }
         #endregion
 
         #region --- debug ---

@@ -93,7 +93,7 @@ namespace ObneZa.Storyengine
 
 
 			mTextImage = new StaticImage(r);
-			mTextImage.ScaleMode = StaticImage.Scale.Clip;
+			mTextImage.ScaleMode = StaticImage.Scale.DontScale;
 
 			mWindow.AddChild(mTextImage);
 			UpdateText();

@@ -41,7 +41,7 @@ namespace ObneZa.AI.Goals
               if ((double) advObjectAiControlled.LifeValue.PercentageFull() < 80.0)
               {
                 AdvSysComExecObjectAddModifierFromTemplateToObject _cex = new AdvSysComExecObjectAddModifierFromTemplateToObject(advObjectAiControlled, this.mOwner, "TMPL_999_MOD_OFFICER_HEALBUFF", "AI_OFFICER_HEAL");
-                this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObject) _cex);
+                this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObj) _cex);
               }
             }
           }

@@ -20,10 +20,10 @@ namespace ObneZa.AI.Goals
           if (advObjectMonster != null && (double) advObjectMonster.LifeValue.PercentageFull() >= 30.0)
           {
             int _delta = (int) (advObjectMonster.LifeValue.LifePoints * 0.5f);
-            ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject _cex1 = new ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject((ObneZa.AdvSys.ObjectBase) this.mOwner, AdvObjectModifier.LifetimeType.Period, 1000, _delta, true);
-            this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObject) _cex1);
-            ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject _cex2 = new ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject((ObneZa.AdvSys.ObjectBase) advObjectMonster, AdvObjectModifier.LifetimeType.Period, 1000, -_delta, true);
-            this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObject) _cex2);
+            ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject _cex1 = new ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject(this.mOwner, AdvObjectModifier.LifetimeType.Period, 1000, _delta, true);
+            this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObj) _cex1);
+            ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject _cex2 = new ObneZa.comexec.AdvSysComExecObjectAddLivingChangeToObject(advObjectMonster, AdvObjectModifier.LifetimeType.Period, 1000, -_delta, true);
+            this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObj) _cex2);
             this.mOwner.Midenor_StartCombatRound(0);
             this.mState = Goal.State.Completed;
             return;

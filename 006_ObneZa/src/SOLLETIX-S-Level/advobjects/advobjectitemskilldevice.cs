@@ -216,7 +216,7 @@ namespace ObneZa.AdvObjects
     /// <returns></returns>
     public bool IsActiveSkill()
     {
-      if(this.SkillData.SkillUsageValue != AdvSkillManager.SkillUsage.Stationary) 
+      if(this.SkillData.SkillUsageValue != AdvSkillManager.SkillUsage.Active) 
       {
         return false;
       }

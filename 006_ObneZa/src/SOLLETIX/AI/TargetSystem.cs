@@ -76,7 +76,7 @@ namespace ObneZa.AI
 				if (weapon != null)
 				{
 					if (mOwner.ObjectMgrReference.AdvWorldRef.AdvSystem.SysData.mCombatUseMidenor &&
-						weapon.mFireMode != AdvObjectItemWaffe.FireModes.OneShotPress)
+						weapon.mFireMode != AdvObjectItemWaffe.FireMode.OneShotPress)
 					{
 						if (!mWeaponWarnSent)
 						{

@@ -156,7 +156,7 @@ namespace ObneZa.Storyengine
             area.Height -= 128;
 
             this.mTextImage = new StaticImage(area);
-            this.mTextImage.ScaleMode = StaticImage.Scale.ScaleInside;
+            this.mTextImage.ScaleMode = StaticImage.Scale.ScaleToFit;
 
             // Zeigt die Zeilen über dem Hintergund
             this.mTextLines = new ListBox(area);

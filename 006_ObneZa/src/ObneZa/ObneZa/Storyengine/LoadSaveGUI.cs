@@ -107,7 +107,7 @@ namespace ObneZa.Storyengine
 			rcText.Y = 40;
 			rcText.Height -= 128;
 			mTextImage = new StaticImage(rcText);
-			mTextImage.ScaleMode = StaticImage.Scale.PreserveAspectRatio;
+			mTextImage.ScaleMode = StaticImage.Scale.ScaleToFit;
 			mWindow.AddChild(mTextImage);
 
 			// set text

@@ -1,5 +1,6 @@
 using System;
 using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
 using ObneZa.AI;
 using Phase.NET.Modules;
 
