@@ -39,7 +39,27 @@ namespace Phase.NET.GfxBase
         Menu                = 800,
         GameInfo            = 900,
 
-        Foreground          = 1000
+        Foreground          = 1000,
+
+        Horizon             = Background,
+        TileLayerTwo        = RoomInterieur,
+        GameProps           = RoomInterieur,
+        Default             = RoomInterieur,
+        Foreground4         = RoomForeground,
+        Character           = PlayerFigur,
+        IconsOverlay        = PlayerFigurDisplay,
+        Layer700Player      = Items,
+        ITEM_TACKER         = Items,
+        TACKERVISUAL        = Items,
+        Tt_3                = Items,
+        TackerItemSymbols   = Items,
+        Hud_1               = GameDisplay,
+        WorldGfx2           = GameDisplay,
+        GUI                 = Menu,
+        Statistic           = GameInfo,
+        GAME_ROOM_STATUS_1  = GameInfo,
+        GAME_ROOM_STATUS_2  = GameInfo + 1,
+        OnTopOfOnTop        = Foreground + 100
     }
 
     /// <summary>
@@ -60,6 +80,16 @@ namespace Phase.NET.GfxBase
         Left = TopLeft,
         MiddleLeft = LeftCenter,
         MiddleRight = RightCenter,
+        Right = TopRight,
+        eLeft = TopLeft,
+        LeftTop = TopLeft,
+        LeftTopText = TopLeft,
+        CenterH = TopCenter,
+        VCenter = LeftCenter,
+        RightV = RightCenter,
+        Centered = Center,
+        CenterMiddle = Center,
+        CenterV = Center,
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace ObneZa.Visual2D
 {
+    using Phase.NET.Base;
     using Phase.NET.GfxBase;
     using Phase.NET.Modules;
     using System.Runtime.CompilerServices;

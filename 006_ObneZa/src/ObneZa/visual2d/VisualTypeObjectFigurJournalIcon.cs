@@ -60,7 +60,7 @@ namespace ObneZa.Visual2D
 
         protected void onInvisibleButton_EventMouseButtonClick()
         {
-            mReferenceFigur.ToggleJournal();
+            mReferenceFigur.ToggleJournal(null);
         }
     } // class
 } // namespace

@@ -137,7 +137,7 @@ namespace ObneZa.questengine
             mWindow.AddChild(mQuestProgress);
 
             mQuestDescription = new StaticImage(296, 104, 320, 312);
-            mQuestDescription.ScaleMode = StaticImage.Scale.Fit;
+            mQuestDescription.ScaleMode = StaticImage.Scale.ScaleToFit;
             mWindow.AddChild(mQuestDescription);
 
             mActiveQuestsButton = new Button(40, 424, 128, 32);
@@ -157,7 +157,7 @@ namespace ObneZa.questengine
             closeButton.Activated += new ActivatedHandler(CloseButtonClicked);
             mWindow.AddChild(closeButton);
 
-            ButtonClicked(new ActivatedEventData(mActiveQuestsButton, EventKey.Left));
+            ButtonClicked(new ActivatedEventData(mActiveQuestsButton, EventKey.Enter));
 
             mQuestList.ItemSelected += new SelectionChangedHandler(QuestList_ChangeSelection);
             mActiveQuestsButton.Activated += new ActivatedHandler(ButtonClicked);
@@ -391,14 +391,14 @@ namespace ObneZa.questengine
                 case InputAction.TurnLeft:
                     if (_subaction == InputSubAction.Inactive)
                     {
-                        ButtonClicked(new ActivatedEventData(mActiveQuestsButton, EventKey.Left));
+                        ButtonClicked(new ActivatedEventData(mActiveQuestsButton, EventKey.Enter));
                     }
                     return true;
 
                 case InputAction.TurnRight:
                     if (_subaction == InputSubAction.Inactive)
                     {
-                        ButtonClicked(new ActivatedEventData(mSolvedQuestsButton, EventKey.Left));
+                        ButtonClicked(new ActivatedEventData(mSolvedQuestsButton, EventKey.Enter));
                     }
                     return true;
 
