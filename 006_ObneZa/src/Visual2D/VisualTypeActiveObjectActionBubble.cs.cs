@@ -217,7 +217,7 @@ namespace ObneZa.Visual2D
             #region don't show in-fight actions
             if ((lUseObject is AdvObjectLiving))
             {
-                if (((lUseObject as AdvObjectLiving).LivingStateValue) != AdvObjectLiving.ObjectLivingStateValue.Alive)
+                if (((lUseObject as AdvObjectLiving).LivingStateValue) != AdvObjectLiving.LivingState.Living)
                 {
                     return;
                 }

@@ -5,6 +5,7 @@ using Phase.NET.GfxBase;
 using Phase.NET.Modules;
 
 using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
 using ObneZa.AdvType;
 using ObneZa.Visual;
 

@@ -4,6 +4,7 @@ using ObneZa.AdvSys;
 using Phase.NET.Modules;
 using Phase.NET.GfxBase;
 using ObneZa.libfunc;
+using ObneZa.Visual;
 using System.Xml.Serialization;
 using System.Drawing.Design;
 using Phase.NET.Base;
@@ -46,7 +47,7 @@ namespace ObneZa.Visual3DOgre
         {
             TypeObjectManager type_obj_mgr_ref = _ObjectMgrReference as TypeObjectManager;
 
-            VisualContext context = null;
+            VisualManagerContext context = null;
             if (type_obj_mgr_ref != null)
             {
                 context = type_obj_mgr_ref.VisualContextDefaultRef;

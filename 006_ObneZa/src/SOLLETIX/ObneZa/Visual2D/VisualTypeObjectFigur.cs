@@ -188,7 +188,7 @@ namespace ObneZa.Visual2D
 			mDamageFx = new EffectParallelizer();
 
 			// blutfleck
-			FxBitmap2D tFxBitmap = new FxBitmap2D(0f, 1.2f, VisualContext.ResMan.GetBitmap2D("RES_FX_BLUTFLECK"));
+			FxBitmap2D tFxBitmap = new FxBitmap2D(0f, 1.2f, VisualContext.ResMan.GetBitmap2D("RES_FX_BLUTFLECK"), 0f, 0f);
 			tFxBitmap.Rotation = (float)(Baselib.Zufall.NextDouble() * Math.PI * 2);
 			tFxBitmap.ScaleX = tFxBitmap.ScaleY = (((float)Baselib.Zufall.NextDouble()) * 0.7f + 0.5f);
 			tFxBitmap.AddAlphaAnimator(tFxBitmap.TimeOut - 0.3f, 0.3f, 1f, 0f);

@@ -163,7 +163,7 @@ namespace ObneZa.Visual2D
         {
             TypeObjectManager mgr = _mObjectMgrReference as TypeObjectManager;
 
-            TypeObjectBase original = mgr.CreateNewVisualTypeObject(
+            VisualTypeObject original = mgr.CreateNewVisualTypeObject(
                 TypeObjectType.VisualArmorInfo);
             return original;
         }

@@ -77,7 +77,7 @@ namespace ObneZa.Visual2D
                     if (_obj is AdvObjectItem)
                     {
                         if (((AdvObject)_obj).mIsCreatedByResultScript ||
-                           ((AdvObjectItem)_obj).mSeltenheit >= ITEM_SELTENHEIT.ST_MAGIC)
+                           ((AdvObjectItem)_obj).mSeltenheit >= Seltenheit.SeltenType.Uncommen)
                         {
                             mNewItemQueue.Add(_obj as AdvObjectItem);
                         }
@@ -309,7 +309,7 @@ namespace ObneZa.Visual2D
         {
             TypeObjectManager mgr = _mObjectMgrReference as TypeObjectManager;
 
-            TypeObjectBase original = mgr.CreateNewVisualTypeObject(
+            VisualTypeObject original = mgr.CreateNewVisualTypeObject(
                 TypeObjectType.VisualFigurInventorySackIcon);
             return original;
         }
