@@ -164,8 +164,8 @@ public class AdvObjectSign : AdvObjectGame
 
 			break;
 		}
-		case AdvObjectManager.AdvObjectType.Rustung:
-		case AdvObjectManager.AdvObjectType.Waffe:
+		case AdvObjectManager.AdvObjectType.ItemRustung:
+		case AdvObjectManager.AdvObjectType.ItemWaffe:
 		{
 
 			break;

@@ -37,7 +37,7 @@ public class TextLine {
 		mScreenPos=new Position2D<int>(-1,-1);
 		mFadeOutActive=false;
 		mFadeOutStaySolidTime=0;
-		mObjectLayer=GameLayer.ONTOP;
+		mObjectLayer=GameLayer.Foreground;
 	}
 
 	public TextLine(String _txt,IBitmapFont _font,ColorHDR _color,GameLayer _layer) {

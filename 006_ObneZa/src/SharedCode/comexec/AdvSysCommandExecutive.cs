@@ -1505,7 +1505,7 @@ namespace ObneZa.comexec
             text.Text = _text;
             text.Font = mAdvWorld.VisDefaultContextRef.TextMgr.GetFont(TextManager.FontType.BigFont);
             text.Color = ColorHDR.White;
-            text.Layer = GfxBase.GameLayer.BoxBigMessage;
+            text.Layer = GfxBase.GameLayer.Foreground;
             text.X = (((GfxBase.IBitmap2D) mAdvWorld.VisDefaultContextRef.GfxSys.Screen).Width - text.Font.GetStringArea(text.Text).X) / 2;
             text.Y = (((GfxBase.IBitmap2D) mAdvWorld.VisDefaultContextRef.GfxSys.Screen).Height - text.Font.FontHeight) /2 - 140;
 

@@ -250,7 +250,7 @@ namespace ObneZa.AdvSys
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.DialogNew] = "RES_ICON_STATUS_DIALOGNEW";
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.DialogOld] = "RES_ICON_STATUS_DIALOGOLD";
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.Quest] = "RES_ICON_STATUS_QUEST";
-            mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.SearchBoxDone] = "RES_ICON_STATUS_SEARCHBOXDONE";
+            mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.SearchboxDone] = "RES_ICON_STATUS_SEARCHBOXDONE";
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.Shop] = "RES_ICON_STATUS_SHOP";
 
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.Aggro] = "RES_ICON_STATUS_AGGRO";
@@ -264,7 +264,7 @@ namespace ObneZa.AdvSys
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.Ray] = "RES_ICON_STATUS_RAY";
 			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.Spectral] = "RES_ICON_STATUS_SPECTRAL";
 
-			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.BlockedBossFight] = "RES_ICON_STATUS_BLOCKED_BOSSFIGHT";
+			mStatusSpriteToken[(int)VisualTypeObjectStatusIconLine.ObjectStatus.BlockedBossfight] = "RES_ICON_STATUS_BLOCKED_BOSSFIGHT";
 		
 
 

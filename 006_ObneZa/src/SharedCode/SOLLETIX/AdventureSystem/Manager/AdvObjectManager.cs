@@ -700,7 +700,7 @@ namespace ObneZa.AdvSys
 
         public AdvObjectRoom GetStartRoom()
         {
-            return GetRoomForToken(AdvSysMgr.GetStartRoomToken());
+            return GetRoomForToken(AdvSystem.AdvSysMgr.GetStartRoomToken());
         }
 
         public AdvObjectRoom GetRoomForToken(string _token)
