@@ -19,7 +19,7 @@ namespace ObneZa.FxSystem
     {
     }
 
-    public FxFullscreenFade(float _predelay, float _time, float _startVal, float _endVal, bool _stayAtEnd)
+    public FxFullscreenFade(float _predelay, float _time, float _startVal, float _endVal, bool _stayAtEnd = false)
     {
       this.PreDelay = _predelay;
       if (!_stayAtEnd)

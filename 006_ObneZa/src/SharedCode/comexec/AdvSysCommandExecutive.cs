@@ -15,6 +15,7 @@ using ObneZa.AI;
 using ObneZa.misc;
 using static Phase.NET.Base.Baselib;
 using GfxBase = Phase.NET.GfxBase;
+using PlacementZone = ObneZa.libfunc.ScreenAutoPlacement.PlacementZone;
 using ObneZa.effect;
 using ObneZa.combineengine;
 using ObneZa.questengine;
@@ -1441,7 +1442,7 @@ namespace ObneZa.comexec
         {
             AdvObjectAIControlled obj;
             switch (_targetType) {
-                case SwitchAIProfileResult.Target.ByToken:
+                case SwitchAIProfileResult.Target.SingleTarget:
                     obj = (mAdvWorld.AdvObjectMgr.GetAdvObject(_targetToken) as AdvObjectAIControlled);
                     if (obj == null) {
                         BLLog.DefaultLogsys.LogWarning("SwitchAIProfile: object with token " + _targetToken + " not found or not an AI object");
@@ -1454,8 +1455,8 @@ namespace ObneZa.comexec
                     if (room == null) {
                         BLLog.DefaultLogsys.LogWarning("SwitchAIProfile: object with token " + _targetToken + " not found or not an room");
                     } else {
-                        foreach (ObjectBase obj2 in room.Container.ContainerList) {
-                            AdvObjectMonster mon = obj2 as AdvObjectMonster;
+                        foreach (ObjectBase cobj in room.Container.ContainerList) {
+                            AdvObjectMonster mon = cobj as AdvObjectMonster;
                             if (mon != null) {
                                 mon.AIProfileSelector.ActiveAIProfile = _newProfile;
                             }

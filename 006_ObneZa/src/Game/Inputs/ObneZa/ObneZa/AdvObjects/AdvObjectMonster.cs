@@ -54,6 +54,7 @@ namespace ObneZa.AdvObjects
 
         public string mDropDroplistToken;
         public string mDropAlwaysDroplistToken;
+        public AdvReward mReward;                                        // optional reward given to the killer (spawned monsters)
 
         private string mHitGfxToken;                   // this effect is a bit(!!) FX info - it's reference is only used by the lightdetection for finding the right position to start the FXanimation
         private LifecycleStep mLifecycle;                               // monster has a lifecycle from creation to death, on which it's process function depends
@@ -121,6 +122,7 @@ namespace ObneZa.AdvObjects
             mCollisionLifeDrain = new KampfInfoData(); 
             mDropDroplistToken = null;
             mDropAlwaysDroplistToken = null;
+            mReward = null;
             // ------------
             AiEnabled = true;
             // ------------
@@ -146,6 +148,7 @@ namespace ObneZa.AdvObjects
             mHitGfxToken = _obj.mHitGfxToken; 
             mDropDroplistToken = _obj.mDropDroplistToken;
             mDropAlwaysDroplistToken = _obj.mDropAlwaysDroplistToken;
+            mReward = (_obj.mReward != null) ? _obj.mReward.CopyMe() : null;
             // ------------
             AiEnabled = true;
             // ------------
