@@ -355,7 +355,7 @@ namespace ObneZa.AdvSys
                 ObjectBase newObject = currentDataObj.CreateOriginalObject(this);
                 if (newObject == null)
                 {
-                    mParseLogFile.LogWarning("Could not create object {0} for register.", currentDataObj.Token);
+                    mParseLogFile.LogWarning(string.Format("Could not create object {0} for register.", currentDataObj.Token));
                 }
                 else
                 {
@@ -372,7 +372,7 @@ namespace ObneZa.AdvSys
 
                 if (currentObject == null)
                 {
-                    mParseLogFile.LogWarning("Could not relocate object {0}.", currentDataObj.Token);
+                    mParseLogFile.LogWarning(string.Format("Could not relocate object {0}.", currentDataObj.Token));
                 }
                 else
                 {

@@ -2,6 +2,7 @@ namespace ObneZa.combineengine
 {
     public enum CombineResultType
     {
+        AddDialog,
         ChangeCombineID,
         ChangeRoom,
         CopyPosition,

@@ -1,0 +1,30 @@
+using System;
+using ObneZa.AdvType;
+using ObneZa.AdvSys;
+using ObneZa.Visual;
+
+namespace ObneZa.Visual3DOgre
+{
+    [Serializable()]
+    public class VisualTypeObject3DOgreKeyData : VisualTypeObject3DOgreStaticStandardData
+    {
+        // /////////////////////////////////////////////////////////////////////////////
+        // constructor
+        // /////////////////////////////////////////////////////////////////////////////
+        public VisualTypeObject3DOgreKeyData()
+            : base()
+        {
+            mObjectType = TypeObjectType.Visual3DOgreKey;
+        }
+
+
+        // /////////////////////////////////////////////////////////////////////////////
+        // 
+        // /////////////////////////////////////////////////////////////////////////////
+        public override ObjectBase CreateOriginalObject(ObjectBaseManager _ObjectMgrReference)
+        {
+            TypeObjectManager type_obj_mgr_ref = _ObjectMgrReference as TypeObjectManager;
+            return type_obj_mgr_ref.CreateNewVisualTypeObject(TypeObjectType.Visual3DOgreKey);
+        }
+    }
+}
