@@ -6,6 +6,7 @@ namespace ObneZa.Storyengine
 	using System.Collections.Generic;
 	using System.Text;
 	using ObneZa.libfunc;
+	using ObneZa.res;
 
 	/// <summary>
 	/// A list of sentences. A story consists of multiple sentences, some of them with graphics.
