@@ -15,6 +15,7 @@ using ObneZa.AI;
 using ObneZa.misc;
 using static Phase.NET.Base.Baselib;
 using GfxBase = Phase.NET.GfxBase;
+using PlacementZone = ObneZa.libfunc.ScreenAutoPlacement.PlacementZone;
 using ObneZa.effect;
 using ObneZa.combineengine;
 using ObneZa.questengine;
@@ -1441,7 +1442,7 @@ namespace ObneZa.comexec
         {
             AdvObjectAIControlled obj;
             switch (_targetType) {
-                case SwitchAIProfileResult.Target.ByToken:
+                case SwitchAIProfileResult.Target.SingleTarget:
                     obj = (mAdvWorld.AdvObjectMgr.GetAdvObject(_targetToken) as AdvObjectAIControlled);
                     if (obj == null) {
                         BLLog.DefaultLogsys.LogWarning("SwitchAIProfile: object with token " + _targetToken + " not found or not an AI object");
@@ -1454,8 +1455,8 @@ namespace ObneZa.comexec
                     if (room == null) {
                         BLLog.DefaultLogsys.LogWarning("SwitchAIProfile: object with token " + _targetToken + " not found or not an room");
                     } else {
-                        foreach (ObjectBase obj2 in room.Container.ContainerList) {
-                            AdvObjectMonster mon = obj2 as AdvObjectMonster;
+                        foreach (ObjectBase cobj in room.Container.ContainerList) {
+                            AdvObjectMonster mon = cobj as AdvObjectMonster;
                             if (mon != null) {
                                 mon.AIProfileSelector.ActiveAIProfile = _newProfile;
                             }
@@ -1505,7 +1506,7 @@ namespace ObneZa.comexec
             text.Text = _text;
             text.Font = mAdvWorld.VisDefaultContextRef.TextMgr.GetFont(TextManager.FontType.BigFont);
             text.Color = ColorHDR.White;
-            text.Layer = GfxBase.GameLayer.BoxBigMessage;
+            text.Layer = GfxBase.GameLayer.Foreground;
             text.X = (((GfxBase.IBitmap2D) mAdvWorld.VisDefaultContextRef.GfxSys.Screen).Width - text.Font.GetStringArea(text.Text).X) / 2;
             text.Y = (((GfxBase.IBitmap2D) mAdvWorld.VisDefaultContextRef.GfxSys.Screen).Height - text.Font.FontHeight) /2 - 140;
 
