@@ -1,12 +1,7 @@
 using System.Drawing;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using OgreCS;
 using Phase.NET.Modules;
 
 namespace TELNEREX.Core

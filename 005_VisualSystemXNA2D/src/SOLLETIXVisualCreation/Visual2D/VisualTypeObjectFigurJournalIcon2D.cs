@@ -5,11 +5,9 @@ using ObneZa.Visual;
 using ObneZa;
 using ObneZa.Visual2D;
 using ObneZa.AdvSys;
-using ObneZa.AsyncStuff;
 
 using Phase.NET.Base;
 using Phase.NET.Modules;
-using Phase.NET.Math;
 using ObneZa.AdvObjects;
 using Phase.NET.GUI;
 

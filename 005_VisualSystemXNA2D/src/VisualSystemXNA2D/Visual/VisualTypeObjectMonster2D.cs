@@ -9,7 +9,6 @@ using Phase.NET.GUI.Helper;
 using Phase.NET.GfxBase;
 using ObneZa.AdvSys;
 using ObneZa.AI;
-using ObneZa.AdvSys.AdvObjectSystem;
 using static ObneZa.libfunc.CombatUseSpeed;
 using ObneZa.Visual;
 using ObneZa.Visual2D;
@@ -177,7 +176,7 @@ namespace VisualSystemXNA2D.Visual {
     private void mMonsterButton_LostMouse(object sender, EventArgs e) {
       if (mShowAttackTimer != null) {
         mShowAttackTimer.Reset();
-        mShowAttackTimer.SetTriggerMode(Timer.Mode.AfterTimePassed, 1);
+        mShowAttackTimer.SetTriggerMode(Timer.Mode.OneShot, 1);
         mShowAttackTimer.Start();
       }
       if (mCrossHairSprite != null)
@@ -198,7 +197,7 @@ namespace VisualSystemXNA2D.Visual {
     private void mAttackButton_LostMouse(object sender, EventArgs e) {
       if (mShowAttackTimer != null) {
         mShowAttackTimer.Reset();
-        mShowAttackTimer.SetTriggerMode(Timer.Mode.AfterTimePassed, 1);
+        mShowAttackTimer.SetTriggerMode(Timer.Mode.OneShot, 1);
         mShowAttackTimer.Start();
       }
     }
@@ -214,7 +213,7 @@ namespace VisualSystemXNA2D.Visual {
       AdvObjectLiving playerfigur = ReferenceObject.ObjectMgrReference.AdvWorldRef.ActualPlayer.Figur;
       AdvObjectItemWaffe playerwaffe = playerfigur.mEquipment.GetEquippedWaffePrimary();
       if (playerwaffe == null) {
-        VisualContext.EffectManager.PlaySimpleEffect(ReferenceObject.ObjectMgrReference.AdvWorldRef.ComExec, ObneZa.effect.EffectManager.EffectSpecification.CharHandsFree);
+        VisualContext.EffectManager.PlaySimpleEffect(ReferenceObject.ObjectMgrReference.AdvWorldRef.ComExec, ObneZa.effect.EffectManager.EffectSpecification.NoWeaponEquipped);
         return;
       }
 
@@ -232,7 +231,7 @@ namespace VisualSystemXNA2D.Visual {
 
       if (!IsAttackAllowed(playerfigur, combatmode)) {
         if (playerfigur.GetAmmunitionEquippedWeaponTotal() < playerfigur.mEquipment.GetEquippedWaffePrimary().mAmmoUsagePerShot)
-          VisualContext.EffectManager.PlaySimpleEffect(ReferenceObject.ObjectMgrReference.AdvWorldRef.ComExec, ObneZa.effect.EffectManager.EffectSpecification.CharOutOfAmmo);    // no ammo
+          VisualContext.EffectManager.PlaySimpleEffect(ReferenceObject.ObjectMgrReference.AdvWorldRef.ComExec, ObneZa.effect.EffectManager.EffectSpecification.PressedTriggerButNoAmmunitionLeft);    // no ammo
         return;
       }
 
@@ -246,7 +245,7 @@ namespace VisualSystemXNA2D.Visual {
     private void mLivingRef_OnDamageReceivedEvent(float _damage, bool _dead) {
       //play damage knockback
       EffectSequence eff = new EffectSequence();
-      Pos2DOscillatorAnim shakeeff = new Pos2DOscillatorAnim(0f, 0.5f, 13f, 15f, ObneZa.FxSystem.ePos2DAxis.X, ObneZa.FxSystem.ePos2DOscillator.Poly4);
+      Pos2DOscillatorAnim shakeeff = new Pos2DOscillatorAnim(0f, 0.5f, 13f, 15f, mSprite.Position, ObneZa.FxSystem.ePos2DAxis.X, ObneZa.FxSystem.ePos2DOscillator.Sine);
       shakeeff.Target = new AnimatablePosition2DProperty(mSprite, "Position");
       eff.AddEffect(shakeeff);
       VisualContext.Director.QueueEffect(eff, "MonsterDamageReceived");

@@ -94,7 +94,7 @@ namespace VisualSystemXNA2D.Visual
       closebt.Activated += new ActivatedHandler(this.closeButton_Activated);
       panel.AddChild(closebt);
 
-      bool isinvitem = (this.RefObject is AdvObjectItem && ((AdvObjectItem)this.RefObject).mOngroundStatus.mActualPlaceValue == ObneZa.libfunc.OnGroundBehavior.ActualPlace.APLACE_INVENTORY);
+      bool isinvitem = (this.RefObject is AdvObjectItem && ((AdvObjectItem)this.RefObject).mOngroundStatus.mActualPlaceValue == ObneZa.libfunc.OnGroundBehavior.ActualPlace.Inventory);
       this.VisualContext.GuiManager.ShowModal(panel);
       this.GenerateActionButtons(isinvitem, subtext);
       this.RefObject.ObjectMgrReference.AdvWorldRef.ActualPlayer.Figur.ToggleObjInfoEvent += new AdvObjectFigur.ToggleObjectInfoDelegate(this.Figur_ToggleObjInfoEvent);

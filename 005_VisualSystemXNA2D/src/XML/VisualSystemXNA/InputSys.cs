@@ -62,7 +62,7 @@ namespace TELNEREX.Core {
 				KeyCodes keys = (KeyCodes)val;
 				if(val < 0 || val > 255)
 					continue;
-				mLastPressed[keys] = mLastKeys.IsKeyDown(keys);
+				mLastPressed[keys] = mLastKeys.IsKeyDown((Keys)keys);
 			}
 			#endregion
 			for(int i = 0;i < 4;i++) {
@@ -133,19 +133,19 @@ namespace TELNEREX.Core {
 		public bool IsKeyPressed(KeyCodes _key) {
 			if((int)_key < 0 || (int)_key > 255)
 				return false;
-			return mCurrentKeys.IsKeyDown(_key);
+			return mCurrentKeys.IsKeyDown((Keys)_key);
 		}
 		public bool WasKeyJustPressed(KeyCodes _key) {
 			if((int)_key < 0 || (int)_key > 255)
 				return false;
-			if(!mLastPressed[_key] && mCurrentKeys.IsKeyDown(_key))
+			if(!mLastPressed[_key] && mCurrentKeys.IsKeyDown((Keys)_key))
 				return true;
 			return false;
 		}
 		public bool WasKeyJustReleased(KeyCodes _key) {
 			if((int)_key < 0 || (int)_key > 255)
 				return false;
-			if(mLastPressed[_key] && mCurrentKeys.IsKeyUp(_key))
+			if(mLastPressed[_key] && mCurrentKeys.IsKeyUp((Keys)_key))
 				return true;
 			return false;
 		}

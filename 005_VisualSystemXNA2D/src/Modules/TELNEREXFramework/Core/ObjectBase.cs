@@ -403,6 +403,15 @@ namespace TELNEREX.Core
             }
         }
 
+        public T AddAffector<T>() where T : AffectorBase
+        {
+            T aff = (T)System.Activator.CreateInstance(typeof(T), this);
+            if (mAffectors == null)
+                mAffectors = new List<AffectorBase>();
+            mAffectors.Add(aff);
+            return aff;
+        }
+
         public void RemoveAffector(AffectorBase _aff)
         {
             if (mAffectors != null)

@@ -13,7 +13,6 @@ namespace VisualSystemXNA2D.Visual
 
     using ObneZa.AdvObjects;
     using ObneZa.AdvSys;
-    using ObneZa.AdvSys.App;
     using ObneZa.AdvType;
     using ObneZa.comexec;
     using ObneZa.FxSystem;
@@ -528,7 +527,7 @@ namespace VisualSystemXNA2D.Visual
                             ItemList_UpdateItemStatus();
                             mWidgets[WidgetNames._InvFilterLeft].Enabled = false;
                             mWidgets[WidgetNames._InvFilterRight].Enabled = false;
-                            FilterMode = ContainerFilterInventoryTab.FilterAll;
+                            FilterMode = ContainerFilterInventoryTab.All;
                             break;
                         case State.InWeaponEquip:
                             mWidgets[WidgetNames._Inventory].Text =
@@ -715,10 +714,10 @@ namespace VisualSystemXNA2D.Visual
             // Init xp & money stuff.
             mWidgets[WidgetNames._InvXPText].Text = VisualContext.TexidMgr.GetTextForToken("TXTREF_TITLE_SYRATRON") + ": " +
                                                     mFigurReference.mExperienceValue.ToString();
-            mWidgets[WidgetNames._InvXPText].Font = VisualContext.TextMgr.GetFont(TextManager.FontType.STDFONT_MENU_SUBTITLE);
+            mWidgets[WidgetNames._InvXPText].Font = VisualContext.TextMgr.GetFont(TextManager.FontType.GUI);
             mWidgets[WidgetNames._InvMoneyText].Text = VisualContext.TexidMgr.GetTextForToken("TXTREF_TITLE_MONEY") + ": " + 
                                                        mFigurReference.mMoneyValue.ToString();
-            mWidgets[WidgetNames._InvMoneyText].Font = VisualContext.TextMgr.GetFont(TextManager.FontType.STDFONT_MENU_SUBTITLE);
+            mWidgets[WidgetNames._InvMoneyText].Font = VisualContext.TextMgr.GetFont(TextManager.FontType.GUI);
 
 			// Init indentificiation red x
 			var redx = VisualContext.ResMan.GetBitmap2D(VisualTypeObjectFigurInventoryScreen2D.mRedXResourceToken);
@@ -833,7 +832,7 @@ namespace VisualSystemXNA2D.Visual
             mFigurReference.ToggleUMap(false);
 
             // Reset filter mode.
-            FilterMode = ContainerFilterInventoryTab.FilterAll;
+            FilterMode = ContainerFilterInventoryTab.All;
 
 			// Activate all widgets
 			foreach (var it in mWidgets.Values)
@@ -1079,11 +1078,11 @@ namespace VisualSystemXNA2D.Visual
 		{
 			switch (FilterMode)
 			{
-				case ContainerFilterInventoryTab.FilterAll: return true;
-				case ContainerFilterInventoryTab.FilterKeys: return _item is AdvObjectItemKey;
-				case ContainerFilterInventoryTab.FilterEquip: return _item.IsEquipable() || (_item is AdvObjectItemAmmunition);
-				case ContainerFilterInventoryTab.FilterMedipacks: return _item.IsUsable();
-				case ContainerFilterInventoryTab.FilterMiscellaneous:
+				case ContainerFilterInventoryTab.All: return true;
+				case ContainerFilterInventoryTab.Key: return _item is AdvObjectItemKey;
+				case ContainerFilterInventoryTab.WeaponArmorAmmo: return _item.IsEquipable() || (_item is AdvObjectItemAmmunition);
+				case ContainerFilterInventoryTab.Health: return _item.IsUsable();
+				case ContainerFilterInventoryTab.Other:
 					return !(_item is AdvObjectItemKey || _item.IsEquipable() || _item.IsUsable() || (_item is AdvObjectItemAmmunition));
 				default: return false;
 			}
@@ -1592,7 +1591,7 @@ namespace VisualSystemXNA2D.Visual
 
                 if (obj != null && obj.IsCombinable())
                 {
-                    FilterMode = ContainerFilterInventoryTab.FilterAll;
+                    FilterMode = ContainerFilterInventoryTab.All;
 
                     foreach (ListBoxItem item in inventoryList.Items)
                     {
@@ -1676,7 +1675,7 @@ namespace VisualSystemXNA2D.Visual
             {
                 this.PlayCombineFailEffect();
                 currentWorld.VisDefaultContextRef.EffectManager.PlaySimpleEffect(currentWorld.ComExec,
-                    ObneZa.effect.EffectManager.EffectSpecification.ItemCombineFail);
+                    ObneZa.effect.EffectManager.EffectSpecification.CombineTryFailed);
                 return;
             }
 
@@ -1693,7 +1692,7 @@ namespace VisualSystemXNA2D.Visual
                 if (!cm.IsPossible(ca))
                 {
                     this.PlayCombineFailEffect();
-                    currentWorld.VisDefaultContextRef.EffectManager.PlaySimpleEffect(currentWorld.ComExec, ObneZa.effect.EffectManager.EffectSpecification.ItemCombineFail);
+                    currentWorld.VisDefaultContextRef.EffectManager.PlaySimpleEffect(currentWorld.ComExec, ObneZa.effect.EffectManager.EffectSpecification.CombineTryFailed);
                     return;
                 }
 
@@ -1815,7 +1814,7 @@ namespace VisualSystemXNA2D.Visual
             {
                 this.ItemList_ExecuteEquipWeapon(WeaponSlot.Primary);
             }
-            if (item.ObjectType == AdvObjectManager.AdvObjectType.ItemSkillDevice)
+            if (item.ObjectType == AdvObjectManager.AdvObjectType.ItemSKillDevice)
             {
                 this.ItemList_ExecuteEquipSkill(WeaponSlot.Primary);
             }
@@ -1931,7 +1930,7 @@ namespace VisualSystemXNA2D.Visual
             {
                 AdvObjectManager.ObjectLockResult ret = ((AdvObjectManager)this.mFigurReference.ObjectMgrReference).ObjectCheckLockStatus(this.mFigurReference, item);
 
-                if (ret.mStatus == AdvObjectManager.ObjectLockStatus.UnlockWithItem)
+                if (ret.mStatus == AdvObjectManager.ObjectLockStatus.LockedHaveKey)
                 {
                     AdvPlayer player = mFigurReference.ObjectMgrReference.AdvWorldRef.ActualPlayer;
                     AdvSysComExecObjectPlayerUnlockItem aicObj = new AdvSysComExecObjectPlayerUnlockItem(
@@ -2549,13 +2548,13 @@ namespace VisualSystemXNA2D.Visual
             float targetX = mWidgets[WidgetNames._InvCombine1].AbsoluteArea.X + mWidgets[WidgetNames._InvCombine1].Width / 2.0f;
             float targetY = mWidgets[WidgetNames._InvCombine1].AbsoluteArea.Y + mWidgets[WidgetNames._InvCombine1].Height / 2.0f;
             Pos2DInterpolation lerp =
-                new Pos2DInterpolation(0.5f, 1f, new Position2D<float>(targetX, targetY), ePos2DInterpolation.SphericalEaseInOut);
+                new Pos2DInterpolation(0.5f, 1f, new Position2D<float>(targetX, targetY), ePos2DInterpolation.Cubic);
             combineSelection.AddValueAnimator("Position", lerp);
             combineSelection.AddAlphaAnimator(0f, 0.2f, 0.0f, 1f);
             combineSelection.AddAlphaAnimator(1.5f, 0.5f, 1f, 0f);
             combineSelection.AddScaleAnimator_Pulse(0.2f, 1.8f, 2f);
             combineSelection.ScaleToPixelSize(mWidgets[WidgetNames._InvCombine1].Width, mWidgets[WidgetNames._InvCombine1].Height);
-            combineSelection.RenderLayer = RenderLayer.LAYER_GUI;
+            combineSelection.RenderLayer = RenderLayer.OnTopOfGUI;
             combineSelection.TimeOut = 2.5f;
             combineSelection.IsGuiEffect = true;
             lerp.DoneEvent += (_sender, _forced) =>
@@ -2696,7 +2695,7 @@ namespace VisualSystemXNA2D.Visual
             comboGlow.ScaleY = widgetSource.Y / comboGlow.Bitmap.Height;
             comboGlow.ScaleX *= 1.2f;
             comboGlow.ScaleY *= 1.2f;
-            comboGlow.RenderLayer = RenderLayer.LAYER_GUI;
+            comboGlow.RenderLayer = RenderLayer.OnTopOfGUI;
             comboGlow.IsGuiEffect = true;
             comboGlow.AddAlphaAnimator(0f, 0.5f, 0f, 1f);
             comboGlow.AddAlphaAnimator(0.5f, 0.25f, 1f, 0f);

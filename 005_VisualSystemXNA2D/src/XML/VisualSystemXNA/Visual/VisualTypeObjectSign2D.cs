@@ -1,6 +1,5 @@
 using Phase.NET.GUI;
 using Phase.NET.Base;
-using ObneZa.Visual.Common;
 using ObneZa.AdvObjects;
 using ObneZa.Visual2D;
 using ObneZa.Visual;

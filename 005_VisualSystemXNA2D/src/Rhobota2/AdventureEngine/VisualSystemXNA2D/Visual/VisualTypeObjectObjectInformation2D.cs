@@ -86,7 +86,7 @@ namespace VisualSystemXNA2D.Visual
 
 				//Play times
 				lab = new Label(new Rectangle2D<float>(50, 332, 200, 20));
-                if (syradevice.SkillData.SkillUsageValue == AdvSkillManager.SkillUsage.OnlyOnce)
+                if (syradevice.SkillData.SkillUsageValue == AdvSkillManager.SkillUsage.Passive)
 				{
 					lab.Text = VisualContext.TexidMgr.GetTextForToken("TXT_UI_SKILL_LEVELUPINFO5");
 				}
