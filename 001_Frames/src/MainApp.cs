@@ -182,7 +182,7 @@ namespace GameClient.Modules
 			Baselib.MasterTimer.Start();
 
 			// load saved configuration
-			AdvSysSettingData.LoadXMLConfigFile( Environment.GetFolderPath( System.Environment.SpecialFolder.Personal ) + "\\" + BasicSystem.DATA_FOLDER + "\\settings.xml" );
+			AdvSysSettingData.LoadXMLConfigFile( System.IO.Path.Combine( Environment.GetFolderPath( System.Environment.SpecialFolder.Personal ), BasicSystem.DATA_FOLDER, "settings.xml" ) );
 
 			if( _fullScreen ) {
 				AdvSysSettingData.Fullscreen = _fullScreen;
@@ -271,7 +271,7 @@ namespace GameClient.Modules
 
 		// Shutdown
 		private void Shutdown() {
-			AdvSysSettingData.SaveXMLConfigFile( Environment.GetFolderPath( System.Environment.SpecialFolder.Personal ) + "\\" + BasicSystem.DATA_FOLDER + "\\settings.xml" );
+			AdvSysSettingData.SaveXMLConfigFile( System.IO.Path.Combine( Environment.GetFolderPath( System.Environment.SpecialFolder.Personal ), BasicSystem.DATA_FOLDER, "settings.xml" ) );
 
 			if( mEngine != null ) {
 				if( mEngine.GuiMgr != null ) {

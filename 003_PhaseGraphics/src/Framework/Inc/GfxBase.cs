@@ -85,6 +85,7 @@ namespace Phase.NET.GfxBase
         LeftTop = TopLeft,
         LeftTopText = TopLeft,
         CenterH = TopCenter,
+        HorizontalAlignCenter = TopCenter,
         VCenter = LeftCenter,
         RightV = RightCenter,
         Centered = Center,

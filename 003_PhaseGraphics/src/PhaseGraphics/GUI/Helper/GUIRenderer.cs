@@ -391,6 +391,7 @@ namespace Phase.NET.GUI.Helper
 			switch(_scrollBar.ScrollBarType)
 			{
 				case ScrollBarType.Horizontal:
+				case ScrollBarType.Slider:
 					r.X     += ScrollBarWidth;
 					r.Width -= 2 * ScrollBarWidth;	
 					p = r.Width - ScrollBarHandleWidth;
@@ -427,6 +428,7 @@ namespace Phase.NET.GUI.Helper
 				switch(_scrollBar.ScrollBarType)
 				{
 					case ScrollBarType.Horizontal:
+					case ScrollBarType.Slider:
 						r.X += sp;
 						r.Width = ScrollBarHandleWidth;
 						RenderTarget.DrawFilledRectangle(r, new ColorHDR(0.85f, 0.65f, 0.3f, 0.8f));

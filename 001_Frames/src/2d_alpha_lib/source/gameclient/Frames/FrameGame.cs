@@ -3,12 +3,11 @@ using System.Windows.Forms;
 using Phase.NET.GfxBase;
 using Phase.NET.GUI;
 using Phase.NET.GUI.Helper;
-using Phase.NET.LogSystem;
 using Phase.NET.Modules;
 
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
-using ObneZa.AdvSys.AdvEquipment;
+using static ObneZa.AdvSys.AdvEquipment;
 using ObneZa.comexec;
 using ObneZa.FxSystem;
 using ObneZa.Input;
@@ -271,6 +270,12 @@ namespace GameClient.Frames
                 if (kue.KeyCode == KeyCodes.F2)
                 {
                     mAdvWorld.ComExec.RepositionObjectsInRoom();
+                    return true;
+                }
+
+                if (kue.KeyCode == KeyCodes.F10)
+                {
+                    mDebugSys.ToggleDebugWindow();
                     return true;
                 }
 

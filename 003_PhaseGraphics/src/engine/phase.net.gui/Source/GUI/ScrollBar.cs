@@ -227,6 +227,7 @@ namespace Phase.NET.GUI
                 switch (_type)
                 {
                     case ScrollBarType.Horizontal:
+                    case ScrollBarType.Slider:
                         {
                             this.Height = width;
                             if (this.Width > 2 * width)
@@ -273,6 +274,7 @@ namespace Phase.NET.GUI
             switch (this.ScrollBarType)
             {
                 case ScrollBarType.Horizontal:
+                case ScrollBarType.Slider:
                     {
                         this.Height = width;
                         if (this.Width > 2 * width)
