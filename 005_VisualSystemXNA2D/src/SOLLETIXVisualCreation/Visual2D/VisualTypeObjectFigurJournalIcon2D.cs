@@ -34,7 +34,7 @@ namespace VisualSystemXNA2D.Visual
 
         public override ObneZa.AdvSys.ObjectBase CopyMe()
         {
-            return new VisualTypeObjectFigurJournalIcon(this);
+            return new VisualTypeObjectFigurJournalIcon2D(this);
         }
 
         public override void Initialize(ObjectBase _refobj, string _referencetoken)

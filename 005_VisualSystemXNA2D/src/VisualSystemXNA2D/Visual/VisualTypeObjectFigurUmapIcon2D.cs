@@ -28,7 +28,7 @@ namespace VisualSystemXNA2D.Visual
 
     public override ObneZa.AdvSys.ObjectBase CopyMe()
     {
-      return new ObneZa.Visual2D.VisualTypeObjectFigurUMapIcon(this);
+      return new VisualTypeObjectFigurUmapIcon2D(this);
     }
 
     protected Button mInvisibleButton = null;

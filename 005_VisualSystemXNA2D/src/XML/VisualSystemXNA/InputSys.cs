@@ -305,8 +305,8 @@ namespace TELNEREX.Core {
 		}		
 		#endregion
 		public void FillEventQueue(EventQueue _eventQueue){
-			//Keys
-			foreach(int val in Enum.GetValues(typeof(KeyCodes))) {
+			//Keys (once per value: KeyCodes names some keys twice, e.g. LControl and ControlL)
+			foreach(int val in new SortedSet<int>((int[])Enum.GetValues(typeof(KeyCodes)))) {
 				KeyCodes keys = (KeyCodes)val;
 				if(val < 0 || val > 255)
 					continue;
