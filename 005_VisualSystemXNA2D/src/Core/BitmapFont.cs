@@ -742,7 +742,7 @@ namespace TELNEREX.Core
                             // Increment result by non overflowing.
                             l_resultText += l_nonOverflowString.TrimEnd(new char[] { ' ' });
 
-                            if (l_overflowPos < l_count)
+                            if (l_overflowPos < l_count && l_lineWidth.Y + this.FontHeight <= _areaSize.Y)
                             {
                                 // Append new line.
                                 l_resultText += '\n';

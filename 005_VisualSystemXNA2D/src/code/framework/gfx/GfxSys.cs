@@ -229,9 +229,9 @@ namespace TELNEREX.Core
             {
                 mWindow.TopMost = false;
                 mWindow.MinimumSize = new System.Drawing.Size(0, 0);
+                mWindow.FormBorderStyle = FormBorderStyle.FixedSingle;
                 mWindow.ClientSize = new System.Drawing.Size(mPParm.BackBufferWidth, mPParm.BackBufferHeight);
                 mWindow.Location = new System.Drawing.Point((int)mWindowedResolution.X, (int)mWindowedResolution.Y);
-                mWindow.FormBorderStyle = FormBorderStyle.FixedSingle;
                 mWindow.Invalidate();
             }
             else
