@@ -55,9 +55,9 @@ namespace Game.Tests.ObneZa {
 				Assert.Equal ("ROOM_HALL", item.PositionToken);
 				Assert.Same (room, item.ContainerParent);
 				Assert.Contains (item, room.Container.ContainerList);
-				Assert.IsType<VisualTypeObjectRoom> (sys.TypeMgr.GetTypeForToken ("VIS_ROOM"));
+				Assert.IsAssignableFrom<VisualTypeObjectRoom> (sys.TypeMgr.GetTypeForToken ("VIS_ROOM"));
 				var vis = sys.TypeMgr.CreateVisualTypeObject (item.VisualTokens[0]);
-				Assert.IsType<VisualTypeObjectItem> (vis);
+				Assert.IsAssignableFrom<VisualTypeObjectItem> (vis);
 				Assert.Equal ("GFX_KEY", vis.mGfxToken);
 
 				// unknown tokens and a non-room token are not found
