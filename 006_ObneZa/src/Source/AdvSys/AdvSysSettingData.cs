@@ -328,12 +328,6 @@ namespace ObneZa.AdvSys
 		/// <returns></returns>
 		public static bool LoadXMLConfigFile(string _filename)
 		{
-			// first start: no settings saved yet (SaveXMLConfigFile writes them at shutdown), the defaults stay
-			if (!System.IO.File.Exists(_filename))
-			{
-				BLLog.DefaultLogsys.LogInfo("No settings file yet, defaults used: " + _filename);
-				return false;
-			}
 			try
 			{
 				XmlDocument xmldoc = new XmlDocument();
