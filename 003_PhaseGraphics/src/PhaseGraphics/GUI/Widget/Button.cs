@@ -40,7 +40,6 @@ namespace Phase.NET.GUI
         protected override bool HandleFocusedEvent(EventBase _evt)
         {
             bool result = false;
-            if (!Visible) return result;
 
             switch (_evt.EventType)
             {
@@ -65,7 +64,7 @@ namespace Phase.NET.GUI
                     }
                 case EventTypes.MouseUp:
                     {
-                        if (((MouseUpEvent)_evt).MouseButton == KeyCodes.LBtn && HasMouse && IsEnabledAndVisible)
+                        if (((MouseUpEvent)_evt).MouseButton == KeyCodes.LBtn && HasMouse && Enabled)
                         {
                             Click(EventKey.Enter);
                             result = true;
