@@ -279,15 +279,15 @@ namespace GameClient.Modules
 				}
 			}
 
+			// shutdown state manager (its frame still uses the basic systems)
+			if( mStateMgr != null ) {
+				mStateMgr.Shutdown();
+			}
+
 			if( mBasicSystem != null ) {
 				mBasicSystem.Shutdown();
 			}
 
-			// shutdown state manager
-			if( mStateMgr != null ) {
-				mStateMgr.Shutdown();
-			}
-			
 			// shutdown engine
 			if( mEngine != null ) {
 				mEngine.Shutdown();

@@ -67,6 +67,7 @@ namespace GameClient.Modules
 		private Button AddButton( ref int _y, string _token ) {
 			Button iButton = new Button( ( mWindow.Width - BUTTON_WIDTH ) / 2, _y, BUTTON_WIDTH, BUTTON_HEIGHT );
 			iButton.Text = mStateMgr.App.BasicSystem.TexidMgr.GetTextForToken( _token );
+			iButton.Name = _token;
 			mWindow.AddChild( iButton );
 			_y += BUTTON_HEIGHT + BUTTON_SPACING;
 			return iButton;
