@@ -317,6 +317,7 @@ namespace ObneZa.AdvSys
                     }
                     break;
                 case AdvSysTargetPlatform.MobileLayered2D :
+                case AdvSysTargetPlatform.Windows :
                     {
                         AdvSysMgr.SysData.mActivateDoorsWhenEnteringRoom = false;
                         AdvSysMgr.SysData.mCombatUseMidenor = true;
