@@ -201,10 +201,7 @@ namespace ObneZa.comexec
                mAdvWorld.AdvObjectMgr.ProcessAllObjects(AdvWorld.TimerReference.GetTimeMS(), _frameTime);
                mAdvWorld.AdvObjectMgr.ProcessCollisions(mAdvWorld.VisDefaultContextRef.ObjMgr);
             }
-            else
-            {
-                AdvWorld.AdvObjectMgr.RemoveDeletedMarkedObjects();
-            }
+            AdvWorld.AdvObjectMgr.RemoveDeletedMarkedObjects();
                         
             ExecuteQueue();
 
@@ -620,6 +617,7 @@ namespace ObneZa.comexec
 
         public void PlayerGainExperience(AdvPlayer _plr, int _xpvalue)
         {
+            _plr.Figur.ChangeExperience(_xpvalue);
         }
 
         public void PlayerEquipSkill(AdvPlayer _plr, AdvObjectItemSkillDevice _waffe, AdvEquipment.SkillAccess _slot)
