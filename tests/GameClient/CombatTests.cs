@@ -91,5 +91,17 @@ GameRun.Until (() => !world.AdvObjectMgr.CheckTokenRegistered ("300_MONSTER_1"),
 				Assert.Contains (room.Container.ContainerList.Cast<AdvObject> (), o => o.mTemplateObjectReference != null && o.mTemplateObjectReference.Token == "TMPL_300_LOOT");
 			}
 		}
+			[Fact]
+		public void TheSpawnGeneratorSpawnsItsDropListOnItsOwnTimerUpToItsMaximum () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = CombatGame.NewGame (run);
+				CombatGame.EnterMonsterRoom (run, world);
+				var room = world.AdvObjectMgr.GetRoomForToken ("300_ROOM_1");
+				Func<int> spawned = () => room.Container.ContainerList.Cast<AdvObject> ().Count (o => o.mTemplateObjectReference != null && o.mTemplateObjectReference.Token == "TMPL_300_MONSTER");
+				GameRun.Until (() => spawned () == 1, "a spawned monster");
+				System.Threading.Thread.Sleep (2500);	// two more of its ticks
+				Assert.Equal (1, spawned ());
+			}
+		}
 	}
 }
