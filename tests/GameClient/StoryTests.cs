@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameClient.Frames;
+using GameClient.Modules;
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
+using ObneZa.libfunc;
+using Phase.NET.GUI;
+using Xunit;
+using Keys = Microsoft.Xna.Framework.Input.Keys;
+
+namespace Game.Tests.GameClient {
+	public class StoryTests {
+		// a new game through the main menu, its start cutscene skipped with a key
+		static FrameGame NewGame (GameRun _run) {
+			_run.Click (_run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
+			GameRun.Until (() => _run.State == ClientState.Game, "the game");
+			var mgr = (ClientStateManager)typeof (MainApp).GetField ("mStateMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (_run.App);
+			var game = (FrameGame)mgr.GetState (ClientState.Game);
+			_run.Key (Keys.Space);
+			GameRun.Until (() => game.GameState == FrameGame.eGameState.Running, "the game to run");
+			return game;
+		}
+
+		// the invisible button a 2D visual puts over its object
+		static Button ButtonOf (AdvObject _obj) {
+			var vis = _obj.GetMainVisual ();
+			for (var t = vis.GetType (); t != null; t = t.BaseType) {
+				var f = t.GetField ("mButton", BindingFlags.NonPublic | BindingFlags.Instance);
+				if (f != null) { return (Button)f.GetValue (vis); }
+			}
+			return null;
+		}
+
+		static string Room (AdvWorld _world) {
+			return _world.ActualPlayer.Figur.GetPosition ().PositionToken;
+		}
+
+		[Fact]
+		public void ClickOnTheNPCPlaysItsDialogAndItsEndPutsItInTheJournalAndStartsItsQuest () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = NewGame (run).AdvWorld;
+				run.Click (ButtonOf (world.AdvObjectMgr.GetAdvObject ("100_DOOR_1_TO_2")));
+				GameRun.Until (() => { run.Frame (); return Room (world) == "100_ROOM_2"; }, "room 2");
+
+				run.Click (ButtonOf (world.AdvObjectMgr.GetAdvObject ("100_NPC_W10")));
+				var player = world.AdvSystem.StoryPlayer;
+				Assert.True (player.IsVisible);
+				Window dialog = run.TopWindow;
+				Assert.Equal ("Guard", GameRun.Children (dialog).OfType<Label> ().First ().Text);
+				Assert.Equal ("W10_HELLO_1", player.CurrentSentence.ID);
+				Button next = GameRun.Children (dialog).OfType<Button> ().First (b => b.Text == "Continue");
+				run.Click (next);	// the whole first sentence
+				run.Click (next);	// on to the second
+				Assert.Equal ("W10_HELLO_2", player.CurrentSentence.ID);
+				run.Click (next);
+				run.Click (next);	// past the end
+				run.Frame ();
+				Assert.False (player.IsVisible);
+				Assert.Null (run.TopWindow);
+				Assert.NotNull (world.ActualPlayer.Figur.Journal.GetDialog ("RES_STORY_W10_HELLO"));
+				Assert.Equal (QuestState.Started, world.Quests.GetQuest ("Q_W10_GUARD").State);
+				Assert.Equal ("RES_STORY_W10_WAIT", ((AdvObjectNPC)world.AdvObjectMgr.GetAdvObject ("100_NPC_W10")).Dialog_GetToken ());
+			}
+		}
+	}
+}
