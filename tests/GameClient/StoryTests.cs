@@ -5,6 +5,8 @@ using GameClient.Frames;
 using GameClient.Modules;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
+using ObneZa.comexec;
+using ObneZa.FxSystem;
 using ObneZa.libfunc;
 using Phase.NET.GUI;
 using Xunit;
@@ -35,6 +37,42 @@ namespace Game.Tests.GameClient {
 
 		static string Room (AdvWorld _world) {
 			return _world.ActualPlayer.Figur.GetPosition ().PositionToken;
+		}
+
+		static string[] Playing (GameRun _run) {
+			var fx = (System.Collections.Generic.List<Effect>)typeof (Director).GetField ("mEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (_run.App.Engine.FxDirector);
+			return fx.Select (e => e.Token).ToArray ();
+		}
+
+		// the episode's end (the reward of the guard's quest) through the world's ShowGameEndSequenceEvent
+		static void EndTheGame (GameRun _run, AdvWorld _world) {
+			_run.App.Win.BeginInvoke ((Action)(() => _world.ComExec.QueueAddObject (new AdvSysComExecCombineActionUse (null, "USE_W10_GAME_END"))));
+			GameRun.Until (() => { _run.Frame (); return _run.State == ClientState.Outro; }, "the outro");
+		}
+
+		[Fact]
+		public void GameEndPlaysTheOutroAndEscGoesBackToTheMenu () {
+			using (var run = new GameRun ("-nointro")) {
+				EndTheGame (run, NewGame (run).AdvWorld);
+				Assert.Contains ("Music_Outro", Playing (run));
+				Assert.Contains ("Cutscene_Demo", Playing (run));
+				run.Key (Keys.Escape);
+				GameRun.Until (() => run.State == ClientState.Menu, "the menu after Esc");
+				Assert.DoesNotContain ("Music_Outro", Playing (run));
+			}
+		}
+
+		[Fact]
+		public void OutroSkipButtonAndTheCutscenesEndGoBackToTheMenu () {
+			using (var run = new GameRun ("-nointro")) {
+				EndTheGame (run, NewGame (run).AdvWorld);
+				var skip = GameRun.Children (run.App.Engine.GuiMgr.Root).OfType<Button> ().Single (b => b.Text == "Skip");
+				run.Click (skip);
+				GameRun.Until (() => run.State == ClientState.Menu, "the menu after Skip");
+
+				EndTheGame (run, NewGame (run).AdvWorld);
+				GameRun.Until (() => { run.Frame (); return run.State == ClientState.Menu; }, "the menu after the cutscene", 8000);
+			}
 		}
 
 		[Fact]

@@ -208,7 +208,9 @@ namespace ObneZa.comexec
                         
             ExecuteQueue();
 
-            mAdvWorld.Quests.Process();
+            // a command of the queue may have ended the game (ShowOutroAndBackToMenu): the world is shut down then
+            if (mAdvWorld.Quests != null)
+                mAdvWorld.Quests.Process();
         }
 
         public void WarpToRoom(AdvPlayer _plr, string _destroomtoken, bool _leaveoldroom, AdvObjectWarpPoint _spawnhere)
