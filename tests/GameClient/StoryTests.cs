@@ -9,6 +9,7 @@ using ObneZa.comexec;
 using ObneZa.FxSystem;
 using ObneZa.libfunc;
 using Phase.NET.GUI;
+using Phase.NET.GUI.Helper;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 
@@ -73,6 +74,45 @@ namespace Game.Tests.GameClient {
 				EndTheGame (run, NewGame (run).AdvWorld);
 				GameRun.Until (() => { run.Frame (); return run.State == ClientState.Menu; }, "the menu after the cutscene", 8000);
 			}
+		}
+
+		[Fact]
+		public void JournalAndQuestLogKeysOpenAndCloseTheirScreensWithWhatThePlayerHas () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = NewGame (run).AdvWorld;
+				run.App.Win.BeginInvoke ((Action)(() => {
+					world.ComExec.PlayStory ("RES_STORY_W10_HELLO", null, new AdvSysComExecObjectStartQuest ("Q_W10_GUARD", null));
+					world.AdvSystem.StoryPlayer.Hide ();
+				}));
+				run.Frame ();
+				run.Frame ();
+				Assert.Equal (QuestState.Started, world.Quests.GetQuest ("Q_W10_GUARD").State);
+
+				run.Key (Keys.J);
+				Window journal = Screen (run);
+				Assert.NotNull (journal);
+				Assert.Contains ("The guard at the door", Texts (journal));	// the dialog's entry
+				Assert.Contains ("Halt! Nobody passes here.", Texts (journal));
+				run.Key (Keys.L);
+				Assert.Null (Screen (run));
+
+				run.Key (Keys.Q);
+				Window log = Screen (run);
+				Assert.NotNull (log);
+				Assert.Contains ("The guard's errand", Texts (log));
+				run.Key (Keys.Q);
+				Assert.Null (Screen (run));
+			}
+		}
+
+		// the screen window (the journal's, quest log's and map's windows are not modal)
+		static Window Screen (GameRun _run) {
+			return GameRun.Children (_run.App.Engine.GuiMgr.Root).OfType<Window> ().LastOrDefault (w => w.Visible);
+		}
+
+		static string Texts (Widget _w) {
+			var items = _w is ListBox ? ((ListBox)_w).Items.Cast<Widget> () : Enumerable.Empty<Widget> ();
+			return string.Join ("|", GameRun.Children (_w).Concat (items).Select (c => c.Text + "|" + Texts (c)));
 		}
 
 		[Fact]
