@@ -105,6 +105,22 @@ namespace Game.Tests.GameClient {
 			}
 		}
 
+		[Fact]
+		public void MapKeyShowsTheMapWithThePlayersRoomAndClosesIt () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = NewGame (run).AdvWorld;
+				run.Key (Keys.M);
+				Window map = Screen (run);
+				Assert.NotNull (map);
+				var images = GameRun.Children (map).OfType<StaticImage> ().ToList ();
+				var marker = GameRun.Children (images[0]).OfType<StaticImage> ().Single ();
+				Assert.Same (run.App.BasicSystem.ResMan.GetBitmap2D ("RES_UMAP_100_0"), images[0].Image);
+				Assert.Equal (200 - marker.Width / 2, marker.Area.X);	// the start room's place on the map
+				run.Key (Keys.M);
+				Assert.Null (Screen (run));
+			}
+		}
+
 		// the screen window (the journal's, quest log's and map's windows are not modal)
 		static Window Screen (GameRun _run) {
 			return GameRun.Children (_run.App.Engine.GuiMgr.Root).OfType<Window> ().LastOrDefault (w => w.Visible);
