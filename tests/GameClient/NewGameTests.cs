@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameClient.Frames;
+using GameClient.Modules;
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
+using Phase.NET.GUI;
+using Xunit;
+using Keys = Microsoft.Xna.Framework.Input.Keys;
+
+namespace Game.Tests.GameClient {
+	public class NewGameTests {
+		// a new game through the main menu, its start cutscene skipped by a key
+		static FrameGame NewGame (GameRun _run) {
+			_run.Click (_run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
+			GameRun.Until (() => _run.State == ClientState.Game, "the game");
+			var game = (FrameGame)StateOf (_run);
+			_run.Key (Keys.Space);
+			return game;
+		}
+
+		static ClientStateBase StateOf (GameRun _run) {
+			var mgr = (ClientStateManager)typeof (MainApp).GetField ("mStateMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (_run.App);
+			return mgr.GetState (ClientState.Game);
+		}
+
+		static string Room (AdvWorld _world) {
+			return _world.ActualPlayer.Figur.PositionToken;
+		}
+
+		// the hit area of a door's 2D visual
+		static Button DoorButton (AdvWorld _world, string _door) {
+			var door = (AdvObject)_world.AdvObjectMgr.GetObject (_door);
+			var vis = door.Visuals.Single ();
+			return (Button)vis.GetType ().GetField ("mButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (vis);
+		}
+
+		static void UseDoor (GameRun _run, AdvWorld _world, string _door, string _toRoom) {
+			_run.Click (DoorButton (_world, _door));
+			GameRun.Until (() => { _run.Frame (); return Room (_world) == _toRoom; }, "the player in " + _toRoom, 10000);
+		}
+
+		[Fact]
+		public void NewGameStartsInTheFirstRoomAndAKeySkipsTheCutscene () {
+			using (var run = new GameRun ("-nointro")) {
+				var game = NewGame (run);
+				Assert.Equal (FrameGame.eGameState.Running, game.GameState);
+				Assert.Equal ("100_ROOM_1_GAMESTART", Room (game.AdvWorld));
+			}
+		}
+
+		[Fact]
+		public void ClickingTheDoorTakesThePlayerToTheOtherRoomAndBack () {
+			using (var run = new GameRun ("-nointro")) {
+				var world = NewGame (run).AdvWorld;
+				UseDoor (run, world, "100_DOOR_1_TO_2", "100_ROOM_2");
+				UseDoor (run, world, "100_DOOR_2_TO_1", "100_ROOM_1_GAMESTART");
+			}
+		}
+	}
+}
