@@ -59,5 +59,32 @@ namespace Game.Tests.GameClient {
 				UseDoor (run, world, "100_DOOR_2_TO_1", "100_ROOM_1_GAMESTART");
 			}
 		}
+
+		static T Field<T> (object _o, string _name) {
+			return (T)_o.GetType ().GetField (_name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (_o);
+		}
+
+		[Fact]
+		public void F1AndTheMenuButtonPauseTheWorldInTheIngameMenuWhichResumesOrLeavesForTheMainMenu () {
+			using (var run = new GameRun ("-nointro")) {
+				var game = NewGame (run);
+				run.Key (Keys.F1);
+				Assert.Equal (FrameGame.eGameState.Paused, game.GameState);
+				Assert.True (run.App.Engine.FxDirector.Paused);
+				Assert.IsType<global::ObneZa.FxSystem.FxFullscreenFade> (Field<object> (game, "mPauseEffect"));
+				run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_RESUME"));
+				Assert.Equal (FrameGame.eGameState.Running, game.GameState);
+				Assert.Null (run.TopWindow);
+
+				var button = Field<ImageButton> (game, "mMenuButton");
+				Assert.Equal (8f, button.AbsoluteArea.X);
+				run.Click (button);
+				Assert.Equal (FrameGame.eGameState.Paused, game.GameState);
+				run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
+				Assert.Equal (ClientState.Menu, run.State);
+				Assert.Null (game.AdvWorld);
+				Assert.NotNull (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
+			}
+		}
 	}
 }
