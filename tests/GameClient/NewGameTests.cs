@@ -12,6 +12,7 @@ using Keys = Microsoft.Xna.Framework.Input.Keys;
 
 namespace Game.Tests.GameClient {
 	public class NewGameTests {
+		static readonly string Saves = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), global::ObneZa.main.BasicSystem.DATA_FOLDER, "101");
 		// a new game through the main menu, its start cutscene skipped by a key
 		static FrameGame NewGame (GameRun _run) {
 			_run.Click (_run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
@@ -84,6 +85,44 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (ClientState.Menu, run.State);
 				Assert.Null (game.AdvWorld);
 				Assert.NotNull (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
+			}
+		}
+
+		// the load/save dialog's slot list and its load/save button
+		static void ChooseSlot (GameRun _run, int _slot) {
+			var list = GameRun.Children (_run.TopWindow).OfType<ListBox> ().Single ();
+			_run.App.Win.Invoke ((Action)(() => list.SelectedIndex = list.Items.FindIndex (i => ((global::ObneZa.LoadSave.SaveGameInfo)i.Tag).SaveGameSlot == _slot)));
+			_run.Click (GameRun.Children (_run.TopWindow).OfType<Button> ().First ());
+		}
+
+		[Fact]
+		public void SavingWritesTheSlotsFilesAndLoadingItFromTheMainMenuPutsThePlayerBackInTheSavedRoomWithTheSavedInventory () {
+			string[] before = Directory.Exists (Saves) ? Directory.GetFiles (Saves) : new string[0];
+			try {
+				using (var run = new GameRun ("-nointro")) {
+					var world = NewGame (run).AdvWorld;
+					UseDoor (run, world, "100_DOOR_1_TO_2", "100_ROOM_2");
+					var figur = world.ActualPlayer.Figur;
+					run.App.Win.Invoke ((Action)(() => figur.ContainerAdd (world.AdvObjectMgr.GetObject ("100_ITEM_COIN"))));
+					int slot = run.App.BasicSystem.LoadSaveMgr.GetNextFreeSlot ();
+					run.Key (Keys.F1);
+					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_SAVEGAME"));
+					ChooseSlot (run, slot);
+					foreach (var part in new[] { "info", "objects", "quests", "journal" }) {
+						Assert.True (File.Exists (Path.Combine (Saves, string.Format ("save_{0:D4}_{1}.xml", slot, part))), part);
+					}
+					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
+
+					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_LOADGAME"));
+					ChooseSlot (run, slot);
+					Assert.Equal (ClientState.Game, run.State);
+					var game = (FrameGame)StateOf (run);
+					Assert.Equal (FrameGame.eGameState.Running, game.GameState);
+					Assert.Equal ("100_ROOM_2", Room (game.AdvWorld));
+					Assert.Equal (new[] { "100_ITEM_COIN" }, game.AdvWorld.ActualPlayer.Figur.Container.GetTokenList ());
+				}
+			} finally {
+				foreach (var f in Directory.GetFiles (Saves).Except (before)) { File.Delete (f); }
 			}
 		}
 	}
