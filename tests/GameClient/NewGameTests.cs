@@ -89,9 +89,16 @@ namespace Game.Tests.GameClient {
 		}
 
 		// the load/save dialog's slot list and its load/save button
+		// (slot -1: the list as it is with no saves, empty)
 		static void ChooseSlot (GameRun _run, int _slot) {
 			var list = GameRun.Children (_run.TopWindow).OfType<ListBox> ().Single ();
-			_run.App.Win.Invoke ((Action)(() => list.SelectedIndex = list.Items.FindIndex (i => ((global::ObneZa.LoadSave.SaveGameInfo)i.Tag).SaveGameSlot == _slot)));
+			_run.App.Win.Invoke ((Action)(() => {
+				if (_slot < 0) {
+					list.ClearItems ();
+				} else {
+					list.SelectedIndex = list.Items.FindIndex (i => ((global::ObneZa.LoadSave.SaveGameInfo)i.Tag).SaveGameSlot == _slot);
+				}
+			}));
 			_run.Click (GameRun.Children (_run.TopWindow).OfType<Button> ().First ());
 		}
 
@@ -114,6 +121,10 @@ namespace Game.Tests.GameClient {
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
 
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_LOADGAME"));
+					ChooseSlot (run, -1);	// no save to load: refused, the list stays
+					Assert.Equal (ClientState.LoadGame, run.State);
+					run.Key (Keys.Escape);
+					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_LOADGAME"));
 					ChooseSlot (run, slot);
 					Assert.Equal (ClientState.Game, run.State);
 					var game = (FrameGame)StateOf (run);
@@ -123,6 +134,30 @@ namespace Game.Tests.GameClient {
 				}
 			} finally {
 				foreach (var f in Directory.GetFiles (Saves).Except (before)) { File.Delete (f); }
+			}
+		}
+
+		[Fact]
+		public void F10TogglesTheDebugWindowWhichCancelHidesAndF2RebuildsTheRoomsVisuals () {
+			using (var run = new GameRun ("-nointro")) {
+				var game = NewGame (run);
+				var debug = Field<global::GameClient.Modules.DebugFunctions> (game, "mDebugSys");
+				run.Key (Keys.F10);
+				Assert.True (debug.IsVisible);
+				Assert.StartsWith ("Room: 100_ROOM_1_GAMESTART\nPosition: ", Field<Label> (debug, "mInfo").Text);
+				run.Key (Keys.F10);
+				Assert.False (debug.IsVisible);
+				run.Key (Keys.F10);
+				var mgr = (ClientStateManager)typeof (MainApp).GetField ("mStateMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (run.App);
+				run.App.Win.Invoke ((Action)(() => mgr.HandleInputManagerEvent (global::ObneZa.Input.InputAction.CancelAction, global::ObneZa.Input.InputSubAction.None, null)));
+				Assert.False (debug.IsVisible);
+				Assert.Null (run.TopWindow);	// the cancel went to the debug window only
+
+				var oldButton = DoorButton (game.AdvWorld, "100_DOOR_1_TO_2");
+				run.Key (Keys.F2);
+				Assert.Null (oldButton.Parent);
+				Assert.NotSame (oldButton, DoorButton (game.AdvWorld, "100_DOOR_1_TO_2"));
+				UseDoor (run, game.AdvWorld, "100_DOOR_1_TO_2", "100_ROOM_2");
 			}
 		}
 	}
