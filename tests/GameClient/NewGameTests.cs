@@ -13,11 +13,13 @@ using Keys = Microsoft.Xna.Framework.Input.Keys;
 namespace Game.Tests.GameClient {
 	public class NewGameTests {
 		static readonly string Saves = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), global::ObneZa.main.BasicSystem.DATA_FOLDER, "101");
+
 		// a new game through the main menu, its start cutscene skipped by a key
 		static FrameGame NewGame (GameRun _run) {
 			_run.Click (_run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
 			GameRun.Until (() => _run.State == ClientState.Game, "the game");
 			var game = (FrameGame)StateOf (_run);
+			Assert.Equal (FrameGame.eGameState.Intro, game.GameState);
 			_run.Key (Keys.Space);
 			return game;
 		}
