@@ -18,6 +18,7 @@ namespace Game.Tests.GameClient {
 		static FrameGame NewGame (GameRun _run) {
 			_run.Click (_run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
 			GameRun.Until (() => _run.State == ClientState.Game, "the game");
+			_run.Frame ();	// the frame that switched the state has set the game up
 			var game = (FrameGame)StateOf (_run);
 			Assert.Equal (FrameGame.eGameState.Intro, game.GameState);
 			_run.Key (Keys.Space);
@@ -84,6 +85,7 @@ namespace Game.Tests.GameClient {
 				run.Click (button);
 				Assert.Equal (FrameGame.eGameState.Paused, game.GameState);
 				run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
+				run.Frame ();
 				Assert.Equal (ClientState.Menu, run.State);
 				Assert.Null (game.AdvWorld);
 				Assert.NotNull (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
@@ -102,6 +104,7 @@ namespace Game.Tests.GameClient {
 				}
 			}));
 			_run.Click (GameRun.Children (_run.TopWindow).OfType<Button> ().First ());
+			_run.Frame ();	// a state switched by the click is set up
 		}
 
 		[Fact]
@@ -121,12 +124,15 @@ namespace Game.Tests.GameClient {
 						Assert.True (File.Exists (Path.Combine (Saves, string.Format ("save_{0:D4}_{1}.xml", slot, part))), part);
 					}
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
-
+					run.Frame ();
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_LOADGAME"));
+					run.Frame ();
 					ChooseSlot (run, -1);	// no save to load: refused, the list stays
 					Assert.Equal (ClientState.LoadGame, run.State);
 					run.Key (Keys.Escape);
+					run.Frame ();
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_LOADGAME"));
+					run.Frame ();
 					ChooseSlot (run, slot);
 					Assert.Equal (ClientState.Game, run.State);
 					var game = (FrameGame)StateOf (run);
