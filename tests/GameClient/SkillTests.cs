@@ -34,16 +34,23 @@ namespace Game.Tests.GameClient {
 
 		// I, the item's line in the inventory list, the button
 		public static void InvDo (GameRun _run, AdvWorld _world, AdvObject _item, string _button) {
-			_run.Key (Keys.I);
+			if (!_world.ActualPlayer.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurInventoryScreen2D> ().IsVisible) { _run.Key (Keys.I); }
 			var list = (ListBox)InvWidget (_world, "_InvList");
 			_run.Click (list.Items.First (i => i.Tag == _item));
 			_run.Click (InvWidget (_world, _button));
 			_run.Frame ();
 		}
 
+		public static VisualTypeObjectObjectInformation2D InfoWindow (AdvWorld _world) {
+			return _world.ActualPlayer.Figur.FindDynamicVisualOfType<VisualTypeObjectObjectInformation2D> ();
+		}
+
 		public static AdvObjectItemSkillDevice TakeAndEquipSkill (GameRun _run, AdvWorld _world) {
 			var skill = (AdvObjectItemSkillDevice)_world.AdvObjectMgr.GetAdvObject ("320_SKILL_SHOCKWAVE");
-			CombatGame.ClickObject (_run, _world, "320_SKILL_SHOCKWAVE");
+			CombatGame.ClickObject (_run, _world, "320_SKILL_SHOCKWAVE");	// shows its information window first, with the take button
+			GameRun.Until (() => InfoWindow (_world) != null, "the information window");
+			_run.Click (GameRun.Children (_run.TopWindow).OfType<Button> ().ElementAt (1));	// X, its actions, close
+			GameRun.Until (() => skill.ContainerParent == _world.ActualPlayer.Figur, "the skill taken");
 			InvDo (_run, _world, skill, "_InvEquip");
 			Assert.Same (skill, _world.ActualPlayer.Figur.mEquipment.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
 			_run.Key (Keys.I);
@@ -73,6 +80,28 @@ namespace Game.Tests.GameClient {
 				}));
 				run.Frame ();
 				GameRun.Until (() => monster.LifeValue.LifePoints < life, "the right mouse button's shockwave to hit");
+			}
+		}
+			// the skill's information window (inventory, Inspect) and its level-up button, if it offers one
+		static Button LevelUpButton (GameRun _run, AdvWorld _world, AdvObject _skill) {
+			SkillGame.InvDo (_run, _world, _skill, "_InvInspect");
+			GameRun.Until (() => _run.TopWindow != null, "the information window");
+			return GameRun.Children (_run.TopWindow).OfType<Button> ().FirstOrDefault (b => b.Text == "Level up");
+		}
+
+		[Fact]
+		public void ASkillLevelsUpForItsCostInExperienceAndIsRefusedWithTooLittle () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = SkillGame.EnterSkillRoom (run);
+				var figur = world.ActualPlayer.Figur;
+				CombatGame.ClickObject (run, world, "320_ITEM_XP");
+				GameRun.Until (() => figur.mExperienceValue == 100, "the experience item's 100");
+				var skill = SkillGame.TakeAndEquipSkill (run, world);
+				run.Click (LevelUpButton (run, world, skill));
+				run.Frame ();
+				Assert.Equal (1, skill.GetSkillLevel ());
+				Assert.Equal (0, figur.mExperienceValue);
+				Assert.Null (LevelUpButton (run, world, skill));	// 0 of the next level's 100
 			}
 		}
 	}
