@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
 using GameClient.Frames;
@@ -6,6 +7,9 @@ using GameClient.Modules;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using Phase.NET.GUI;
+using Phase.NET.GUI.Helper;
+using ObneZa.Visual2D;
+using VisualSystemXNA2D.Visual;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 
@@ -45,6 +49,31 @@ namespace Game.Tests.GameClient {
 			Run.Frame ();
 		}
 
+		public void PickUp (params string[] _tokens) {
+			foreach (var t in _tokens) { ClickOn (Obj<AdvObject> (t)); }
+		}
+
+		public VisualTypeObjectFigurInventoryScreen2D Inventory { get { return Figur.FindDynamicVisualOfType<VisualTypeObjectFigurInventoryScreen2D> (); } }
+
+		// a widget of the inventory screen by its layout name
+		public Widget InvWidget (string _name) {
+			var widgets = (IDictionary)typeof (VisualTypeObjectFigurInventoryScreen2D).GetField ("mWidgets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (Inventory);
+			foreach (DictionaryEntry e in widgets) {
+				if (e.Key.ToString () == _name) { return (Widget)e.Value; }
+			}
+			throw new Exception ("no inventory widget " + _name);
+		}
+
+		// clicks the item's line in the inventory list, then the button
+		public void InvDo (AdvObject _item, string _button) {
+			var list = (ListBox)InvWidget ("_InvList");
+			var li = list.Items.First (i => i.Tag == _item);
+			Run.Click (li);
+			Assert.Same (_item, ((ListBoxItem)list.SelectedItem).Tag);
+			Run.Click (InvWidget (_button));
+			Run.Frame ();
+		}
+
 		public void Dispose () { Run.Dispose (); }
 	}
 
@@ -64,6 +93,38 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (2, coin1.mItemStack.StackCount);
 				Assert.True (coin2.mDeleteMark || g.World.AdvObjectMgr.GetAdvObject ("100_ITEM_COIN_2") == null);
 				Assert.Single (g.Figur.Container.ContainerList, o => o is AdvObjectItem);
+			}
+		}
+	
+		[Fact]
+		public void TheInventoryOpensEquipsUsesStartsACombineAndCloses () {
+			using (var g = new ItemGame ()) {
+				g.PickUp ("100_ITEM_SWORD", "100_ITEM_AXE", "100_ITEM_ARMOUR", "100_ITEM_HELMET", "100_ITEM_SKILL", "100_ITEM_POTION", "100_ITEM_STICK");
+				var eq = g.Figur.mEquipment;
+				Assert.Same (g.Obj<AdvObject> ("100_ITEM_SWORD"), eq.GetEquippedWaffePrimary ());	// the first ones are equipped as they come
+				Assert.Same (g.Obj<AdvObject> ("100_ITEM_ARMOUR"), eq.GetEquippedRustung ());
+
+				g.Run.Key (Keys.I);
+				Assert.True (g.Inventory.IsVisible);
+				g.InvDo (g.Obj<AdvObject> ("100_ITEM_AXE"), "_InvEquip");
+				Assert.Same (g.Obj<AdvObject> ("100_ITEM_AXE"), eq.GetEquippedWaffePrimary ());
+				g.InvDo (g.Obj<AdvObject> ("100_ITEM_HELMET"), "_InvEquip");
+				Assert.Same (g.Obj<AdvObject> ("100_ITEM_HELMET"), eq.GetEquippedRustung ());
+				g.InvDo (g.Obj<AdvObject> ("100_ITEM_SKILL"), "_InvEquip");
+				Assert.Same (g.Obj<AdvObject> ("100_ITEM_SKILL"), eq.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
+
+				var potion = g.Obj<AdvObject> ("100_ITEM_POTION");
+				g.InvDo (potion, "_InvUse");	// its use-script shows the info window
+				Assert.Equal ("TXT_INFO_POTION", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
+				Assert.False (g.Inventory.IsVisible);	// the info window takes the inventory's place
+				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());	// closes the info window
+				g.Run.Key (Keys.I);
+
+				g.InvDo (g.Obj<AdvObject> ("100_ITEM_STICK"), "_InvCombineOk");
+				Assert.Equal ("InCombine", typeof (VisualTypeObjectFigurInventoryScreen2D).GetProperty ("InputState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (g.Inventory).ToString ());
+
+				g.Run.Key (Keys.I);
+				Assert.False (g.Inventory.IsVisible);
 			}
 		}
 	}
