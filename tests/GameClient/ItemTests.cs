@@ -6,6 +6,7 @@ using GameClient.Frames;
 using GameClient.Modules;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
+using ObneZa.libfunc;
 using Phase.NET.GUI;
 using Phase.NET.GUI.Helper;
 using ObneZa.Visual2D;
@@ -74,6 +75,14 @@ namespace Game.Tests.GameClient {
 			Run.Frame ();
 		}
 
+		// the stand-in sound plays until stopped: end what plays, as a real sound ends by itself
+		public void SoundsEnd () {
+			var mgr = FSLOgreCS.FSLSoundManager.Instance;
+			var sounds = (IDictionary)mgr.GetType ().GetField ("mSounds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (mgr);
+			foreach (FSLOgreCS.FSLSoundObject sound in sounds.Values) { sound.Stop (); }
+			Run.Frame ();
+		}
+
 		public void Dispose () { Run.Dispose (); }
 	}
 
@@ -125,6 +134,55 @@ namespace Game.Tests.GameClient {
 
 				g.Run.Key (Keys.I);
 				Assert.False (g.Inventory.IsVisible);
+			}
+		}
+	
+		[Fact]
+		public void TabAndBackspaceSwitchTheEquippedWeaponsAndSkills () {
+			using (var g = new ItemGame ()) {
+				g.PickUp ("100_ITEM_SWORD", "100_ITEM_AXE", "100_ITEM_SKILL", "100_ITEM_SKILL_2");
+				AdvObject sword = g.Obj<AdvObject> ("100_ITEM_SWORD"), axe = g.Obj<AdvObject> ("100_ITEM_AXE");
+				AdvObject skill = g.Obj<AdvObject> ("100_ITEM_SKILL"), skill2 = g.Obj<AdvObject> ("100_ITEM_SKILL_2");
+				var eq = g.Figur.mEquipment;
+				g.Run.Key (Keys.I);
+				g.InvDo (skill, "_InvEquip");
+				g.Run.Key (Keys.I);
+				g.Run.Key (Keys.Back);	// the skill goes to the second slot
+				g.Run.Key (Keys.I);
+				g.InvDo (skill2, "_InvEquip");
+				g.Run.Key (Keys.I);
+				Assert.Same (skill2, eq.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
+				Assert.Same (skill, eq.GetEquippedSKill (AdvEquipment.SkillAccess.Secondary));
+
+				g.Run.Key (Keys.Back);
+				Assert.Same (skill, eq.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
+				Assert.Same (skill2, eq.GetEquippedSKill (AdvEquipment.SkillAccess.Secondary));
+
+				Assert.Same (sword, eq.GetEquippedWaffePrimary ());
+				Assert.Same (axe, eq.GetEquippedWaffeSecondary ());
+				g.Run.Key (Keys.Tab);
+				Assert.Same (axe, eq.GetEquippedWaffePrimary ());
+				Assert.Same (sword, eq.GetEquippedWaffeSecondary ());
+			}
+		}
+
+		[Fact]
+		public void CombiningAListedPairRunsItsResultsAndAnUnlistedPairIsRefused () {
+			using (var g = new ItemGame ()) {
+				g.PickUp ("100_ITEM_POTION", "100_ITEM_STICK", "100_ITEM_STONE");
+				AdvObject potion = g.Obj<AdvObject> ("100_ITEM_POTION"), stick = g.Obj<AdvObject> ("100_ITEM_STICK"), stone = g.Obj<AdvObject> ("100_ITEM_STONE");
+				g.Run.Key (Keys.I);
+				g.InvDo (stick, "_InvCombineOk");
+				g.InvDo (potion, "_InvCombineOk");	// not in combine.xml
+				Assert.Contains (stick, g.Figur.Container.ContainerList);
+				Assert.Contains (g.World.VisDefaultContextRef.TxtLineMgr.ScreenTextLineList, l => l.Text == "That does not go together.");
+
+				g.InvDo (stone, "_InvCombineOk");
+				GameRun.Until (() => { g.SoundsEnd (); return !g.Figur.Container.ContainerList.Contains (stone); }, "the combine's results");
+				Assert.DoesNotContain (stick, g.Figur.Container.ContainerList);
+				var staff = g.World.AdvObjectMgr.GetRoomForToken ("100_ROOM_1_GAMESTART").Container.ContainerList.OfType<AdvObjectItem> ()
+					.Single (o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_STAFF");
+				Assert.Equal (OnGroundBehavior.ActualPlace.Onground, staff.mOngroundStatus.mActualPlaceValue);
 			}
 		}
 	}
