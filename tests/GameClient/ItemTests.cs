@@ -185,5 +185,23 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (OnGroundBehavior.ActualPlace.Onground, staff.mOngroundStatus.mActualPlaceValue);
 			}
 		}
+	
+		[Fact]
+		public void TheMatchingKeyUnlocksTheLockedDoorAndWithoutItItStaysLocked () {
+			using (var g = new ItemGame ()) {
+				var door = g.Obj<AdvObjectDoor> ("100_DOOR_1_TO_3");
+				var doorLock = g.Obj<AdvObjectModLock> ("100_LOCK_DOOR_1_TO_3");
+				g.ClickOn (door);
+				Assert.Equal (GameLock.LockState.Locked, doorLock.mLockObject.mLockState);
+				Assert.Contains (g.World.VisDefaultContextRef.TxtLineMgr.ScreenTextLineList, l => l.Text == "It is locked. You need a key.");
+				Assert.Equal ("100_ROOM_1_GAMESTART", g.World.ActualPlayer.WorldPosition.PositionToken);
+
+				g.PickUp ("100_ITEM_KEY");
+				g.ClickOn (door);
+				Assert.Equal (GameLock.LockState.Open, doorLock.mLockObject.mLockState);
+				g.ClickOn (door);
+				GameRun.Until (() => { g.SoundsEnd (); return g.World.ActualPlayer.WorldPosition.PositionToken == "100_ROOM_3"; }, "the room behind the door");
+			}
+		}
 	}
 }
