@@ -203,5 +203,21 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => { g.SoundsEnd (); return g.World.ActualPlayer.WorldPosition.PositionToken == "100_ROOM_3"; }, "the room behind the door");
 			}
 		}
+	
+		[Fact]
+		public void TheAutomatSellsForItsPriceAndRefusesTooLittleMoney () {
+			using (var g = new ItemGame ()) {
+				var automat = g.Obj<AdvObjectAutomat> ("100_AUTOMAT");
+				g.PickUp ("100_ITEM_MONEY");
+				Assert.Equal (10, g.Figur.mMoneyValue);
+				g.ClickOn (automat);
+				Assert.Equal (2, g.Figur.mMoneyValue);
+				var bought = g.Figur.Container.ContainerList.OfType<AdvObjectItem> ().Single (o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+
+				g.ClickOn (automat);
+				Assert.Equal (2, g.Figur.mMoneyValue);
+				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+			}
+		}
 	}
 }
