@@ -8,6 +8,8 @@ using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.libfunc;
 using Phase.NET.GUI;
+using Phase.NET.Common;
+using Phase.NET.Modules;
 using Phase.NET.GUI.Helper;
 using ObneZa.Visual2D;
 using VisualSystemXNA2D.Visual;
@@ -72,6 +74,18 @@ namespace Game.Tests.GameClient {
 			Run.Click (li);
 			Assert.Same (_item, ((ListBoxItem)list.SelectedItem).Tag);
 			Run.Click (InvWidget (_button));
+			Run.Frame ();
+		}
+
+		// presses or lets go of the left mouse button over the object's button
+		public void Mouse (AdvObject _obj, bool _down) {
+			var a = ButtonOf (_obj).AbsoluteArea;
+			int x = (int)(a.X + a.Width / 2), y = (int)(a.Y + a.Height / 2);
+			Run.App.Win.BeginInvoke ((Action)(() => {
+				Run.App.EventQ.Add (new MouseMoveEvent (x, y));
+				Run.App.EventQ.Add (_down ? (EventBase)new MouseDownEvent (x, y, KeyCodes.LBtn) : new MouseUpEvent (x, y, KeyCodes.LBtn));
+			}));
+			Run.Frame ();
 			Run.Frame ();
 		}
 
@@ -217,6 +231,26 @@ namespace Game.Tests.GameClient {
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
 				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+			}
+		}
+	
+		[Fact]
+		public void HoldingOnTheSearchBoxSearchesDropsItsListAndRunsItsUseScriptLettingGoEarlyInterrupts () {
+			using (var g = new ItemGame ()) {
+				var box = g.Obj<AdvObjectSearchBox> ("100_SEARCHBOX");
+				g.Mouse (box, true);
+				Assert.Equal (SearchBox.SearchState.Searching, box.SearchBoxValue.mSearchState);
+				g.Mouse (box, false);
+				Assert.Equal (SearchBox.SearchState.Waiting, box.SearchBoxValue.mSearchState);
+
+				var room = g.World.AdvObjectMgr.GetRoomForToken ("100_ROOM_1_GAMESTART");
+				int before = room.Container.ContainerList.Count;
+				g.Mouse (box, true);
+				GameRun.Until (() => { g.Run.Frame (); return box.SearchBoxValue.CheckSearchFinished (); }, "the search to end");
+				g.Run.Frame ();
+				Assert.Contains (room.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_COIN");
+				Assert.Contains (room.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_MONEY");
+				Assert.Equal ("TXT_INFO_SEARCHBOX", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
 			}
 		}
 	}

@@ -52,6 +52,9 @@ namespace ObneZa.comexec
             if (mGametickTimer == null || mGametickTimer.CheckProcessTimerIntervalAndReset(_actualtimer) == 0)
                 return;
 
+            foreach (AdvObject obj in mComExecRef.AdvWorld.AdvObjectMgr.GetGametickObjectList())
+                obj.ProcessGameTick(_actualtimer);
+
             AdvPlayer plr = mComExecRef.AdvWorld.ActualPlayer;
             if (!_inventorydirty || plr == null || plr.Figur == null)
                 return;

@@ -624,14 +624,14 @@ namespace Phase.NET.GUI.Helper
         #region Internal Methods
         internal bool _HandleEvent(EventBase _evt)
         {
-            if(_evt.EventType == EventTypes.MouseUp)
+            if(_evt.EventType == EventTypes.MouseDown)
             {
                 if(mMouseDown != null)
                 {
                     mMouseDown(this, new EventArgs());
                 }
             }
-            if(_evt.EventType == EventTypes.MouseDown)
+            if(_evt.EventType == EventTypes.MouseUp)
             {
                 if(mMouseUp != null)
                 {
