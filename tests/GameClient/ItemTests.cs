@@ -253,5 +253,43 @@ namespace Game.Tests.GameClient {
 				Assert.Equal ("TXT_INFO_SEARCHBOX", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
 			}
 		}
+	
+		[Fact]
+		public void ClickingShowsTheSignsTextAndTheInformationWindowWithItsActions () {
+			using (var g = new ItemGame ()) {
+				var info = g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow;
+				g.ClickOn (g.Obj<AdvObject> ("100_SIGN"));
+				Assert.True (info.IsVisible);
+				Assert.Equal ("TXT_SIGN_START", info.Text);
+				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());
+
+				var book = g.Obj<AdvObject> ("100_ITEM_BOOK");
+				g.ClickOn (book);
+				var pickUp = GameRun.Children (g.Run.TopWindow).OfType<Button> ().Single (b => b.Text == "Pick up");
+				Assert.Contains (GameRun.Children (g.Run.TopWindow).OfType<Label> (), l => l.Text == "An old log book of the armada.");
+				g.Run.Click (pickUp);
+				g.Run.Frame ();
+				Assert.Same (g.Figur, book.ContainerParent);
+			}
+		}
+
+		[Fact]
+		public void EnteringTheRoomRunsItsTriggersUseScriptOnce () {
+			using (var g = new ItemGame ()) {
+				Func<global::ObneZa.Storyengine.InfoWindowGUI> info = () => g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow;
+				Func<string, bool> through = (_door) => {
+					g.ClickOn (g.Obj<AdvObject> (_door));
+					string room = g.World.ActualPlayer.WorldPosition.PositionToken;
+					GameRun.Until (() => { g.SoundsEnd (); return g.World.ActualPlayer.WorldPosition.PositionToken != room; }, "the next room");
+					g.Run.Frame ();
+					return info ().IsVisible;
+				};
+				Assert.True (through ("100_DOOR_1_TO_2"));
+				Assert.Equal ("TXT_INFO_TRIGGER_ROOM_2", info ().Text);
+				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());
+				Assert.False (through ("100_DOOR_2_TO_1"));
+				Assert.False (through ("100_DOOR_1_TO_2"));
+			}
+		}
 	}
 }

@@ -121,6 +121,7 @@ public class AdvObjectSign : AdvObjectGame
 	
 	public void ShowSign()
 	{
+		mObjectMgrReference.AdvWorldRef.ActualPlayer.Figur.ShowInfoWindow(mSignText);
 	}
 
 	
