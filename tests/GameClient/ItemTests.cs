@@ -226,7 +226,7 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (10, g.Figur.mMoneyValue);
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
-				var bought = g.Figur.Container.ContainerList.OfType<AdvObjectItem> ().Single (o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
 
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
@@ -244,7 +244,6 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (SearchBox.SearchState.Waiting, box.SearchBoxValue.mSearchState);
 
 				var room = g.World.AdvObjectMgr.GetRoomForToken ("100_ROOM_1_GAMESTART");
-				int before = room.Container.ContainerList.Count;
 				g.Mouse (box, true);
 				GameRun.Until (() => { g.Run.Frame (); return box.SearchBoxValue.CheckSearchFinished (); }, "the search to end");
 				g.Run.Frame ();
