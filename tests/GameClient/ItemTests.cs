@@ -283,11 +283,13 @@ namespace Game.Tests.GameClient {
 					g.Run.Frame ();
 					return info ().IsVisible;
 				};
-				Assert.True (through ("100_DOOR_1_TO_2"));
-				Assert.Equal ("TXT_INFO_TRIGGER_ROOM_2", info ().Text);
+				g.PickUp ("100_ITEM_KEY");
+				g.ClickOn (g.Obj<AdvObject> ("100_DOOR_1_TO_3"));	// unlocks it
+				Assert.True (through ("100_DOOR_1_TO_3"));
+				Assert.Equal ("TXT_INFO_TRIGGER_ROOM_3", info ().Text);
 				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());
-				Assert.False (through ("100_DOOR_2_TO_1"));
-				Assert.False (through ("100_DOOR_1_TO_2"));
+				Assert.False (through ("100_DOOR_3_TO_1"));
+				Assert.False (through ("100_DOOR_1_TO_3"));
 			}
 		}
 	}
