@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
+using ObneZa.AI.Goals;
+using Phase.NET.GUI;
+using Phase.NET.Modules;
+using Xunit;
+
+namespace Game.Tests.GameClient {
+	// room 310_ROOM_1 (through room 300's door 310_DOOR_300_TO_310) and the goals its monsters' brains run
+	static class AIGame {
+		public static readonly string[] Monsters = { "310_MONSTER_SOLDIER", "310_MONSTER_OFFICER", "310_MONSTER_PLUNDERER", "310_MONSTER_RAIDER", "310_MONSTER_DRONE", "310_MONSTER_PINGPOING" };
+
+		public static void EnterAIRoom (GameRun _run, AdvWorld _world) {
+			CombatGame.ClickObject (_run, _world, "310_DOOR_300_TO_310");
+			GameRun.Until (() => _world.ActualPlayer.Figur.PositionToken == "310_ROOM_1", "room 310");
+			_run.Frame ();
+		}
+
+		// a widget that records, every frame of the game, the goals in the monsters' brains (the front subgoal chain)
+		public sealed class GoalRecorder : Label {
+			readonly HashSet<string> mSeen = new HashSet<string> ();
+			readonly AdvWorld mWorld;
+			readonly GameRun mRun;
+
+			public GoalRecorder (GameRun _run, AdvWorld _world) : base (-10, -10, 1, 1) {
+				mRun = _run;
+				mWorld = _world;
+				_run.App.Win.BeginInvoke ((Action)(() => _run.App.Engine.GuiMgr.Add (this)));
+			}
+
+			int mFrames;
+			protected override void Process (float _deltaTime) {
+				mFrames++;
+				foreach (string tok in Monsters) {
+					var m = mWorld.AdvObjectMgr.GetAdvObject (tok) as AdvObjectAIControlled;
+					for (Goal g = m == null ? null : m.Brain.CurrentLocalSubGoal; g != null; g = g.CurrentLocalSubGoal) {
+						lock (mSeen) { mSeen.Add (g.GetType ().Name); }
+					}
+				}
+			}
+
+			protected override bool HandleEvent (EventBase _evt) { return false; }
+
+			public void WaitFor (int _ms, params string[] _goals) {
+				Func<bool> all = () => { lock (mSeen) { return _goals.All (mSeen.Contains); } };
+				for (int i = 0; i < _ms / 10 && !all (); i++) { Thread.Sleep (10); }
+				lock (mSeen) { Assert.True (all (), "goals " + string.Join (",", _goals) + " not all seen in " + mFrames + " frames, world time " + mWorld.TimerReference.GetTimeMS () + " error " + typeof (GameRun).GetField ("mError", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (mRun) + "; seen: " + string.Join (",", mSeen)); }
+			}
+		}
+	}
+
+	public class AITests {
+		[Fact]
+		public void TheMonstersRunTheBrainsOfTheirGroupsAndTheirGoals () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = CombatGame.NewGame (run);
+				CombatGame.EnterMonsterRoom (run, world);
+				CombatGame.TakeWeapon (run, world);
+				var rec = new AIGame.GoalRecorder (run, world);
+				AIGame.EnterAIRoom (run, world);
+				Func<string, AdvObjectAIControlled> ai = _t => (AdvObjectAIControlled)world.AdvObjectMgr.GetAdvObject (_t);
+				Assert.Equal (new[] { typeof (GoalThink), typeof (GoalThink_Officer), typeof (GoalThink_Plunderer), typeof (GoalThink_Raider), typeof (GoalThink_Drone), typeof (GoalThink_PingPoing) },
+					AIGame.Monsters.Select (_t => ai (_t).Brain.GetType ()));
+				// officer and plunderer heal beside the soldier (and idle between), the raider seeks, the drone and the soldier attack the player
+				rec.WaitFor (20000, "GoalOfficerHeal", "GoalIdle", "GoalSeekToPosition", "GoalAttackTarget");
+				// hit below its 70 %, the plunderer leeches; hit below its flee trigger, the ping-poing flees
+				CombatGame.ClickObject (run, world, "310_MONSTER_PLUNDERER");
+				rec.WaitFor (10000, "GoalPlundererLeech");
+				CombatGame.ClickObject (run, world, "310_MONSTER_PINGPOING");
+				rec.WaitFor (10000, "GoalMidenorFlee");
+			}
+		}
+	}
+}
