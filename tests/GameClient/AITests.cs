@@ -32,9 +32,7 @@ namespace Game.Tests.GameClient {
 				_run.App.Win.BeginInvoke ((Action)(() => _run.App.Engine.GuiMgr.Add (this)));
 			}
 
-			int mFrames;
 			protected override void Process (float _deltaTime) {
-				mFrames++;
 				foreach (string tok in Monsters) {
 					var m = mWorld.AdvObjectMgr.GetAdvObject (tok) as AdvObjectAIControlled;
 					for (Goal g = m == null ? null : m.Brain.CurrentLocalSubGoal; g != null; g = g.CurrentLocalSubGoal) {
@@ -48,7 +46,7 @@ namespace Game.Tests.GameClient {
 			public void WaitFor (int _ms, params string[] _goals) {
 				Func<bool> all = () => { lock (mSeen) { return _goals.All (mSeen.Contains); } };
 				for (int i = 0; i < _ms / 10 && !all (); i++) { Thread.Sleep (10); }
-				lock (mSeen) { Assert.True (all (), "goals " + string.Join (",", _goals) + " not all seen in " + mFrames + " frames, world time " + mWorld.TimerReference.GetTimeMS () + " error " + typeof (GameRun).GetField ("mError", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue (mRun) + "; seen: " + string.Join (",", mSeen)); }
+				lock (mSeen) { Assert.True (all (), "goals " + string.Join (",", _goals) + " not all seen; seen: " + string.Join (",", mSeen)); }
 			}
 		}
 	}
@@ -70,6 +68,7 @@ namespace Game.Tests.GameClient {
 				// hit below its 70 %, the plunderer leeches; hit below its flee trigger, the ping-poing flees
 				CombatGame.ClickObject (run, world, "310_MONSTER_PLUNDERER");
 				rec.WaitFor (10000, "GoalPlundererLeech");
+				GameRun.Until (() => world.ActualPlayer.Figur.Midenor_CheckCombatStartPossible (), "the player's next combat round", 10000);
 				CombatGame.ClickObject (run, world, "310_MONSTER_PINGPOING");
 				rec.WaitFor (10000, "GoalMidenorFlee");
 			}

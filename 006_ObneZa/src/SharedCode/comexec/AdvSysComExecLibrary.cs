@@ -52,6 +52,10 @@ namespace ObneZa.comexec
             if (mGametickTimer == null || mGametickTimer.CheckProcessTimerIntervalAndReset(_actualtimer) == 0)
                 return;
 
+            // the objects' game tick (weapons' fire rate and reload, living's effect states)
+            foreach (AdvObject obj in mComExecRef.AdvWorld.AdvObjectMgr.GetGametickObjectList())
+                obj.ProcessGameTick(_actualtimer);
+
             AdvPlayer plr = mComExecRef.AdvWorld.ActualPlayer;
             if (!_inventorydirty || plr == null || plr.Figur == null)
                 return;
