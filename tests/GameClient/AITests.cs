@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using ObneZa.AdvObjects;
@@ -71,6 +72,33 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => world.ActualPlayer.Figur.Midenor_CheckCombatStartPossible (), "the player's next combat round", 10000);
 				CombatGame.ClickObject (run, world, "310_MONSTER_PINGPOING");
 				rec.WaitFor (10000, "GoalMidenorFlee");
+			}
+		}
+
+		[Fact]
+		public void ACheckpointClickedIsMarkedAndSavedAndThePlayerKilledByAMonsterLeavesAGravestoneAndRespawnsThere () {
+			string folder = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), global::ObneZa.main.BasicSystem.DATA_FOLDER, "101");
+			try {
+				using (var run = new GameRun ("-nointro")) {
+					AdvWorld world = CombatGame.NewGame (run);
+					CombatGame.EnterMonsterRoom (run, world);
+					AIGame.EnterAIRoom (run, world);
+					AdvObjectFigur figur = world.ActualPlayer.Figur;
+					var fanger = (AdvObjectFanger)world.AdvObjectMgr.GetAdvObject ("310_FANGER_1");
+					CombatGame.ClickObject (run, world, "310_FANGER_1");
+					GameRun.Until (() => fanger.FangerActive && figur.FangerLastActivated == "310_FANGER_1", "the checkpoint marked");
+					GameRun.Until (() => File.Exists (Path.Combine (folder, "save_0000_info.xml")), "the quick save");
+					// the soldier of the room attacks the player until the player dies
+					GameRun.Until (() => figur.LifeValue.LifePoints < figur.LifeValue.LifePointsMax, "the player hit", 20000);
+					GameRun.Until (() => figur.LivingStateValue != AdvObjectLiving.LivingState.Living, "the player's death", 20000);
+					var room = world.AdvObjectMgr.GetRoomForToken ("310_ROOM_1");
+					GameRun.Until (() => room.Container.ContainerList.Cast<AdvObject> ().Any (_o => _o.GetTemplateObjectReferenceToken () == "TMPL_SYSTEM_GRAVESTONE_STANDARD"), "the gravestone");
+					GameRun.Until (() => figur.LivingStateValue == AdvObjectLiving.LivingState.Living, "the respawn", 10000);
+					Assert.Equal ("310_ROOM_1", figur.PositionToken);
+					Assert.True (figur.LifeValue.LifePoints > 0);
+				}
+			} finally {
+				foreach (string f in Directory.Exists (folder) ? Directory.GetFiles (folder, "save_0000_*") : new string[0]) { File.Delete (f); }
 			}
 		}
 	}

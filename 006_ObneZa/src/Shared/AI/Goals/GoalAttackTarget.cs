@@ -53,6 +53,7 @@ namespace ObneZa.AI.Goals {
             if (mOwner.Midenor_CheckCombatStartPossible() && !mOwner.IsAttacking()) {
                 mOwner.StartUseWeapon(mOwner.ObjectMgrReference.AdvWorldRef.TimerReference.GetTimeMS(),
                     AdvEquipment.WaffeAccess.Primary, CombatUseSpeed.CombatUseSpeedMode.Normal, mTarget);
+                mOwner.EndUseWeapon(AdvEquipment.WaffeAccess.Primary);	// one shot per round, as the player's click fires
 
                 if (mSingleAttack) {
                     mState = State.Completed;
