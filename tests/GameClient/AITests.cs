@@ -25,10 +25,8 @@ namespace Game.Tests.GameClient {
 		public sealed class GoalRecorder : Label {
 			readonly HashSet<string> mSeen = new HashSet<string> ();
 			readonly AdvWorld mWorld;
-			readonly GameRun mRun;
 
 			public GoalRecorder (GameRun _run, AdvWorld _world) : base (-10, -10, 1, 1) {
-				mRun = _run;
 				mWorld = _world;
 				_run.App.Win.BeginInvoke ((Action)(() => _run.App.Engine.GuiMgr.Add (this)));
 			}
