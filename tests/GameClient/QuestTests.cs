@@ -27,17 +27,16 @@ namespace Game.Tests.GameClient {
 		}
 
 		[Fact]
-		public void AHiddenQuestStartedByAnItemStaysOutOfTheLogItsItemEndsItAndItsRewardAndNextQuestByCommandRunTheTriggerEndsThat () {
+		public void AHiddenQuestStartedByAnItemStaysOutOfTheLogItsItemEndsItAndItsRewardAndNextQuestByCommandWithItsUseScriptRunTheTriggerEndsThat () {
 			using (var g = new ItemGame ()) {
 				g.PickUp ("100_ITEM_COIN_1");
 				Assert.Equal (QuestState.Started, State (g, "Q_W10B_HIDDEN"));
 				Assert.DoesNotContain ("The hidden errand", QuestLog (g));
 
 				g.PickUp ("100_ITEM_KEY");
-				g.Run.Frame ();
 				Assert.Equal (QuestState.Solved, State (g, "Q_W10B_HIDDEN"));
-				Assert.Equal (1, Staffs (g, "100_ROOM_1_GAMESTART"));	// its reward
-				Assert.Equal (QuestState.Started, State (g, "Q_W10B_TRIGGER"));	// its next quest
+				GameRun.Until (() => { g.Run.Frame (); return Staffs (g, "100_ROOM_1_GAMESTART") == 2; }, "its reward and the next quest's start use-script");
+				Assert.Equal (QuestState.Started, State (g, "Q_W10B_TRIGGER"));	// its next quest, by command
 				string log = QuestLog (g);
 				Assert.Contains ("The locked room", log);
 				Assert.DoesNotContain ("The hidden errand", log);
