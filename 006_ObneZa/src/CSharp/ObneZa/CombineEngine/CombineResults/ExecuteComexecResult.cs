@@ -17,7 +17,8 @@ namespace ObneZa.combineengine
         public enum CommandType
         {
             DoNothing,
-            ShowOutroBackToMenu
+            ShowOutroBackToMenu,
+            BossFightStart
         }
 
         #endregion
@@ -25,6 +26,7 @@ namespace ObneZa.combineengine
         #region Fields
 
         public CommandType Command;
+        public string UseToken;
 
         #endregion
 
@@ -62,6 +64,11 @@ namespace ObneZa.combineengine
                     AdvSysComExecObjectShowOutroAndBackToMenu lComexec = new AdvSysComExecObjectShowOutroAndBackToMenu();
                     mWorldRef.ComExec.QueueAddObject(lComexec);
                     break;
+                case CommandType.BossFightStart:
+                    AdvObjectRoom lRoom = mWorldRef.AdvObjectMgr.GetRoomForToken(mWorldRef.ActualPlayer.WorldPosition.PositionToken);
+                    if (lRoom != null)
+                        mWorldRef.ComExec.QueueAddObject(new AdvSysComExecBossFightSTART(lRoom, UseToken ?? string.Empty));
+                    break;
             }
             return true;
         }
@@ -74,6 +81,8 @@ namespace ObneZa.combineengine
         {
             base.ReadXml(reader);
             Command = CodeUtils.Parse.Enum<CommandType>(reader.ReadElementString("Command"));
+            if (reader.IsStartElement("UseToken"))
+                UseToken = reader.ReadElementString("UseToken");
             reader.ReadEndElement();
         }
 
@@ -81,6 +90,8 @@ namespace ObneZa.combineengine
         {
             base.WriteXml(writer);
             writer.WriteElementString("Command", Command.ToString());
+            if (UseToken != null)
+                writer.WriteElementString("UseToken", UseToken);
         }
 
         public override string ToString()

@@ -60,6 +60,9 @@ namespace ObneZa.combineengine
                             mWorldRef.ComExec.QueueAddObject(lCom);
                         }
                         break;
+                    case AdvObjectManager.AdvObjectType.SpawnGenerator:
+                        mWorldRef.ComExec.QueueAddObject(new AdvSysComExecObjectTriggerSpawnGenerator(ObjectToken, ((AdvObjectSpawnGenerator)lObj).CreateObjectsPerProcessCount));
+                        break;
                 }
             }
             return true;
