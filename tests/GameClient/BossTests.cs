@@ -29,8 +29,8 @@ namespace Game.Tests.GameClient {
 	}
 
 	public class BossTests {
-		[Fact (Skip = "w9d: not yet running: the sleep skill's hit does not reach GoalMidenorSleep (unexamined)")]
-		public void TheSleepSkillPutsTheMonstersAIToSleep () {
+		[Fact]
+		public void TheSleepSkillPutsTheBossAsleepForItsTime () {
 			using (var run = new GameRun ("-nointro")) {
 				AdvWorld world = CombatGame.NewGame (run);
 				CombatGame.EnterMonsterRoom (run, world);
@@ -38,8 +38,30 @@ namespace Game.Tests.GameClient {
 				var boss = (AdvObjectMonster)world.AdvObjectMgr.GetAdvObject ("330_MONSTER_BOSS");
 				GameRun.Until (() => boss.LivingStateValue == AdvObjectLiving.LivingState.Living, "the boss to come alive");
 				BossGame.TakeAndEquip (run, world, "330_SKILL_SLEEP");
-				run.Key (Keys.Space);
+				// the boss's roll against its (zero) resistance fails one time in a hundred: use the skill again then
+				for (int i = 0; i < 3 && !(boss.Brain.CurrentActiveGoal is GoalMidenorSleep); i++) {
+					run.Key (Keys.Space);
+					run.Frame ();
+				}
 				GameRun.Until (() => boss.Brain.CurrentActiveGoal is GoalMidenorSleep, "the boss asleep");
+				GameRun.Until (() => { run.Frame (); return !(boss.Brain.CurrentActiveGoal is GoalMidenorSleep); }, "the boss awake after its 5 s", 20000);
+			}
+		}
+
+		[Fact]
+		public void TheEmergencyHealsModifierGivesThePlayerItsLifeForItsTime () {
+			using (var run = new GameRun ("-nointro")) {
+				AdvWorld world = CombatGame.NewGame (run);
+				CombatGame.EnterMonsterRoom (run, world);
+				BossGame.EnterBossRoom (run, world);
+				BossGame.TakeAndEquip (run, world, "330_SKILL_HEAL");
+				AdvObjectFigur figur = world.ActualPlayer.Figur;
+				figur.LifeValue.LifePoints = 10;
+				run.Key (Keys.Space);
+				GameRun.Until (() => figur.Container.ContainerList.OfType<AdvObjectModLivingChange> ().Any (), "the heal's modifier on the player");
+				// +40 life a second for 1 s (TMPL_999_MOD_SKILL_HEALTH_0), then it is gone
+				GameRun.Until (() => { run.Frame (); return !figur.Container.ContainerList.OfType<AdvObjectModLivingChange> ().Any (); }, "the modifier's end");
+				Assert.Equal (50f, figur.LifeValue.LifePoints, 2);
 			}
 		}
 
@@ -47,7 +69,7 @@ namespace Game.Tests.GameClient {
 			return _world.AdvObjectMgr.GetAdvObject (_door).Container.ContainerList.OfType<AdvObjectModLock> ().Any (l => !l.mDeleteMark && l.mLockObject.GameKeyValue == 200);
 		}
 
-		[Fact (Skip = "w9d: not yet running: the boss fight starts on entering (BossFight_Start is played) but no lock with key 200 is seen on the door (unexamined)")]
+		[Fact]
 		public void EnteringTheBossRoomLocksItsDoorsUntilTheBossDiesThenItsSpawnGeneratorIsTriggered () {
 			using (var run = new GameRun ("-nointro")) {
 				AdvWorld world = CombatGame.NewGame (run);

@@ -243,6 +243,12 @@ namespace ObneZa.AdvObjects
 
             mToken = AdvSystem.AdvSysMgr.CreateDynamicToken(tokenbase);
             _objmgr.RegisterSingleObject(this);
+            // the copies in its container (e.g. a template item's modifiers) belong to the same manager
+            foreach (ObjectBase child in mContainer.ContainerList)
+            {
+                if (!_objmgr.CheckTokenRegistered(child.Token))
+                    _objmgr.RegisterSingleObject(child);
+            }
         }
 
         public AdvObjectManager GetObjectManager()
@@ -370,6 +376,16 @@ namespace ObneZa.AdvObjects
             foreach (VisualTypeDynamic visobj in mDynamicVisuals.ToArray())
             {
                 visobj.Process(_actualtimer);
+            }
+            // the modifiers in this object's container modify it (for their time)
+            foreach (ObjectBase obj in mContainer.ContainerList.ToArray())
+            {
+                AdvObjectModifier modifier = obj as AdvObjectModifier;
+                if (modifier != null && modifier.mActive && !modifier.mDeleteMark && modifier.CheckModify(_actualtimer))
+                {
+                    modifier.ModifyObject(this, _actualtimer, _frameTime);
+                    modifier.CheckEndModifyObject(_actualtimer);
+                }
             }
         }
 
