@@ -94,6 +94,7 @@ namespace ObneZa.combineengine
             }
             lCurrentRoom.ObjectListRemove(lObject);
             lTargetRoom.ObjectListAdd(lObject);
+            lObject.PositionToken = lTargetRoom.Token;
             lObject.RoomPos.Pos = lTargetPosition;
             if (mWorldRef.ActualPlayer.Figur.PositionToken == lTargetRoom.Token)
             {

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
+using Xunit;
+
+namespace Game.Tests.GameClient {
+	// room 150_ROOM_1 (door 150_DOOR_1_TO_150 in the start room): levers whose use-scripts run the combine results
+	public class WorldRulesTests {
+		static void Enter (ItemGame _g, string _door) {
+			string room = _g.Figur.PositionToken;
+			_g.ClickOn (_g.Obj<AdvObject> (_door));
+			GameRun.Until (() => { _g.Run.Frame (); return _g.World.ActualPlayer.Figur.PositionToken != room; }, "the room behind " + _door);
+			_g.Run.Frame ();
+		}
+
+		[Fact]
+		public void TheLeversUseScriptsMoveTheCrateInTriggerTheCheckpointSwitchTheMonstersProfileAndThePlayersFigurAndChangeTheRoom () {
+			string saves = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), global::ObneZa.main.BasicSystem.DATA_FOLDER, "101");
+			try {
+				using (var g = new ItemGame ()) {
+					Enter (g, "150_DOOR_1_TO_150");
+					var crate = g.Obj<AdvObject> ("150_CRATE");
+					g.ClickOn (g.Obj<AdvObject> ("150_LEVER_MOVE"));	// MoveObjectResult from 150_ROOM_2, TriggerFangerResult
+					Assert.Equal ("150_ROOM_1", crate.PositionToken);
+					Assert.Contains (crate, g.World.AdvObjectMgr.GetRoomForToken ("150_ROOM_1").Container.ContainerList);
+					Assert.NotNull (g.ButtonOf (crate));
+					GameRun.Until (() => g.Obj<AdvObjectFanger> ("150_FANGER_1").FangerActive && g.Figur.FangerLastActivated == "150_FANGER_1", "the checkpoint marked");
+					GameRun.Until (() => File.Exists (Path.Combine (saves, "save_0000_info.xml")), "the quick save");
+
+					var monster = g.Obj<AdvObjectMonster> ("150_MONSTER_1");
+					g.ClickOn (g.Obj<AdvObject> ("150_LEVER_AI"));	// SwitchAIProfileResult: NoAttack -> OnEnemyInSameRoom
+					GameRun.Until (() => g.Figur.LifeValue.LifePoints < g.Figur.LifeValue.LifePointsMax, "the monster's attack", 10000);
+
+					AdvObjectFigur old = g.Figur;
+					g.ClickOn (g.Obj<AdvObject> ("150_LEVER_FIGUR"));	// SwitchPlayerResult
+					GameRun.Until (() => g.Figur != old, "the other figur");
+					Assert.Equal ("TMPL_150_FIGUR", g.Figur.GetTemplateObjectReferenceToken ());
+					Assert.Equal ("150_ROOM_1", g.Figur.PositionToken);
+
+					g.ClickOn (g.Obj<AdvObject> ("150_LEVER_ROOM"));	// ChangeRoomResult
+					GameRun.Until (() => g.Figur.PositionToken == "150_ROOM_2", "room 150_ROOM_2");
+					Assert.DoesNotContain (crate, g.World.AdvObjectMgr.GetRoomForToken ("150_ROOM_2").Container.ContainerList);
+				}
+			} finally {
+				foreach (string f in Directory.Exists (saves) ? Directory.GetFiles (saves, "save_0000_*") : new string[0]) { File.Delete (f); }
+			}
+		}
+	}
+}
