@@ -47,5 +47,40 @@ namespace Game.Tests.GameClient {
 				foreach (string f in Directory.Exists (saves) ? Directory.GetFiles (saves, "save_0000_*") : new string[0]) { File.Delete (f); }
 			}
 		}
+
+		static bool Has (ItemGame _g, string _room, string _template) {
+			return _g.World.AdvObjectMgr.GetRoomForToken (_room).Container.ContainerList.OfType<AdvObject> ().Any (o => o.GetTemplateObjectReferenceToken () == _template);
+		}
+
+		// clicks the NPC and its dialog's Continue until the dialog ends; the first sentence's id
+		static string Talk (ItemGame _g, string _npc) {
+			_g.ClickOn (_g.Obj<AdvObject> (_npc));
+			var player = _g.World.AdvSystem.StoryPlayer;
+			Assert.True (player.IsVisible);
+			string id = player.CurrentSentence.ID;
+			for (int i = 0; i < 10 && player.IsVisible; i++) {
+				_g.Run.Click (GameRun.Children (_g.Run.TopWindow).OfType<Phase.NET.GUI.Button> ().First (b => b.Text == "Continue"));
+			}
+			_g.Run.Frame ();
+			return id;
+		}
+
+		[Fact]
+		public void TheNPCGivenAQuestAndADialogByTheLeverPlaysItsSolvedQuestDialogAndThenItsAfterQuestDialog () {
+			using (var g = new ItemGame ()) {
+				Enter (g, "150_DOOR_1_TO_150");
+				g.ClickOn (g.Obj<AdvObject> ("150_LEVER_NPC"));	// SetNPCQuestResult, AddDialogResult
+				Assert.Equal ("150_HELLO_1", Talk (g, "150_NPC"));
+				var quest = g.World.Quests.GetQuest ("Q_150_ORES");
+				Assert.Equal (global::ObneZa.libfunc.QuestState.Started, quest.State);
+				Assert.Equal ("150_WAIT_1", Talk (g, "150_NPC"));
+				g.PickUp ("150_ITEM_ORE_1", "150_ITEM_ORE_2");	// any two of TMPL_150_ORE
+				GameRun.Until (() => quest.State == global::ObneZa.libfunc.QuestState.Solved, "the quest solved");
+				GameRun.Until (() => { g.Run.Frame (); return Has (g, "150_ROOM_1", "TMPL_ITEM_STAFF"); }, "its reward");
+				Assert.Equal ("150_THANKS_1", Talk (g, "150_NPC"));
+				Assert.NotNull (g.Figur.Journal.GetDialog ("RES_STORY_150_THANKS"));
+				Assert.Equal ("150_AFTER_1", Talk (g, "150_NPC"));
+			}
+		}
 	}
 }
