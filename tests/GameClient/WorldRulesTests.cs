@@ -82,5 +82,24 @@ namespace Game.Tests.GameClient {
 				Assert.Equal ("150_AFTER_1", Talk (g, "150_NPC"));
 			}
 		}
+
+		[Fact]
+		public void KillingTwoMonstersOfItsTypeSolvesTheHuntQuestAndRunsItsReward () {
+			using (var g = new ItemGame ()) {
+				CombatGame.EnterMonsterRoom (g.Run, g.World);
+				CombatGame.TakeWeapon (g.Run, g.World);
+				var quest = g.World.Quests.GetQuest ("Q_150_HUNT");
+				var room = g.World.AdvObjectMgr.GetRoomForToken ("300_ROOM_1");
+				for (int i = 1; i <= 2; i++) {
+					AdvObjectMonster spawned = null;
+					GameRun.Until (() => (spawned = room.Container.ContainerList.OfType<AdvObjectMonster> ().FirstOrDefault (m => m.GetTemplateObjectReferenceToken () == "TMPL_300_MONSTER" && m.LivingStateValue == AdvObjectLiving.LivingState.Living)) != null, "a spawned monster");
+					GameRun.Until (() => g.Figur.Midenor_CheckCombatStartPossible (), "the player's next combat round");
+					CombatGame.ClickObject (g.Run, g.World, spawned.Token);	// the weapon's 30 against its 20 life
+					GameRun.Until (() => quest.Count == i, "the kill counted");
+				}
+				Assert.Equal (global::ObneZa.libfunc.QuestState.Solved, quest.State);
+				GameRun.Until (() => { g.Run.Frame (); return Has (g, "300_ROOM_1", "TMPL_ITEM_STAFF"); }, "its reward");
+			}
+		}
 	}
 }
