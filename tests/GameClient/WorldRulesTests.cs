@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
+using ObneZa.Visual2D;
 using Xunit;
 
 namespace Game.Tests.GameClient {
@@ -99,6 +100,30 @@ namespace Game.Tests.GameClient {
 				}
 				Assert.Equal (global::ObneZa.libfunc.QuestState.Solved, quest.State);
 				GameRun.Until (() => { g.Run.Frame (); return Has (g, "300_ROOM_1", "TMPL_ITEM_STAFF"); }, "its reward");
+			}
+		}
+
+		[Fact]
+		public void ThePlayersTriggersRunTheirUseScriptsOnGettingTheGemEachShardAndOnSeeingTheStatueOnce () {
+			using (var g = new ItemGame ()) {
+				Func<global::ObneZa.Storyengine.InfoWindowGUI> info = () => g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow;
+				Action<string> shown = _text => {
+					GameRun.Until (() => info ().IsVisible, _text);
+					Assert.Equal (_text, info ().Text);
+					g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Phase.NET.GUI.Button> ().First ());
+				};
+				Enter (g, "150_DOOR_1_TO_150");
+				g.PickUp ("150_ITEM_GEM");	// GetItem
+				shown ("TXT_150_INFO_GEM");
+				g.PickUp ("150_ITEM_SHARD_1");	// GetItemType, each time
+				shown ("TXT_150_INFO_SHARD");
+				g.PickUp ("150_ITEM_SHARD_2");
+				shown ("TXT_150_INFO_SHARD");
+				Enter (g, "150_DOOR_1_TO_2");	// SeeItem, once
+				shown ("TXT_150_INFO_STATUE");
+				Enter (g, "150_DOOR_2_TO_1");
+				Enter (g, "150_DOOR_1_TO_2");
+				Assert.False (info ().IsVisible);
 			}
 		}
 	}
