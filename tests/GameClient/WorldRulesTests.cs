@@ -3,11 +3,13 @@ using System.IO;
 using System.Linq;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
+using ObneZa.libfunc;
 using ObneZa.Visual2D;
+using Phase.NET.GUI;
 using Xunit;
 
 namespace Game.Tests.GameClient {
-	// room 150_ROOM_1 (door 150_DOOR_1_TO_150 in the start room): levers whose use-scripts run the combine results
+	// rooms 150_ROOM_1/2 (door 150_DOOR_1_TO_150 in the start room): combine results by levers, the player's triggers, quests by type, an NPC's quest dialogs
 	public class WorldRulesTests {
 		static void Enter (ItemGame _g, string _door) {
 			string room = _g.Figur.PositionToken;
@@ -30,7 +32,6 @@ namespace Game.Tests.GameClient {
 					GameRun.Until (() => g.Obj<AdvObjectFanger> ("150_FANGER_1").FangerActive && g.Figur.FangerLastActivated == "150_FANGER_1", "the checkpoint marked");
 					GameRun.Until (() => File.Exists (Path.Combine (saves, "save_0000_info.xml")), "the quick save");
 
-					var monster = g.Obj<AdvObjectMonster> ("150_MONSTER_1");
 					g.ClickOn (g.Obj<AdvObject> ("150_LEVER_AI"));	// SwitchAIProfileResult: NoAttack -> OnEnemyInSameRoom
 					GameRun.Until (() => g.Figur.LifeValue.LifePoints < g.Figur.LifeValue.LifePointsMax, "the monster's attack", 10000);
 
@@ -60,7 +61,7 @@ namespace Game.Tests.GameClient {
 			Assert.True (player.IsVisible);
 			string id = player.CurrentSentence.ID;
 			for (int i = 0; i < 10 && player.IsVisible; i++) {
-				_g.Run.Click (GameRun.Children (_g.Run.TopWindow).OfType<Phase.NET.GUI.Button> ().First (b => b.Text == "Continue"));
+				_g.Run.Click (GameRun.Children (_g.Run.TopWindow).OfType<Button> ().First (b => b.Text == "Continue"));
 			}
 			_g.Run.Frame ();
 			return id;
@@ -73,10 +74,10 @@ namespace Game.Tests.GameClient {
 				g.ClickOn (g.Obj<AdvObject> ("150_LEVER_NPC"));	// SetNPCQuestResult, AddDialogResult
 				Assert.Equal ("150_HELLO_1", Talk (g, "150_NPC"));
 				var quest = g.World.Quests.GetQuest ("Q_150_ORES");
-				Assert.Equal (global::ObneZa.libfunc.QuestState.Started, quest.State);
+				Assert.Equal (QuestState.Started, quest.State);
 				Assert.Equal ("150_WAIT_1", Talk (g, "150_NPC"));
 				g.PickUp ("150_ITEM_ORE_1", "150_ITEM_ORE_2");	// any two of TMPL_150_ORE
-				GameRun.Until (() => quest.State == global::ObneZa.libfunc.QuestState.Solved, "the quest solved");
+				GameRun.Until (() => quest.State == QuestState.Solved, "the quest solved");
 				GameRun.Until (() => { g.Run.Frame (); return Has (g, "150_ROOM_1", "TMPL_ITEM_STAFF"); }, "its reward");
 				Assert.Equal ("150_THANKS_1", Talk (g, "150_NPC"));
 				Assert.NotNull (g.Figur.Journal.GetDialog ("RES_STORY_150_THANKS"));
@@ -98,7 +99,7 @@ namespace Game.Tests.GameClient {
 					CombatGame.ClickObject (g.Run, g.World, spawned.Token);	// the weapon's 30 against its 20 life
 					GameRun.Until (() => quest.Count == i, "the kill counted");
 				}
-				Assert.Equal (global::ObneZa.libfunc.QuestState.Solved, quest.State);
+				Assert.Equal (QuestState.Solved, quest.State);
 				GameRun.Until (() => { g.Run.Frame (); return Has (g, "300_ROOM_1", "TMPL_ITEM_STAFF"); }, "its reward");
 			}
 		}
@@ -110,7 +111,7 @@ namespace Game.Tests.GameClient {
 				Action<string> shown = _text => {
 					GameRun.Until (() => info ().IsVisible, _text);
 					Assert.Equal (_text, info ().Text);
-					g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Phase.NET.GUI.Button> ().First ());
+					g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());
 				};
 				Enter (g, "150_DOOR_1_TO_150");
 				g.PickUp ("150_ITEM_GEM");	// GetItem
