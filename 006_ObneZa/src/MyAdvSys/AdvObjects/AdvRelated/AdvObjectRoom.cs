@@ -208,6 +208,7 @@ namespace ObneZa.AdvObjects
         {
             // process room
             base.Process(_actualtimer, _frameTime);
+            UpdateVisuals(_frameTime);  // the room's visuals go on by the frame time (panning)
 
             if (mProcessTimerInterval.CheckProcessTimerIntervalAndReset(_actualtimer) == 0)
                 return;
