@@ -51,5 +51,64 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => !ambience (), "the ambience to end");
 			}
 		}
+
+		// into the hall, a click skipping its pan; the gun and its two bullets picked up
+		static ItemGame ArmedInTheHall () {
+			var g = new ItemGame ();
+			Through (g, "100_DOOR_1_TO_2", "100_ROOM_2");
+			Through (g, "160_DOOR_2_TO_160", "160_ROOM_1");
+			g.Run.ClickAt (500, 700);
+			g.PickUp ("160_WEAPON_GUN", "160_AMMO");
+			return g;
+		}
+
+		static void Shoot (ItemGame _g, AdvObjectMonster _m) {
+			GameRun.Until (() => _m.LivingStateValue == AdvObjectLiving.LivingState.Living && _g.Figur.Midenor_CheckCombatStartPossible (), "an attack to be possible");
+			CombatGame.ClickObject (_g.Run, _g.World, _m.Token);
+		}
+
+		[Fact]
+		public void AmmunitionIsFittedToTheGunAndUsedUpAndEmoticDecorationAndBigSignShow () {
+			using (var g = ArmedInTheHall ()) {
+				var gun = g.Obj<AdvObjectItemWaffe> ("160_WEAPON_GUN");
+				var ammo = g.Obj<AdvObjectItemAmmunition> ("160_AMMO");
+				var monster = g.Obj<AdvObjectMonster> ("160_MONSTER_1");
+				Func<string[]> lines = () => On (g, () => g.World.VisDefaultContextRef.TxtLineMgr.ScreenTextLineList.Select (l => l.Text).ToArray ());
+				Assert.Same (gun, g.Figur.mEquipment.GetEquippedWaffePrimary ());
+				Assert.Same (ammo, gun.mAmmunitionObjectLink.LinkedObject);
+				Assert.Contains ("Ammunition loaded.", lines ());
+				foreach (float life in new[] { 70f, 40f }) {
+					Shoot (g, monster);
+					GameRun.Until (() => monster.LifeValue.LifePoints == life, "a shot's damage");
+				}
+				Assert.DoesNotContain (ammo, g.Figur.Container.ContainerList);
+				Shoot (g, monster);
+				Assert.Contains ("No ammunition left.", lines ());
+				System.Threading.Thread.Sleep (300);
+				Assert.Equal (40f, monster.LifeValue.LifePoints);
+
+				g.PickUp ("160_ITEM_EMOTIC");
+				Assert.Same (g.Figur, g.Obj<AdvObject> ("160_ITEM_EMOTIC").ContainerParent);
+				var deco = g.Obj<AdvObject> ("160_DECORATION");
+				Assert.Single (deco.Visuals);
+				Assert.Null (CombatGame.ButtonOf (deco));	// shown, not to be clicked
+				var sign = g.Obj<AdvObject> ("160_SIGN_BIG");
+				Assert.True (sign.Visuals.OfType<VisualTypeObjectSignBig> ().Single ().IsShowing);
+				g.ClickOn (sign);
+				Assert.Equal ("TXT_160_SIGN_BIG", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
+			}
+		}
+
+		[Fact]
+		public void TheKilledMonsterDropsOneEntryOfItsRandomListAndAnNPC () {
+			using (var g = ArmedInTheHall ()) {
+				Shoot (g, g.Obj<AdvObjectMonster> ("160_MONSTER_2"));	// 30 against its 20 life
+				GameRun.Until (() => !g.World.AdvObjectMgr.CheckTokenRegistered ("160_MONSTER_2"), "the monster to be removed");
+				var dropped = g.World.AdvObjectMgr.GetRoomForToken ("160_ROOM_1").Container.ContainerList.Cast<AdvObject> ()
+					.Where (o => o.Token != "160_ITEM_EMOTIC" && o.mTemplateObjectReference != null).Select (o => o.mTemplateObjectReference.Token).ToList ();
+				Assert.Single (dropped, t => t == "TMPL_ITEM_COIN" || t == "TMPL_160_EMOTIC");
+				Assert.Single (dropped, t => t == "TMPL_160_NPC");
+			}
+		}
 	}
 }
