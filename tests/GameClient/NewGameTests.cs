@@ -138,7 +138,7 @@ namespace Game.Tests.GameClient {
 					var game = (FrameGame)StateOf (run);
 					Assert.Equal (FrameGame.eGameState.Running, game.GameState);
 					Assert.Equal ("100_ROOM_2", Room (game.AdvWorld));
-					Assert.Equal (new[] { "100_ITEM_COIN" }, game.AdvWorld.ActualPlayer.Figur.Container.GetTokenList ());
+					Assert.Equal (new[] { "100_ITEM_COIN" }, game.AdvWorld.ActualPlayer.Figur.Container.ContainerList.OfType<AdvObjectItem> ().Select (o => o.Token));
 				}
 			} finally {
 				foreach (var f in Directory.GetFiles (Saves).Except (before)) { File.Delete (f); }

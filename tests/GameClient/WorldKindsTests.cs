@@ -110,5 +110,22 @@ namespace Game.Tests.GameClient {
 				Assert.Single (dropped, t => t == "TMPL_160_NPC");
 			}
 		}
+
+		[Fact]
+		public void TheCompanionTravelsInThePlayersContainerShownInItsStateBoxNotInTheInventory () {
+			using (var g = new ItemGame ()) {
+				var companion = g.Figur.Container.ContainerList.OfType<AdvObjectCompanion> ().Single ();
+				Func<bool> shown = () => On (g, () => {
+					var sprites = (IList<ISpriteObject>)typeof (VisualTypeObjectCompanionStateBox).GetField ("mSpriteList", BindingFlags.NonPublic | BindingFlags.Instance)
+						.GetValue (g.Figur.Visuals.OfType<VisualTypeObjectCompanionStateBox> ().Single ());
+					return sprites.Count == 1 && g.World.VisDefaultContextRef.ObjMgr.AllObjects.Contains (sprites[0]);
+				});
+				Assert.True (shown ());
+				Through (g, "100_DOOR_1_TO_2", "100_ROOM_2");
+				Assert.True (shown ());
+				g.Run.Key (Microsoft.Xna.Framework.Input.Keys.I);
+				Assert.DoesNotContain (((Phase.NET.GUI.ListBox)g.InvWidget ("_InvList")).Items, i => i.Tag == companion);
+			}
+		}
 	}
 }
