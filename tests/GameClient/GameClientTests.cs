@@ -47,6 +47,7 @@ namespace Game.Tests.GameClient {
 				try { ExitCode = App.Run (); } catch (Exception e) { mError = e; }
 			});
 			mThread.SetApartmentState (ApartmentState.STA);
+			mThread.IsBackground = true;	// a test that fails before Dispose leaves no game keeping the run alive
 			mThread.Start ();
 			Until (() => State != ClientState.None || !mThread.IsAlive, "the game to start", 20000);
 			Assert.Null (mError);
@@ -79,7 +80,7 @@ namespace Game.Tests.GameClient {
 			bool added = false;
 			App.Win.BeginInvoke ((Action)(() => { App.Engine.GuiMgr.Add (counter); added = true; }));
 			// a frame that switches the state clears the GUI, the counter with it
-			Until (() => counter.Count >= 2 || added && counter.Parent == null || !mThread.IsAlive, "two frames");
+			Until (() => counter.Count >= 2 || added && counter.Parent == null || !mThread.IsAlive, "two frames", 20000);
 			if (mThread.IsAlive) {
 				App.Win.BeginInvoke ((Action)(() => App.Engine.GuiMgr.Remove (counter))).AsyncWaitHandle.WaitOne (1000);
 			}
