@@ -53,16 +53,16 @@ namespace FSLOgreCS {
 		public void UpdateSoundObjects() {
 		}
 
-		/// <summary>The file is not read; the sound is known by _name.</summary>
+		/// <summary>The sound is known by _name; only its length is read from the file.</summary>
 		public FSLSoundObject CreateSoundEntity(string _soundFile, string _name, bool _loop, bool _streaming) {
-			FSLSoundObject sound = new FSLSoundObject(_name);
+			FSLSoundObject sound = new FSLSoundObject(_soundFile, _name, _loop);
 			AddSound(sound);
 			return sound;
 		}
 
-		/// <summary>The file is not read; the sound is known by _name.</summary>
+		/// <summary>The sound is known by _name; only its length is read from the file.</summary>
 		public FSLAmbientSound CreateAmbientSound(string _soundFile, string _name, bool _loop, bool _streaming) {
-			FSLAmbientSound sound = new FSLAmbientSound(_name);
+			FSLAmbientSound sound = new FSLAmbientSound(_soundFile, _name, _loop);
 			AddSound(sound);
 			return sound;
 		}

@@ -89,14 +89,6 @@ namespace Game.Tests.GameClient {
 			Run.Frame ();
 		}
 
-		// the stand-in sound plays until stopped: end what plays, as a real sound ends by itself
-		public void SoundsEnd () {
-			var mgr = FSLOgreCS.FSLSoundManager.Instance;
-			var sounds = (IDictionary)mgr.GetType ().GetField ("mSounds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (mgr);
-			foreach (FSLOgreCS.FSLSoundObject sound in sounds.Values) { sound.Stop (); }
-			Run.Frame ();
-		}
-
 		public void Dispose () { Run.Dispose (); }
 	}
 
@@ -192,7 +184,7 @@ namespace Game.Tests.GameClient {
 				Assert.Contains (g.World.VisDefaultContextRef.TxtLineMgr.ScreenTextLineList, l => l.Text == "That does not go together.");
 
 				g.InvDo (stone, "_InvCombineOk");
-				GameRun.Until (() => { g.SoundsEnd (); return !g.Figur.Container.ContainerList.Contains (stone); }, "the combine's results");
+				GameRun.Until (() => { g.Run.Frame (); return !g.Figur.Container.ContainerList.Contains (stone); }, "the combine's results");
 				Assert.DoesNotContain (stick, g.Figur.Container.ContainerList);
 				var staff = g.World.AdvObjectMgr.GetRoomForToken ("100_ROOM_1_GAMESTART").Container.ContainerList.OfType<AdvObjectItem> ()
 					.Single (o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_STAFF");
@@ -214,7 +206,7 @@ namespace Game.Tests.GameClient {
 				g.ClickOn (door);
 				Assert.Equal (GameLock.LockState.Open, doorLock.mLockObject.mLockState);
 				g.ClickOn (door);
-				GameRun.Until (() => { g.SoundsEnd (); return g.World.ActualPlayer.WorldPosition.PositionToken == "100_ROOM_3"; }, "the room behind the door");
+				GameRun.Until (() => { g.Run.Frame (); return g.World.ActualPlayer.WorldPosition.PositionToken == "100_ROOM_3"; }, "the room behind the door");
 			}
 		}
 	
@@ -279,7 +271,7 @@ namespace Game.Tests.GameClient {
 				Func<string, bool> through = (_door) => {
 					g.ClickOn (g.Obj<AdvObject> (_door));
 					string room = g.World.ActualPlayer.WorldPosition.PositionToken;
-					GameRun.Until (() => { g.SoundsEnd (); return g.World.ActualPlayer.WorldPosition.PositionToken != room; }, "the next room");
+					GameRun.Until (() => { g.Run.Frame (); return g.World.ActualPlayer.WorldPosition.PositionToken != room; }, "the next room");
 					g.Run.Frame ();
 					return info ().IsVisible;
 				};

@@ -43,7 +43,7 @@ namespace Game.Tests.GameClient {
 
 				g.ClickOn (g.Obj<AdvObject> ("100_DOOR_1_TO_3"));	// unlocks it
 				g.ClickOn (g.Obj<AdvObject> ("100_DOOR_1_TO_3"));
-				GameRun.Until (() => { g.SoundsEnd (); return State (g, "Q_W10B_TRIGGER") == QuestState.Solved; }, "the trigger's quest done");
+				GameRun.Until (() => { g.Run.Frame (); return State (g, "Q_W10B_TRIGGER") == QuestState.Solved; }, "the trigger's quest done");
 				GameRun.Until (() => { g.Run.Frame (); return Staffs (g, "100_ROOM_3") == 1; }, "its reward");
 			}
 		}
