@@ -16,7 +16,7 @@ namespace ObneZa.Visual2D
     /// Base of the GUI icons of the player figure (inventory, journal, quest log, map):
     /// shows the icon graphic at its screen offset, highlights it on mouse focus and pulses it as notification.
     /// </summary>
-    public abstract class VisualTypeObjectFigurIcon : VisualTypeObject
+    public abstract class VisualTypeObjectFigurIcon : VisualTypeDynamic
     {
         private const float mNotificationScale = 1.5f;
 
@@ -111,9 +111,9 @@ namespace ObneZa.Visual2D
             mIcon = null;
             mIconHighlighted = null;
             mReferenceFigur = null;
-            mInitialized = false;
 
             base.Remove();
+            mInitialized = false;
         }
 
         // ****************************************************************

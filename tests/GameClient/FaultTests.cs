@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using ObneZa.Visual2D;
+using Phase.NET.GUI;
+using VisualSystemXNA2D.Visual;
+using Xunit;
+using Keys = Microsoft.Xna.Framework.Input.Keys;
+
+namespace Game.Tests.GameClient {
+	// faults found playing the game (issue 13)
+	public class FaultTests {
+		const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
+
+		// the visible screen window (the journal's, quest log's and map's windows are not modal)
+		static Window Screen (GameRun _run) {
+			return GameRun.Children (_run.App.Engine.GuiMgr.Root).OfType<Window> ().LastOrDefault (w => w.Visible);
+		}
+
+		[Fact]
+		public void EachHudIconOpensItsScreenAndAPickedUpItemPulsesTheSack () {
+			using (var g = new ItemGame ()) {
+				Func<VisualTypeObjectFigurIcon, Button> button = _v => (Button)_v.GetType ().GetField ("mInvisibleButton", Own).GetValue (_v);
+				var sack = g.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurInventorySackIcon2D> ();
+				var pulseEnd = typeof (VisualTypeObjectFigurIcon).GetField ("mNotificationEndTime", Own);
+				Assert.Equal (0f, pulseEnd.GetValue (sack));
+				g.PickUp ("100_ITEM_SWORD");
+				Assert.True ((float)pulseEnd.GetValue (sack) > 0);
+
+				g.Run.Click (button (sack));
+				Assert.True (g.Inventory.IsVisible);
+				g.Run.Key (Keys.I);
+				foreach (var icon in new VisualTypeObjectFigurIcon[] { g.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurQuestLogIcon2D> (),
+					g.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurJournalIcon2D> (), g.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurUmapIcon2D> () }) {
+					g.Run.Click (button (icon));
+					Assert.NotNull (Screen (g.Run));
+					g.Run.Click (button (icon));
+					Assert.Null (Screen (g.Run));
+				}
+			}
+		}
+	}
+}
