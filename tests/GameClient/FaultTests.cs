@@ -39,5 +39,20 @@ namespace Game.Tests.GameClient {
 				}
 			}
 		}
+
+		[Fact]
+		public void ItemsWithoutATemplatePickedUpAfterTheWeaponAreKept () {
+			using (var run = new GameRun ("-nointro")) {
+				var world = CombatGame.NewGame (run);
+				CombatGame.EnterMonsterRoom (run, world);
+				CombatGame.TakeWeapon (run, world);
+				CombatGame.ClickObject (run, world, "320_DOOR_300_TO_320");
+				GameRun.Until (() => world.ActualPlayer.Figur.PositionToken == "320_ROOM_1", "room 320");
+				run.Frame ();
+				CombatGame.ClickObject (run, world, "320_ITEM_XP");
+				GameRun.Until (() => world.ActualPlayer.Figur.mExperienceValue == 100, "the experience item's 100");
+				SkillGame.TakeAndEquipSkill (run, world);
+			}
+		}
 	}
 }

@@ -218,6 +218,7 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (10, g.Figur.mMoneyValue);
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
+				Assert.Equal ("Money: 2", g.InvWidget ("_InvMoneyText").Text);	// the inventory shows it paid
 				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
 
 				g.ClickOn (automat);

@@ -720,7 +720,7 @@ namespace ObneZa.AdvObjects
             ItemStack otherstack = _mergeobj.GetStack();
             if (ownstack == null || otherstack == null)
                 return false;
-            if (mTemplateObjectReference != _mergeobj.mTemplateObjectReference)
+            if (mTemplateObjectReference == null || mTemplateObjectReference != _mergeobj.mTemplateObjectReference || !ownstack.CheckIsStackable())
                 return false;
 
             int count = otherstack.StackCount;

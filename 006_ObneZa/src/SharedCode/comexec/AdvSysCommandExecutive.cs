@@ -1664,7 +1664,7 @@ namespace ObneZa.comexec
             if (ply.Figur.mMoneyValue < trade.MoneyValue) {
                 return;
             }
-            ply.Figur.mMoneyValue -= trade.MoneyValue;
+            ply.Figur.ChangeMoney(-trade.MoneyValue);
 
             AdvObject newObj = mAdvWorld.CreateAdvObjectFromTemplate(trade.TemplateToken, null, null);
             newObj.mIsCreatedByResultScript = true;
