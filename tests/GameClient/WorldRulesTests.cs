@@ -127,5 +127,24 @@ namespace Game.Tests.GameClient {
 				Assert.False (info ().IsVisible);
 			}
 		}
+
+		[Fact]
+		public void AnInventoryItemUsedOnTheMachineRunsTheListedPairsResultsAndAnUnlistedOneIsRefused () {
+			using (var g = new ItemGame ()) {
+				g.PickUp ("100_ITEM_STICK");
+				Enter (g, "150_DOOR_1_TO_150");
+				g.PickUp ("150_ITEM_FUSE");
+				AdvObject stick = g.Obj<AdvObject> ("100_ITEM_STICK"), fuse = g.Obj<AdvObject> ("150_ITEM_FUSE");
+				g.ClickOn (g.Obj<AdvObject> ("150_MACHINE"));	// its icon flies into the inventory's combine slot
+				GameRun.Until (() => g.Inventory.IsVisible, "the inventory");
+				g.InvDo (stick, "_InvCombineOk");	// not in combine.xml
+				Assert.Contains (stick, g.Figur.Container.ContainerList);
+				Assert.Contains (g.World.VisDefaultContextRef.TxtLineMgr.ScreenTextLineList, l => l.Text == "That does not go together.");
+				g.InvDo (fuse, "_InvCombineOk");
+				GameRun.Until (() => !g.Figur.Container.ContainerList.Contains (fuse), "the combine's results");
+				GameRun.Until (() => g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text == "TXT_150_INFO_MACHINE", "its info window");
+				Assert.False (g.Inventory.IsVisible);
+			}
+		}
 	}
 }
