@@ -60,6 +60,8 @@ namespace Game.Tests.GameClient {
 				run.Key (Keys.Escape);
 				GameRun.Until (() => run.State == ClientState.Menu, "the menu after Esc");
 				Assert.DoesNotContain ("Music_Outro", Playing (run));
+				NewGame (run);
+				Assert.Null (run.TopWindow);	// one menu came back: none stays over the new game
 			}
 		}
 

@@ -33,7 +33,8 @@ namespace GameClient.Frames {
 		}
 
 		private void outro_DoneEvent( Effect _sender, bool _forced ) {
-			StateMgr.SwitchState( ClientState.Menu );
+			if( !_forced )	// forced: Shutdown stopped it, inside a switch under way
+				StateMgr.SwitchState( ClientState.Menu );
 		}
 
 		public override void Shutdown() {
