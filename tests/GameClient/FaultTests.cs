@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using GameClient.Frames;
+using GameClient.Modules;
 using ObneZa.Visual2D;
 using Phase.NET.GUI;
 using VisualSystemXNA2D.Visual;
@@ -52,6 +54,20 @@ namespace Game.Tests.GameClient {
 				CombatGame.ClickObject (run, world, "320_ITEM_XP");
 				GameRun.Until (() => world.ActualPlayer.Figur.mExperienceValue == 100, "the experience item's 100");
 				SkillGame.TakeAndEquipSkill (run, world);
+			}
+		}
+
+		[Fact]
+		public void KeysInTheStartCutsceneDoNotReachTheFigureBeforeItExists () {
+			using (var run = new GameRun ("-nointro")) {
+				run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_NEWGAME"));
+				GameRun.Until (() => run.State == ClientState.Game, "the game state");
+				var mgr = (ClientStateManager)typeof (MainApp).GetField ("mStateMgr", Own).GetValue (run.App);
+				var game = (FrameGame)mgr.GetState (ClientState.Game);
+				foreach (var k in new[] { Keys.I, Keys.J, Keys.L, Keys.M, Keys.Q, Keys.F1, Keys.Tab, Keys.Back }) { run.Key (k); }
+				GameRun.Until (() => { run.Frame (); return game.GameState == FrameGame.eGameState.Running; }, "the cutscene's end");
+				run.Key (Keys.I);
+				Assert.True (game.AdvWorld.ActualPlayer.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurInventoryScreen2D> ().IsVisible);
 			}
 		}
 	}

@@ -405,7 +405,7 @@ namespace GameClient.Frames
         {
             if (mAdvWorld.ActualPlayer == null ||
                 mAdvWorld.ActualPlayer.Figur == null)
-                return false;
+                return true;
 
             return false;
         }
