@@ -7,6 +7,7 @@ using ObneZa.Visual2D;
 using Phase.NET.GUI;
 using VisualSystemXNA2D.Visual;
 using Xunit;
+using Keyboard = Microsoft.Xna.Framework.Input.Keyboard;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 
 namespace Game.Tests.GameClient {
@@ -68,6 +69,23 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => { run.Frame (); return game.GameState == FrameGame.eGameState.Running; }, "the cutscene's end");
 				run.Key (Keys.I);
 				Assert.True (game.AdvWorld.ActualPlayer.Figur.FindDynamicVisualOfType<VisualTypeObjectFigurInventoryScreen2D> ().IsVisible);
+			}
+		}
+
+		[Fact]
+		public void EscClosesTheInventoryOpensTheInGameMenuAndCtrlQQuitsInTheMainMenuAfterTheGame () {
+			using (var g = new ItemGame ()) {
+				g.Run.Key (Keys.I);
+				g.Run.Key (Keys.Escape);
+				Assert.False (g.Inventory.IsVisible);
+				Assert.Null (g.Run.TopWindow);
+				g.Run.Key (Keys.Escape);
+				g.Run.Click (g.Run.TopWindow.FindWidget ("TXTSYSTEM_MENU_MAINMENU"));
+				GameRun.Until (() => g.Run.State == ClientState.Menu, "the main menu");
+				Keyboard.SetKey (Keys.LeftControl, true);
+				g.Run.Key (Keys.Q);
+				Keyboard.SetKey (Keys.LeftControl, false);
+				Assert.Equal (0, g.Run.End ());
 			}
 		}
 	}

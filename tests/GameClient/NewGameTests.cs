@@ -146,7 +146,7 @@ namespace Game.Tests.GameClient {
 		}
 
 		[Fact]
-		public void F10TogglesTheDebugWindowWhichCancelHidesAndF2RebuildsTheRoomsVisuals () {
+		public void F10TogglesTheDebugWindowWhichEscHidesAndF2RebuildsTheRoomsVisuals () {
 			using (var run = new GameRun ("-nointro")) {
 				var game = NewGame (run);
 				var debug = Field<global::GameClient.Modules.DebugFunctions> (game, "mDebugSys");
@@ -156,8 +156,7 @@ namespace Game.Tests.GameClient {
 				run.Key (Keys.F10);
 				Assert.False (debug.IsVisible);
 				run.Key (Keys.F10);
-				var mgr = (ClientStateManager)typeof (MainApp).GetField ("mStateMgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (run.App);
-				run.App.Win.Invoke ((Action)(() => mgr.HandleInputManagerEvent (global::ObneZa.Input.InputAction.CancelAction, global::ObneZa.Input.InputSubAction.None, null)));
+				run.Key (Keys.Escape);
 				Assert.False (debug.IsVisible);
 				Assert.Null (run.TopWindow);	// the cancel went to the debug window only
 

@@ -7,8 +7,8 @@ namespace ObneZa.Input
     {
         Quit,
         Exit,
+        CancelAction = Exit,
         Screenshot,
-        CancelAction,
         ReturnToMainmenu,
         LeaveCurrentState,
         Activate,

@@ -40,6 +40,7 @@ namespace GameClient.Frames
         private Effect			mIntroSequence;
         private Position2D<int>	mMousePos;
         private bool			mShowMousePos;
+        private InputScheme		mInputScheme;
 
         #endregion
         #region --Properties--
@@ -162,7 +163,7 @@ namespace GameClient.Frames
 
 
             //Now setup input actions
-            InputScheme ischeme = new InputScheme();
+            InputScheme ischeme = mInputScheme = new InputScheme();
 
             KeyUpEvent ie = new KeyUpEvent(KeyCodes.I);
             ischeme.DefineAction(ie, InputAction.OpenInventory, InputSubAction.NoSubAction);
@@ -221,6 +222,7 @@ namespace GameClient.Frames
         public override void Shutdown()
         {
             mAdvWorld.ComExec.EndGame();
+            this.StateMgr.App.Engine.InputMapper.RemoveScheme(mInputScheme);
             this.StateMgr.App.Engine.FxDirector.StopAndRemoveAllFx(DeletedOn.EffectRemoved);
             
             if (mDebugSys != null)
