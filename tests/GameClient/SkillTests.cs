@@ -60,7 +60,7 @@ namespace Game.Tests.GameClient {
 
 	public class SkillTests {
 		[Fact]
-		public void SpaceAndTheRightMouseButtonUseTheEquippedShockwaveOnTheRoomsMonsters () {
+		public void SpaceUsesThePrimaryAndTheRightMouseButtonTheSecondaryShockwaveOnTheRoomsMonsters () {
 			using (var run = new GameRun ("-nointro")) {
 				AdvWorld world = SkillGame.EnterSkillRoom (run);
 				SkillGame.TakeAndEquipSkill (run, world);
@@ -72,6 +72,7 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => monster.LifeValue.LifePoints < life, "the shockwave to hit");
 				Assert.Equal (action - 10, figur.ActionValue.LifePoints);	// its usage cost
 
+				run.Key (Keys.Back);	// the skill goes to the second slot, the right mouse button's
 				life = monster.LifeValue.LifePoints;
 				System.Threading.Thread.Sleep (2100);	// its cool-down
 				run.App.Win.BeginInvoke ((Action)(() => {

@@ -510,7 +510,7 @@ namespace GameClient.Frames
 
                 case InputAction.UseSkill:
                 {
-                    var cmd = new AdvSysComExecUseSkill(this.mAdvWorld.ActualPlayer, SkillAccess.Primary);
+                    var cmd = new AdvSysComExecUseSkill(this.mAdvWorld.ActualPlayer, _subaction == InputSubAction.UseSecondSkill ? SkillAccess.Secondary : SkillAccess.Primary);
                     this.mAdvWorld.ComExec.QueueAddObject(cmd);
                     break;
                 }
