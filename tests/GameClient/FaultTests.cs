@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using ObneZa.AdvObjects;
+using ObneZa.AdvSys;
 using GameClient.Frames;
 using GameClient.Modules;
 using ObneZa.Visual2D;
@@ -86,6 +88,28 @@ namespace Game.Tests.GameClient {
 				g.Run.Key (Keys.Q);
 				Keyboard.SetKey (Keys.LeftControl, false);
 				Assert.Equal (0, g.Run.End ());
+			}
+		}
+
+		[Fact]
+		public void TheDebugWindowsButtonsSpawnEquipTheSkillAndLevelItUp () {
+			using (var run = new GameRun ("-nointro")) {
+				var world = SkillGame.EnterSkillRoom (run);
+				var figur = world.ActualPlayer.Figur;
+				CombatGame.ClickObject (run, world, "320_ITEM_XP");
+				var skill = SkillGame.TakeAndEquipSkill (run, world);
+				run.Key (Keys.Back);	// the skill goes to the second slot
+				run.Key (Keys.F10);
+				Func<string, Button> button = _text => GameRun.Children (run.App.Engine.GuiMgr.Root).OfType<Window> ().SelectMany (GameRun.Children).OfType<Button> ().Single (b => b.Text == _text);
+				run.Click (button ("Equip skill"));
+				Assert.Same (skill, figur.mEquipment.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
+				run.Click (button ("Level up"));
+				Assert.Equal (1, skill.GetSkillLevel ());
+				Assert.Equal (0, figur.mExperienceValue);
+				Func<bool> spawned = () => world.AdvObjectMgr.GetRoomForToken ("320_ROOM_1").Container.ContainerList.Cast<AdvObject> ().Any (o => o.mTemplateObjectReference != null && o.mTemplateObjectReference.Token == "TMPL_300_MONSTER");
+				Assert.False (spawned ());	// its generator is disabled
+				run.Click (button ("Spawn now"));
+				Assert.True (spawned ());
 			}
 		}
 	}

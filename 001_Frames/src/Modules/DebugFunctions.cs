@@ -5,7 +5,7 @@ namespace GameClient.Modules
 {
 	// DebugFunctions
 	// ====================================================================
-	// A debug window over the running world: it shows where the player's figure stands.
+	// A debug window over the running world: it shows where the player's figure stands and offers the debug commands.
 	public class DebugFunctions
 	{
 		private AdvWorld mWorld;
@@ -29,6 +29,18 @@ namespace GameClient.Modules
 			iClose.Text = " X";
 			iClose.Activated += delegate { HideDebugWindow(); };
 			mWindow.AddChild( iClose );
+			Button iSpawn = new Button( 10, 90, 110, 30 );
+			iSpawn.Text = "Spawn now";
+			iSpawn.Activated += delegate { mWorld.ComExec.Debug_AllSpawnGeneratorInFigurRoomSpawnNow(); };
+			mWindow.AddChild( iSpawn );
+			Button iEquip = new Button( 125, 90, 110, 30 );
+			iEquip.Text = "Equip skill";
+			iEquip.Activated += delegate { mWorld.ComExec.Debug_EquipSkills( mWorld.ActualPlayer ); };
+			mWindow.AddChild( iEquip );
+			Button iLevelUp = new Button( 240, 90, 110, 30 );
+			iLevelUp.Text = "Level up";
+			iLevelUp.Activated += delegate { mWorld.ComExec.Debug_LevelUp( mWorld.ActualPlayer ); };
+			mWindow.AddChild( iLevelUp );
 			mWindow.Hide();
 			mGui.Add( mWindow );
 		}
