@@ -145,9 +145,9 @@ namespace ObneZa.Visual2D
 
 			Alpha = 1f;
 
-			Update(0);
-
 			mInitialized = true;
+
+			Update(0);
 		}
 
 		#endregion

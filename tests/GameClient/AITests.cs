@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AI.Goals;
+using ObneZa.Visual2D;
 using Phase.NET.GUI;
 using Phase.NET.Modules;
 using Xunit;
@@ -86,8 +88,10 @@ namespace Game.Tests.GameClient {
 					CombatGame.ClickObject (run, world, "310_FANGER_1");
 					GameRun.Until (() => fanger.FangerActive && figur.FangerLastActivated == "310_FANGER_1", "the checkpoint marked");
 					GameRun.Until (() => File.Exists (Path.Combine (folder, "save_0000_info.xml")), "the quick save");
-					// the soldier of the room attacks the player until the player dies
+					// the soldier of the room attacks the player until the player dies; the state box shows the life going down
+					Func<int> shown = () => (int)typeof (VisualTypeObjectFigurStateBox).GetField ("mLifePoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (figur.Visuals.OfType<VisualTypeObjectFigurStateBox> ().Single ());
 					GameRun.Until (() => figur.LifeValue.LifePoints < figur.LifeValue.LifePointsMax, "the player hit", 20000);
+					GameRun.Until (() => shown () < 100, "the state box's life going down");
 					GameRun.Until (() => figur.LivingStateValue != AdvObjectLiving.LivingState.Living, "the player's death", 20000);
 					var room = world.AdvObjectMgr.GetRoomForToken ("310_ROOM_1");
 					GameRun.Until (() => room.Container.ContainerList.Cast<AdvObject> ().Any (_o => _o.GetTemplateObjectReferenceToken () == "TMPL_SYSTEM_GRAVESTONE_STANDARD"), "the gravestone");

@@ -168,7 +168,7 @@ public class AdvObjectFigur : AdvObjectAIControlled
     public override void Process(int _actualtimer, double _frameTime)
 	{
         base.Process(_actualtimer, _frameTime);
-
+        UpdateVisuals(_frameTime);
 
         if (mProcessTimerInterval.CheckProcessTimerIntervalAndReset(_actualtimer) == 0)
             return;
