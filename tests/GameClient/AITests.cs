@@ -66,12 +66,14 @@ namespace Game.Tests.GameClient {
 					AIGame.Monsters.Select (_t => ai (_t).Brain.GetType ()));
 				// officer and plunderer heal beside the soldier (and idle between), the raider seeks, the drone and the soldier attack the player
 				rec.WaitFor (20000, "GoalOfficerHeal", "GoalIdle", "GoalSeekToPosition", "GoalAttackTarget");
-				// hit below its 70 %, the plunderer leeches; hit below its flee trigger, the ping-poing flees
+				// hit below its 70 %, the plunderer leeches the soldier's life (the officer heals the drained soldier); hit below its flee trigger, the ping-poing flees
 				CombatGame.ClickObject (run, world, "310_MONSTER_PLUNDERER");
 				rec.WaitFor (10000, "GoalPlundererLeech");
 				GameRun.Until (() => world.ActualPlayer.Figur.Midenor_CheckCombatStartPossible (), "the player's next combat round", 10000);
 				CombatGame.ClickObject (run, world, "310_MONSTER_PINGPOING");
 				rec.WaitFor (10000, "GoalMidenorFlee");
+				GameRun.Until (() => ai ("310_MONSTER_PLUNDERER").LifeValue.LifePoints > 50, "the leech healing the plunderer");
+				GameRun.Until (() => ai ("310_MONSTER_SOLDIER").Container.ContainerList.OfType<AdvObjectModLivingChange> ().Any (_m => _m.GetTemplateObjectReferenceToken () == "TMPL_999_MOD_OFFICER_HEALBUFF"), "the officer's heal buff", 20000);
 			}
 		}
 
