@@ -152,7 +152,7 @@ namespace Game.Tests.GameClient {
 		}
 	
 		[Fact]
-		public void TabAndBackspaceSwitchTheEquippedWeaponsAndSkills () {
+		public void TabAndBackspaceSwitchTheEquippedWeaponsAndSkillsAndSpaceUsesTheSkill () {
 			using (var g = new ItemGame ()) {
 				g.PickUp ("100_ITEM_SWORD", "100_ITEM_AXE", "100_ITEM_SKILL", "100_ITEM_SKILL_2");
 				AdvObject sword = g.Obj<AdvObject> ("100_ITEM_SWORD"), axe = g.Obj<AdvObject> ("100_ITEM_AXE");
@@ -177,6 +177,13 @@ namespace Game.Tests.GameClient {
 				g.Run.Key (Keys.Tab);
 				Assert.Same (axe, eq.GetEquippedWaffePrimary ());
 				Assert.Same (sword, eq.GetEquippedWaffeSecondary ());
+
+				// Space uses the primary skill: the healing device puts its modifier on the player, each costs its action points
+				g.Run.Key (Keys.Space);
+				Assert.Contains (g.Figur.Container.ContainerList, o => o is AdvObjectModLivingChange);
+				g.Run.Key (Keys.Back);
+				g.Run.Key (Keys.Space);
+				Assert.Equal (80f, g.Figur.ActionValue.LifePoints);
 			}
 		}
 

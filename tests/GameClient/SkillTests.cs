@@ -102,6 +102,12 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (1, skill.GetSkillLevel ());
 				Assert.Equal (0, figur.mExperienceValue);
 				Assert.Null (LevelUpButton (run, world, skill));	// 0 of the next level's 100
+				run.Click (GameRun.Children (run.TopWindow).OfType<Button> ().First (b => b.Text == "X"));
+				// level 1 hits with its own weapon template
+				var monster = (AdvObjectMonster)world.AdvObjectMgr.GetAdvObject ("320_MONSTER_1");
+				float life = monster.LifeValue.LifePoints;
+				run.Key (Keys.Space);
+				GameRun.Until (() => monster.LifeValue.LifePoints < life, "the level-1 shockwave to hit");
 			}
 		}
 	}
