@@ -137,7 +137,8 @@ namespace Game.Tests.GameClient {
 				Assert.Same (g.Obj<AdvObject> ("100_ITEM_SKILL"), eq.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
 
 				var potion = g.Obj<AdvObject> ("100_ITEM_POTION");
-				g.InvDo (potion, "_InvUse");	// its use-script shows the info window
+				g.InvDo (potion, "_InvUse");	// its use-script shows the info window, its heal modifier goes on the player
+				Assert.Contains (g.Figur.Container.ContainerList, o => o is AdvObjectModLivingChange);
 				Assert.Equal ("TXT_INFO_POTION", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
 				Assert.False (g.Inventory.IsVisible);	// the info window takes the inventory's place
 				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());	// closes the info window
@@ -233,7 +234,7 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (10, g.Figur.mMoneyValue);
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
-				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION" && o.mActive);	// active: the inventory lists it
 
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);

@@ -1668,6 +1668,7 @@ namespace ObneZa.comexec
 
             AdvObject newObj = mAdvWorld.CreateAdvObjectFromTemplate(trade.TemplateToken, null, null);
             newObj.mIsCreatedByResultScript = true;
+            newObj.PlayerDetectedObject();
             AdvSysComExecObjectPlayerGetItem adct = new AdvSysComExecObjectPlayerGetItem(ply, newObj);
             mAdvWorld.ComExec.QueueAddObject(adct);
 
