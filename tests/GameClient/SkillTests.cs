@@ -105,6 +105,7 @@ namespace Game.Tests.GameClient {
 				run.Click (GameRun.Children (run.TopWindow).OfType<Button> ().First (b => b.Text == "X"));
 				// level 1 hits with its own weapon template
 				var monster = (AdvObjectMonster)world.AdvObjectMgr.GetAdvObject ("320_MONSTER_1");
+				GameRun.Until (() => monster.LivingStateValue == AdvObjectLiving.LivingState.Living, "the monster to come alive");
 				float life = monster.LifeValue.LifePoints;
 				run.Key (Keys.Space);
 				GameRun.Until (() => monster.LifeValue.LifePoints < life, "the level-1 shockwave to hit");
