@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using ObneZa.AdvObjects;
 using ObneZa.AdvSys;
 using ObneZa.AI.Goals;
+using ObneZa.Visual2D;
 using Phase.NET.GUI;
 using Phase.NET.Modules;
 using Xunit;
@@ -64,12 +66,14 @@ namespace Game.Tests.GameClient {
 					AIGame.Monsters.Select (_t => ai (_t).Brain.GetType ()));
 				// officer and plunderer heal beside the soldier (and idle between), the raider seeks, the drone and the soldier attack the player
 				rec.WaitFor (20000, "GoalOfficerHeal", "GoalIdle", "GoalSeekToPosition", "GoalAttackTarget");
-				// hit below its 70 %, the plunderer leeches; hit below its flee trigger, the ping-poing flees
+				// hit below its 70 %, the plunderer leeches the soldier's life (the officer heals the drained soldier); hit below its flee trigger, the ping-poing flees
 				CombatGame.ClickObject (run, world, "310_MONSTER_PLUNDERER");
 				rec.WaitFor (10000, "GoalPlundererLeech");
 				GameRun.Until (() => world.ActualPlayer.Figur.Midenor_CheckCombatStartPossible (), "the player's next combat round", 10000);
 				CombatGame.ClickObject (run, world, "310_MONSTER_PINGPOING");
 				rec.WaitFor (10000, "GoalMidenorFlee");
+				GameRun.Until (() => ai ("310_MONSTER_PLUNDERER").LifeValue.LifePoints > 50, "the leech healing the plunderer");
+				GameRun.Until (() => ai ("310_MONSTER_SOLDIER").Container.ContainerList.OfType<AdvObjectModLivingChange> ().Any (_m => _m.GetTemplateObjectReferenceToken () == "TMPL_999_MOD_OFFICER_HEALBUFF"), "the officer's heal buff", 20000);
 			}
 		}
 
@@ -86,8 +90,10 @@ namespace Game.Tests.GameClient {
 					CombatGame.ClickObject (run, world, "310_FANGER_1");
 					GameRun.Until (() => fanger.FangerActive && figur.FangerLastActivated == "310_FANGER_1", "the checkpoint marked");
 					GameRun.Until (() => File.Exists (Path.Combine (folder, "save_0000_info.xml")), "the quick save");
-					// the soldier of the room attacks the player until the player dies
+					// the soldier of the room attacks the player until the player dies; the state box shows the life going down
+					Func<int> shown = () => (int)typeof (VisualTypeObjectFigurStateBox).GetField ("mLifePoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (figur.Visuals.OfType<VisualTypeObjectFigurStateBox> ().Single ());
 					GameRun.Until (() => figur.LifeValue.LifePoints < figur.LifeValue.LifePointsMax, "the player hit", 20000);
+					GameRun.Until (() => shown () < 100, "the state box's life going down");
 					GameRun.Until (() => figur.LivingStateValue != AdvObjectLiving.LivingState.Living, "the player's death", 20000);
 					var room = world.AdvObjectMgr.GetRoomForToken ("310_ROOM_1");
 					GameRun.Until (() => room.Container.ContainerList.Cast<AdvObject> ().Any (_o => _o.GetTemplateObjectReferenceToken () == "TMPL_SYSTEM_GRAVESTONE_STANDARD"), "the gravestone");

@@ -129,7 +129,8 @@ namespace Game.Tests.GameClient {
 				Assert.Same (g.Obj<AdvObject> ("100_ITEM_SKILL"), eq.GetEquippedSKill (AdvEquipment.SkillAccess.Primary));
 
 				var potion = g.Obj<AdvObject> ("100_ITEM_POTION");
-				g.InvDo (potion, "_InvUse");	// its use-script shows the info window
+				g.InvDo (potion, "_InvUse");	// its use-script shows the info window, its heal modifier goes on the player
+				Assert.Contains (g.Figur.Container.ContainerList, o => o is AdvObjectModLivingChange);
 				Assert.Equal ("TXT_INFO_POTION", g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow.Text);
 				Assert.False (g.Inventory.IsVisible);	// the info window takes the inventory's place
 				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());	// closes the info window
@@ -144,7 +145,7 @@ namespace Game.Tests.GameClient {
 		}
 	
 		[Fact]
-		public void TabAndBackspaceSwitchTheEquippedWeaponsAndSkills () {
+		public void TabAndBackspaceSwitchTheEquippedWeaponsAndSkillsAndSpaceUsesTheSkill () {
 			using (var g = new ItemGame ()) {
 				g.PickUp ("100_ITEM_SWORD", "100_ITEM_AXE", "100_ITEM_SKILL", "100_ITEM_SKILL_2");
 				AdvObject sword = g.Obj<AdvObject> ("100_ITEM_SWORD"), axe = g.Obj<AdvObject> ("100_ITEM_AXE");
@@ -169,6 +170,13 @@ namespace Game.Tests.GameClient {
 				g.Run.Key (Keys.Tab);
 				Assert.Same (axe, eq.GetEquippedWaffePrimary ());
 				Assert.Same (sword, eq.GetEquippedWaffeSecondary ());
+
+				// Space uses the primary skill: the healing device puts its modifier on the player, each costs its action points
+				g.Run.Key (Keys.Space);
+				Assert.Contains (g.Figur.Container.ContainerList, o => o is AdvObjectModLivingChange);
+				g.Run.Key (Keys.Back);
+				g.Run.Key (Keys.Space);
+				Assert.Equal (80f, g.Figur.ActionValue.LifePoints);
 			}
 		}
 
@@ -219,7 +227,7 @@ namespace Game.Tests.GameClient {
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
 				Assert.Equal ("Money: 2", g.InvWidget ("_InvMoneyText").Text);	// the inventory shows it paid
-				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION");
+				Assert.Single (g.Figur.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_POTION" && o.mActive);	// active: the inventory lists it
 
 				g.ClickOn (automat);
 				Assert.Equal (2, g.Figur.mMoneyValue);
