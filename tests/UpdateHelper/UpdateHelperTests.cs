@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -61,8 +62,8 @@ namespace Game.Tests.UpdateHelper {
 				runner.Start ();
 				for (int i = 0; i < 200 && runner.IsAlive; i++) {
 					Thread.Sleep (100);
-					if (Application.OpenForms.Count > 0) {
-						var box = Application.OpenForms[0];
+					var box = Application.OpenForms.Cast<Form> ().FirstOrDefault (f => f.GetType ().DeclaringType == typeof (MessageBox));	// not a game window an earlier test left
+					if (box != null) {
 						box.Invoke ((MethodInvoker)(() => { message = DrawnText (box); box.Close (); }));
 					}
 				}
