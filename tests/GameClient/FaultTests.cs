@@ -110,6 +110,8 @@ namespace Game.Tests.GameClient {
 				Assert.False (spawned ());	// its generator is disabled
 				run.Click (button ("Spawn now"));
 				Assert.True (spawned ());
+				run.App.Win.BeginInvoke ((Action)run.App.Win.Close);
+				Assert.Equal (0, run.End ());	// the game ran on
 			}
 		}
 	}

@@ -1956,7 +1956,7 @@ namespace ObneZa.comexec
         {
             TokenPosition tp = mAdvWorld.ActualPlayer.Figur.GetPosition();
             AdvObjectRoom rm = (AdvObjectRoom)mAdvWorld.AdvObjectMgr.GetAdvObject(tp.PositionToken);
-            foreach (AdvObject item in rm.Container.ContainerList)
+            foreach (AdvObject item in rm.Container.ContainerList.ToArray())
             {
                 if (item is AdvObjectSpawnGenerator)
                 {
