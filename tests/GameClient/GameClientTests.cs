@@ -131,6 +131,7 @@ namespace Game.Tests.GameClient {
 				mThread.Join (5000);
 			}
 			Directory.SetCurrentDirectory (mOldDir);
+			Assert.Null (mError);	// the game did not die during the test
 		}
 	}
 
