@@ -76,7 +76,8 @@ namespace Game.Tests.GameClient {
 				GameRun.Until (() => monster.LifeValue.LifePoints < life, "the monster's life to go down");
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void AKilledMonsterDiesDropsItsDropListAndIsRemoved () {
 			using (var run = new GameRun ("-nointro")) {
 				AdvWorld world = CombatGame.NewGame (run);
@@ -85,7 +86,7 @@ namespace Game.Tests.GameClient {
 				var monster = (AdvObjectMonster)world.AdvObjectMgr.GetAdvObject ("300_MONSTER_1");
 				GameRun.Until (() => monster.LivingStateValue == AdvObjectLiving.LivingState.Living, "the monster to come alive");
 				CombatGame.ClickObject (run, world, "300_MONSTER_1");	// the weapon's 30 against its 20 life
-GameRun.Until (() => !world.AdvObjectMgr.CheckTokenRegistered ("300_MONSTER_1"), "the monster to be removed");
+				GameRun.Until (() => !world.AdvObjectMgr.CheckTokenRegistered ("300_MONSTER_1"), "the monster to be removed");
 				Assert.Equal (AdvObjectLiving.LivingState.Dead, monster.LivingStateValue);
 				var room = world.AdvObjectMgr.GetRoomForToken ("300_ROOM_1");
 				Assert.Contains (room.Container.ContainerList.Cast<AdvObject> (), o => o.mTemplateObjectReference != null && o.mTemplateObjectReference.Token == "TMPL_300_LOOT");
