@@ -89,6 +89,14 @@ namespace Game.Tests.GameClient {
 			Run.Frame ();
 		}
 
+		// clicks the door and waits for the room behind it
+		public void GoThrough (string _door) {
+			ClickOn (Obj<AdvObject> (_door));
+			string room = World.ActualPlayer.WorldPosition.PositionToken;
+			GameRun.Until (() => { Run.Frame (); return World.ActualPlayer.WorldPosition.PositionToken != room; }, "the room behind " + _door);
+			Run.Frame ();
+		}
+
 		public void Dispose () { Run.Dispose (); }
 	}
 
@@ -201,6 +209,33 @@ namespace Game.Tests.GameClient {
 		}
 	
 		[Fact]
+		public void ItemsInTheBagStayThereWhenThePlayerComesBackAndThePotionIsUsedUp () {
+			using (var g = new ItemGame ()) {
+				g.PickUp ("100_ITEM_POTION", "100_ITEM_STICK", "100_ITEM_STONE");
+				AdvObject potion = g.Obj<AdvObject> ("100_ITEM_POTION"), stick = g.Obj<AdvObject> ("100_ITEM_STICK"), stone = g.Obj<AdvObject> ("100_ITEM_STONE");
+				g.GoThrough ("100_DOOR_1_TO_2");
+				g.GoThrough ("100_DOOR_2_TO_1");
+				var room = g.World.AdvObjectMgr.GetRoomForToken ("100_ROOM_1_GAMESTART");
+				Assert.All (new[] { potion, stick, stone }, o => Assert.Same (g.Figur, o.ContainerParent));
+
+				g.Figur.LifeValue.LifePoints = 50;
+				g.Run.Key (Keys.I);
+				g.InvDo (potion, "_InvUse");
+				g.Run.Click (GameRun.Children (g.Run.TopWindow).OfType<Button> ().First ());	// closes the info window
+				GameRun.Until (() => { g.Run.Frame (); return g.Figur.LifeValue.LifePoints > 50 && !g.Figur.Container.ContainerList.Contains (potion); }, "the potion healing and used up");
+				Assert.Null (g.World.AdvObjectMgr.GetAdvObject ("100_ITEM_POTION"));
+
+				g.Run.Key (Keys.I);
+				g.InvDo (stick, "_InvCombineOk");
+				g.InvDo (stone, "_InvCombineOk");
+				GameRun.Until (() => { g.Run.Frame (); return !g.Figur.Container.ContainerList.Contains (stone) && !g.Figur.Container.ContainerList.Contains (stick); }, "the combine's results");
+				Assert.DoesNotContain (stick, room.Container.ContainerList);
+				Assert.DoesNotContain (stone, room.Container.ContainerList);
+				Assert.Single (room.Container.ContainerList.OfType<AdvObjectItem> (), o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_STAFF");
+			}
+		}
+
+		[Fact]
 		public void TheMatchingKeyUnlocksTheLockedDoorAndWithoutItItStaysLocked () {
 			using (var g = new ItemGame ()) {
 				var door = g.Obj<AdvObjectDoor> ("100_DOOR_1_TO_3");
@@ -277,13 +312,7 @@ namespace Game.Tests.GameClient {
 		public void EnteringTheRoomRunsItsTriggersUseScriptOnce () {
 			using (var g = new ItemGame ()) {
 				Func<global::ObneZa.Storyengine.InfoWindowGUI> info = () => g.Figur.FindDynamicVisualOfType<VisualTypeObjectInfoWindow2D> ().InfoWindow;
-				Func<string, bool> through = (_door) => {
-					g.ClickOn (g.Obj<AdvObject> (_door));
-					string room = g.World.ActualPlayer.WorldPosition.PositionToken;
-					GameRun.Until (() => { g.Run.Frame (); return g.World.ActualPlayer.WorldPosition.PositionToken != room; }, "the next room");
-					g.Run.Frame ();
-					return info ().IsVisible;
-				};
+				Func<string, bool> through = (_door) => { g.GoThrough (_door); return info ().IsVisible; };
 				g.PickUp ("100_ITEM_KEY");
 				g.ClickOn (g.Obj<AdvObject> ("100_DOOR_1_TO_3"));	// unlocks it
 				Assert.True (through ("100_DOOR_1_TO_3"));

@@ -474,7 +474,7 @@ namespace ObneZa.AdvObjects
         }
 
         /// <summary>
-        /// The object was taken into a container (not a room): its creator gets informed.
+        /// The object was taken into a container (not a room): it names its holder as its position, its creator gets informed.
         /// </summary>
         protected override void MovedInsideContainer(ObjectBase _obj)
         {
@@ -482,6 +482,8 @@ namespace ObneZa.AdvObjects
 
             if (_obj is AdvObjectRoom)
                 return;
+
+            mPositionToken = _obj.Token;
 
             if (mCreatorObjectLink.CheckLinkActive())
             {

@@ -208,6 +208,7 @@ namespace ObneZa.AdvObjects{
 
 			if((_obj is AdvObjectRoom) == false){ 
 				RemoveOnground(OnGroundBehavior.ActualPlace.Inventory);
+				PositionToken = _obj.Token;
 			}
 		}
 
