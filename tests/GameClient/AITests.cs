@@ -96,7 +96,7 @@ namespace Game.Tests.GameClient {
 					GameRun.Until (() => shown () < 100, "the state box's life going down");
 					GameRun.Until (() => figur.LivingStateValue != AdvObjectLiving.LivingState.Living, "the player's death", 20000);
 					var room = world.AdvObjectMgr.GetRoomForToken ("310_ROOM_1");
-					GameRun.Until (() => room.Container.ContainerList.Cast<AdvObject> ().Any (_o => _o.GetTemplateObjectReferenceToken () == "TMPL_SYSTEM_GRAVESTONE_STANDARD"), "the gravestone");
+					GameRun.Until (() => room.Container.ContainerList.Cast<AdvObject> ().Any (_o => _o.GetTemplateObjectReferenceToken () == "TMPL_SYSTEM_GRAVESTONE_STANDARD" && _o.GetMainVisual () != null), "the gravestone, seen");
 					GameRun.Until (() => figur.LivingStateValue == AdvObjectLiving.LivingState.Living, "the respawn", 10000);
 					Assert.Equal ("310_ROOM_1", figur.PositionToken);
 					Assert.True (figur.LifeValue.LifePoints > 0);

@@ -175,6 +175,15 @@ namespace Game.Tests.GameClient {
 		}
 
 		[Fact]
+		public void EscInTheIntroGoesToTheMenu () {
+			using (var run = new GameRun ()) {
+				Assert.Equal (ClientState.Intro, run.State);
+				run.Key (Keys.Escape);
+				GameRun.Until (() => run.State == ClientState.Menu, "the menu after Esc", 2000);
+			}
+		}
+
+		[Fact]
 		public void MainMenuOpensOptionsAndLoadGameAndQuitEndsWithZero () {
 			using (var run = new GameRun ("-nointro")) {
 				Assert.Equal (ClientState.Menu, run.State);

@@ -8,6 +8,8 @@ using ObneZa.AdvSys;
 using ObneZa.comexec;
 using ObneZa.FxSystem;
 using ObneZa.libfunc;
+using ObneZa.Visual2D;
+using Phase.NET.GfxBase;
 using Phase.NET.GUI;
 using Phase.NET.GUI.Helper;
 using Xunit;
@@ -114,6 +116,7 @@ namespace Game.Tests.GameClient {
 				run.Key (Keys.M);
 				Window map = Screen (run);
 				Assert.NotNull (map);
+				Assert.Single (GameRun.Children (run.App.Engine.GuiMgr.Root).OfType<Window> (), w => w.Visible);	// one map window
 				var images = GameRun.Children (map).OfType<StaticImage> ().ToList ();
 				var marker = GameRun.Children (images[0]).OfType<StaticImage> ().Single ();
 				Assert.Same (run.App.BasicSystem.ResMan.GetBitmap2D ("RES_UMAP_100_0"), images[0].Image);
@@ -133,6 +136,13 @@ namespace Game.Tests.GameClient {
 			return string.Join ("|", GameRun.Children (_w).Concat (items).Select (c => c.Text + "|" + Texts (c)));
 		}
 
+		// the picture of the NPC's first status icon
+		static object Icon (AdvObject _npc) {
+			var line = _npc.Visuals.OfType<VisualTypeObjectStatusIconLine> ().Single ();
+			var sprite = ((ISpriteObject[])typeof (VisualTypeObjectStatusIconLine).GetField ("mStatusSprite", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (line))[0];
+			return sprite == null ? null : sprite.Bitmap;
+		}
+
 		[Fact]
 		public void ClickOnTheNPCPlaysItsDialogAndItsEndPutsItInTheJournalAndStartsItsQuest () {
 			using (var run = new GameRun ("-nointro")) {
@@ -140,9 +150,12 @@ namespace Game.Tests.GameClient {
 				run.Click (ButtonOf (world.AdvObjectMgr.GetAdvObject ("100_DOOR_1_TO_2")));
 				GameRun.Until (() => { run.Frame (); return Room (world) == "100_ROOM_2"; }, "room 2");
 
-				run.Click (ButtonOf (world.AdvObjectMgr.GetAdvObject ("100_NPC_W10")));
+				var guard = world.AdvObjectMgr.GetAdvObject ("100_NPC_W10");
+				Assert.Same (run.App.BasicSystem.ResMan.GetBitmap2D ("RES_ICON_STATUS_DIALOGNEW"), Icon (guard));
+				run.Click (ButtonOf (guard));
 				var player = world.AdvSystem.StoryPlayer;
 				Assert.True (player.IsVisible);
+				Assert.Same (run.App.BasicSystem.ResMan.GetBitmap2D ("RES_ICON_STATUS_DIALOGOLD"), Icon (guard));	// in the same room
 				Window dialog = run.TopWindow;
 				Assert.Equal ("Guard", GameRun.Children (dialog).OfType<Label> ().First ().Text);
 				Assert.Equal ("W10_HELLO_1", player.CurrentSentence.ID);
@@ -157,7 +170,8 @@ namespace Game.Tests.GameClient {
 				Assert.Null (run.TopWindow);
 				Assert.NotNull (world.ActualPlayer.Figur.Journal.GetDialog ("RES_STORY_W10_HELLO"));
 				Assert.Equal (QuestState.Started, world.Quests.GetQuest ("Q_W10_GUARD").State);
-				Assert.Equal ("RES_STORY_W10_WAIT", ((AdvObjectNPC)world.AdvObjectMgr.GetAdvObject ("100_NPC_W10")).Dialog_GetToken ());
+				Assert.Equal ("RES_STORY_W10_WAIT", ((AdvObjectNPC)guard).Dialog_GetToken ());
+				Assert.Same (run.App.BasicSystem.ResMan.GetBitmap2D ("RES_ICON_STATUS_DIALOGNEW"), Icon (guard));	// the quest's in-progress dialog, not yet heard
 			}
 		}
 	}

@@ -42,6 +42,11 @@ namespace GameClient.Frames {
 		public override void Render() {
 		}
 		public override void HandleInputEvent( InputAction _action, InputSubAction _subaction, EventBase _event ) {
+			switch( _action ) {
+			case InputAction.Exit:
+				StateMgr.SwitchState( ClientState.Menu );
+				break;
+			}
 		}
 	}
 }

@@ -88,6 +88,7 @@ namespace ObneZa.AdvObjects
             // resetting this condition so whenever player initiates a dialog, the pointer-hand 
             //  changes back to a speech-bubble pointer to indicate new dialog
 			mNPCData.mStoryplaySeen.ResetSeenBefore();
+			Update();
 		}
 
 		public bool Dialog_CheckActive()
@@ -103,6 +104,7 @@ namespace ObneZa.AdvObjects
 		public void Dialog_Seen()
 		{
 			mNPCData.mStoryplaySeen.Visited();
+			Update();
 		}
 
 		public bool Dialog_CheckSeen()
@@ -114,6 +116,7 @@ namespace ObneZa.AdvObjects
 		{
 			mNPCData.mQuestActive = true;
 			mNPCData.mQuestToken = _infotoken;
+			Update();
 		}
 
 		public bool Quest_CheckActive()
@@ -132,6 +135,7 @@ namespace ObneZa.AdvObjects
 			{
 				mNPCData.mQuestActive = false;
 			}
+			Update();
 		}
 
 		//-------------------------------------------------
