@@ -421,7 +421,7 @@ namespace GameClient.Frames
                 return;
             }
 
-            if (mAdvSys.StoryPlayer.IsVisible &&
+            if (mAdvSys.StoryPlayer != null && mAdvSys.StoryPlayer.IsVisible &&
                 mAdvSys.StoryPlayer.HandleInputEvent(_action, _subaction, _event))
                 return;
 
