@@ -129,15 +129,15 @@ namespace Phase.NET.Modules {
 			if (this.Modifers != KeyModifiers.NotSet && other.Modifers != KeyModifiers.NotSet) {
 				// Check if either has any modifiers
 				if ((int)this.Modifers != 0 || (int)other.Modifers != 0) {
-					checkModifiers = false;
+					checkModifiers = ((int)this.Modifers & ~(LeftModifierMask | RightModifierMask)) == ((int)other.Modifers & ~(LeftModifierMask | RightModifierMask));
 				}
 				// Check if left side modifiers are set
 				if ((((int)this.Modifers | (int)other.Modifers) & LeftModifierMask) > 0) {
-					checkModifiers |= ((int)this.Modifers & LeftModifierMask) == ((int)other.Modifers & LeftModifierMask);
+					checkModifiers &= ((int)this.Modifers & LeftModifierMask) == ((int)other.Modifers & LeftModifierMask);
 				}
 				// Check if right side modifiers are set
 				if ((((int)this.Modifers | (int)other.Modifers) & RightModifierMask) > 0) {
-					checkModifiers |= ((int)this.Modifers & RightModifierMask) == ((int)other.Modifers & RightModifierMask);
+					checkModifiers &= ((int)this.Modifers & RightModifierMask) == ((int)other.Modifers & RightModifierMask);
 				}
 			}
 			if (this.KeyCode == other.KeyCode) {
