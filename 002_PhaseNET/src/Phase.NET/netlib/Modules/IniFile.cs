@@ -96,7 +96,7 @@ namespace Phase.NET.Modules {
             group.Sequence = new List<IniLine>();
             this.mGroups.Add(groupName, group);
           }                    
-          group.Values.Add(line.Key, line);
+          group.Values[line.Key] = line;
           group.Sequence.Add(line);          
         } else if(line.Type == LineType.GroupDefinition) {
           groupName = line.Value;
