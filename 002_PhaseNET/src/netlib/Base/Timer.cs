@@ -73,7 +73,7 @@ namespace Phase.NET.Base
         {
             mTime += _elapsedTime;
             
-            foreach (Timer child in mChildren)
+            foreach (Timer child in new List<Timer>(mChildren))
             {
                 if (child.mRunning)
                     child.Advance(_elapsedTime);
