@@ -804,10 +804,10 @@ namespace Phase.NET.GUI.Helper
             {
                 FocusedChild = null;
             }
-            if(HasFocus)
-                Manager.Focused = null;
-            if(HasMouse)
-                Manager.UnderMouse = null;
+            if(_obj.HasFocus)
+                _obj.Manager.Focused = null;
+            if(_obj.HasMouse)
+                _obj.Manager.UnderMouse = null;
         }
 
         public void RemoveAllChildren()
