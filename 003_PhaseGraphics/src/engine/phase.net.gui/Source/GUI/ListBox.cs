@@ -456,10 +456,16 @@ namespace Phase.NET.GUI
             {
                 return;
             }
+            int index = this.mItems.IndexOf(_item);
             this.mClientArea.RemoveChild(_item);
             this.mItems.Remove(_item);
             _item.Container = null;
+            if (index < this.mSelectedIndex || this.mSelectedIndex >= this.mItems.Count)
+            {
+                this.mSelectedIndex = Math.Max(this.mSelectedIndex - 1, 0);
+            }
             this.UpdateShowCount();
+            this.OnScrollBarValueChanged(null);
         }
 
         public void RemoveAllItems()
