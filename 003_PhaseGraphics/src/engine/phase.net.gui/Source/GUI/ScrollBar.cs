@@ -58,8 +58,13 @@ namespace Phase.NET.GUI
             }
             set
             {
+                int oldVal = this.Value;
                 this.mRange.Min = value;
                 this.mRange.ClampIntoRange();
+                if (oldVal != this.Value)
+                {
+                    this.OnValueChanged();
+                }
             }
         }
 
@@ -74,8 +79,13 @@ namespace Phase.NET.GUI
             }
             set
             {
+                int oldVal = this.Value;
                 this.mRange.Max = value;
                 this.mRange.ClampIntoRange();
+                if (oldVal != this.Value)
+                {
+                    this.OnValueChanged();
+                }
             }
         }
 
@@ -268,6 +278,7 @@ namespace Phase.NET.GUI
         {
             if (this.mButton2 == null || this.mButton1 == null)
             {
+                this.InitType(this.mScrollBarType);
                 return;
             }
             int width = Manager.Renderer.ScrollBarWidth;
