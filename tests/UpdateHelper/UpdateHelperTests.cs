@@ -48,6 +48,21 @@ namespace Game.Tests.UpdateHelper {
 		}
 
 		[Fact]
+		public void WithoutDataUpdateTheFilesComeFromStupdate () {
+			var dir = LauncherFolder (true);
+			Directory.Move (Path.Combine (dir, "data/update"), Path.Combine (dir, "stupdate"));
+			var psi = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "UpdateHelper.exe") + "\"");
+			psi.WorkingDirectory = dir;
+			psi.UseShellExecute = false;
+			var proc = Process.Start (psi);
+			bool exited = proc.WaitForExit (30000);
+			if (!exited) { proc.Kill (); }	// its message box waits for a click
+			Assert.True (exited);
+			Assert.Equal (0, proc.ExitCode);
+			Assert.Equal ("new", File.ReadAllText (Path.Combine (dir, "cygz.dll")));
+		}
+
+		[Fact]
 		public void MissingUpdateFileShowsMessageAndReturns2 () {
 			var dir = LauncherFolder (false);
 			var main = Assembly.LoadFrom (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "UpdateHelper.exe"))

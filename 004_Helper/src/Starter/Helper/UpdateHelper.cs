@@ -101,7 +101,7 @@ namespace UpdateHelper
 
             if (!Directory.Exists(mSelfUpdateDir))
             {
-                mSelfUpdateDir = "stupdate";
+                mSelfUpdateDir = "stupdate/";
             }
 
 
