@@ -290,7 +290,7 @@ namespace TELNEREX.Core
                 ob.mParent.RemoveChild(ob);
 
             if (ob.mObjMgr != mObjMgr)      // Manager-Wechsel - nur intern möglich!
-                ob.mObjMgr = mObjMgr;
+                ob.Manager = mObjMgr;
 
             ob.mParent = this;
             
