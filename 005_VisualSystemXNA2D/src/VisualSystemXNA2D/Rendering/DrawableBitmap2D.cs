@@ -593,6 +593,8 @@ namespace TELNEREX.Core
 
         public void DrawFilledTriangle(float _x1, float _y1, float _x2, float _y2, float _x3, float _y3, ColorHDR _color)
         {
+            if (mGfxSys.CurrentRT != this)
+                BeginDraw();
             mGfxSys.DrawFilledTriangle(_x1, _y1, _x2, _y2, _x3, _y3, _color);
         }
 
