@@ -1379,6 +1379,10 @@ namespace VisualSystemXNA2D.Visual
                     }
                     break;
                 case InputAction.MenuSelect:
+                    if (_subaction != InputSubAction.Triggered)
+                    {
+                        break;
+                    }
                     if (this.ItemList_TryUnlockItem())
                     {
                         break;
@@ -1393,7 +1397,10 @@ namespace VisualSystemXNA2D.Visual
                     }
                     break;
                 case InputAction.MenuCancel:
-                    this.CombineSelectFirst();
+                    if (_subaction == InputSubAction.Triggered)
+                    {
+                        this.CombineSelectFirst();
+                    }
                     break;
                 case InputAction.MenuSecondary:
                     if (_subaction == InputSubAction.Triggered)
@@ -2650,6 +2657,7 @@ namespace VisualSystemXNA2D.Visual
 
 			if (InputState != State.InCombine && InputState != State.InWorldCombine)
 			{
+				this.mCombineAction = null;
 				return;
 			}
 
