@@ -252,14 +252,14 @@ namespace ObneZa.FxSystem
       switch (this.mOrigin)
       {
         case Origin.TopLeft:
-          num2 += (float) this.mBitmap.Width / 2f;
-          num3 += (float) this.mBitmap.Height / 2f;
+          num2 += width / 2f;
+          num3 += height / 2f;
           break;
         case Origin.Top:
-          num3 += (float) this.mBitmap.Height / 2f;
+          num3 += height / 2f;
           break;
         case Origin.Bottom:
-          num3 -= (float) this.mBitmap.Height / 2f;
+          num3 -= height / 2f;
           break;
       }
       float num4 = num2 - width / 2f;
