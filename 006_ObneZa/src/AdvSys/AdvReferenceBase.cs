@@ -29,7 +29,7 @@ namespace ObneZa.AdvSys
 
 		public AdvReferenceBase(AdvReferenceBase _obj)
 		{
-			if (_obj.ReferenceType != this.ReferenceType)
+			if (_obj.GetType() != this.GetType())
 			{
 				throw new Exception("Invalid copy target !");
 			}
