@@ -67,6 +67,10 @@ public class GoalWander : Goal
 			}
 			mWayPoint = mWayPoints[0];
 		}
+		else
+		{
+			mWayPoint = mWayPoints[(mWayPoints.IndexOf(mWayPoint) + 1) % mWayPoints.Count];
+		}
 		
 		if(mWayPoints != null)
 	    {
