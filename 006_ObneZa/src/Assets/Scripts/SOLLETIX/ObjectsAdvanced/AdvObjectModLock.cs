@@ -88,8 +88,12 @@ namespace ObneZa.AdvObjects
 			SetProcessInterval( _processinterval );
 			SetDestination( _desttype, _desttoken );
 			SetLifeTime( _lifetimetype, _lifetimevalue, _actualtimems );
-			if ( ( mLockObject = mObjectMgrReference.AdvWorldRef.KeyManager.CreateLock( _keyvalue, _keygroupid, GameLockKey.KeyFormat.SimpleValueFit ) ) != null )
+			GameLock tLock;
+			if ( ( tLock = mObjectMgrReference.AdvWorldRef.KeyManager.CreateLock( _keyvalue, _keygroupid, GameLockKey.KeyFormat.SimpleValueFit ) ) != null )
+			{
+				mLockObject = tLock;
 				BLLog.Debug( "LOCK created ! (SimpleFit, Type:" + mLockObject.LockTypeValue + " Value:" + _keyvalue + " ID:" + _keygroupid + ")" );
+			}
 
 			mLockObject.mLockState = _lockstate;
 		}
