@@ -29,6 +29,7 @@ namespace ObneZa.FxSystem
         private Effect mParent;
         protected Dictionary<string, IAnimatableValue> mAnimatableValues = new Dictionary<string, IAnimatableValue>();
 
+        [field: NonSerialized]
         public event IsDone DoneEvent;
 
         public Effect()
