@@ -34,9 +34,24 @@ namespace ObneZa.FxSystem
             }
         }
 
+        private static XmlSerializer sSerializer;
+        private static readonly object sSerializerLock = new object();
+
+        private static XmlSerializer GetSerializer()
+        {
+            lock (sSerializerLock)
+            {
+                if (sSerializer == null)
+                {
+                    sSerializer = new XmlSerializer(typeof(EffectData), EffectStore.GetAllEffectTypes());
+                }
+                return sSerializer;
+            }
+        }
+
         public static EffectData Deserialize(XmlReader _reader)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(EffectData), EffectStore.GetAllEffectTypes());
+            XmlSerializer serializer = GetSerializer();
             EffectData data = (EffectData) serializer.Deserialize(_reader);
             if (data == null)
             {
@@ -48,7 +63,7 @@ namespace ObneZa.FxSystem
 
         public static void Serialize(XmlWriter _writer, EffectData _data)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(EffectData), EffectStore.GetAllEffectTypes());
+            XmlSerializer serializer = GetSerializer();
             serializer.Serialize(_writer, _data);
         }
 
