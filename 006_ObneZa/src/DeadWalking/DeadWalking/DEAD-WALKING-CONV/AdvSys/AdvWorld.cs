@@ -738,7 +738,7 @@ namespace ObneZa.AdvSys
 			AdvObjectWarpPoint reverswp = CreateRoomWarpPoint(_objmgr, _destroom, _room.Token);		// reverse warp point
 
 			AdvObjectDoor newobj = null;
-			if (string.IsNullOrEmpty(_doortemplatetoken))
+			if (string.IsNullOrEmpty(_doortemplatetoken) || mAdvObjectTemplateMgr.GetAdvObject(_doortemplatetoken) == null)
 			{
 				newobj = new AdvObjectDoor(_objmgr);
 				newobj.Token = AdvSystem.AdvSysMgr.CreateDynamicToken(newobj.GetDynTokenBase() + _room.Token + "_TO_" + _destroom.Token);
