@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ObneZa.AdvObjects;
+using ObneZa.FxSystem;
 using ObneZa.libfunc;
 using Phase.NET.GUI;
 using Phase.NET.GUI.Helper;
@@ -59,6 +62,8 @@ namespace Game.Tests.GameClient {
 				Assert.Equal (0, Staffs (g, "300_ROOM_1"));
 				CombatGame.ClickObject (g.Run, g.World, "300_MONSTER_1");
 				GameRun.Until (() => State (g, "Q_W10B_MONSTER") == QuestState.Solved, "the monster's quest done");
+				var effects = (List<Effect>)typeof (Director).GetField ("mEffects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (g.World.VisDefaultContextRef.Director);
+				Assert.Single (effects, e => e.Token == "QuestEffect");	// the started and the done notice play one after the other
 				GameRun.Until (() => { g.Run.Frame (); return Staffs (g, "300_ROOM_1") == 1; }, "its reward");
 			}
 		}

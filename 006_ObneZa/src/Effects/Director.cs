@@ -108,7 +108,10 @@ namespace ObneZa.FxSystem
                     mQuestEffects = new EffectSequence();
                 }
                 mQuestEffects.AddEffect(_e);
-                QueueEffect(mQuestEffects, "QuestEffect");
+                if (!mEffects.Contains(mQuestEffects))
+                {
+                    QueueEffect(mQuestEffects, "QuestEffect");
+                }
                 return _e;
             }
 
