@@ -14,6 +14,7 @@ namespace ObneZa.FxSystem
     public class EffectStore
     {
         static Type[] sAllEffectTypesCache;
+        static Dictionary<Type, XmlSerializer> sEffectSerializerCache = new Dictionary<Type, XmlSerializer>();
 
         SerializableFxDictionary mStore = new SerializableFxDictionary();
         public SerializableFxDictionary Store { get { return mStore; } }
@@ -129,6 +130,13 @@ namespace ObneZa.FxSystem
 
 internal static XmlSerializer GetEffectSerializer(Type type)
 {
+    lock (sEffectSerializerCache)
+    {
+    XmlSerializer cached;
+    if (sEffectSerializerCache.TryGetValue(type, out cached))
+    {
+        return cached;
+    }
     Type[] allEffectTypes = GetAllEffectTypes();
     XmlAttributeOverrides xmlAttributeOverrides = new XmlAttributeOverrides();
     Type[] array = allEffectTypes;
@@ -137,7 +145,9 @@ internal static XmlSerializer GetEffectSerializer(Type type)
         GetDefaultValuesOverrides(xmlAttributeOverrides, type2);
     }
     XmlSerializer result = new XmlSerializer(type, xmlAttributeOverrides, allEffectTypes, null, null);
+    sEffectSerializerCache[type] = result;
     return result;
+    }
 }
 
     public static XmlAttributeOverrides GetDefaultValuesOverrides(XmlAttributeOverrides overrides, Type type)
