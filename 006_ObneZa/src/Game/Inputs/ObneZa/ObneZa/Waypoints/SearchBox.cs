@@ -151,6 +151,8 @@ namespace ObneZa.libfunc
         public void StartSearch(int _actual_timems)
         {
             mElapsedTime = 0;                             // start new search
+            mSearchSuccesful = false;
+            mInFinishDelay = false;
             Start(_actual_timems);
         }
 
