@@ -193,7 +193,7 @@ namespace ObneZa.Input
 
                 if (tActionSets.Count < 1)
                 {
-                    return false;
+                    continue;
                 }
 
                 foreach (ActionSet tSet in tActionSets)
@@ -240,7 +240,7 @@ namespace ObneZa.Input
                 }
             }
 
-            if (tEvent == null)
+            if (tEvent == null && mDefaultScheme != null)
             {
                 tEvent = mDefaultScheme.GetEventForAction(_action);
             }
