@@ -67,7 +67,7 @@ namespace ObneZa.misc
             int randomvalue = Phase.NET.Base.Baselib.Zufall.Next( 0, droplistsum );
             foreach ( BlueprintObject bpo in mDropList )
             {
-                if ( randomvalue > bpo.mPriority )
+                if ( randomvalue >= bpo.mPriority )
                     randomvalue -= bpo.mPriority;
                 else
                 {
