@@ -243,7 +243,8 @@ namespace ObneZa.AdvSys
             }
             foreach (ObjectBase currentObject in saveObjectList)
             {
-                RemoveObject(currentObject);
+                if (CheckTokenRegistered(currentObject.Token))
+                    RemoveObject(currentObject);
             }
         }        
  
