@@ -616,7 +616,7 @@ namespace ObneZa.AdvObjects
 					break;
 
 				case UseState.Salving:
-					if ( _actualtimer > ( mTimerStart + mSalveTimer ) )
+					if ( actual_time > ( mTimerStart + mSalveTimer ) )
 					{
 						mTimerStart = (float)ObjectMgrReference.AdvWorldRef.TimerReference.GetTime();
 						
