@@ -70,6 +70,7 @@ namespace ObneZa.FxSystem
 
 				mObjectAttachToken = data.ObjectAttachToken;
 				mTargetColor = data.mTargetColor;
+				mStartColor = data.mStartColor;
 			}
 
 
