@@ -15,7 +15,7 @@ namespace ObneZa.libfunc
             #endregion
 
             #region Copy Constructor
-                public ProjectResourceContentDatabase(ProjectResourceContentDatabase _obj) : base() { }
+                public ProjectResourceContentDatabase(ProjectResourceContentDatabase _obj) : base(_obj) { }
             #endregion
         #endregion // END - Constructors
 
