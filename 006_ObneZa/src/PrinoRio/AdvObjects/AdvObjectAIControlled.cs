@@ -209,7 +209,7 @@ namespace ObneZa.AdvObjects
                 {
                     if (curobj == this)
                     {
-                        return false;
+                        break;
                     }
                     AdvObjectAIControlled curai = curobj as AdvObjectAIControlled;
                     if (curai != null)
