@@ -132,7 +132,7 @@ namespace ObneZa.AdvObjects
                             objlifechange.LifeValue.LifePoints += changeamount;
                             break;
                         case ChangeValueMethod.Percentage:
-							objlifechange.LifeValue.LifePoints += (objlifechange.LifeValue.LifePoints/100)*mChangeValue;
+							objlifechange.LifeValue.LifePoints += (objlifechange.LifeValue.LifePoints/100)*changeamount;
                             break;
                     }
 				}
