@@ -30,6 +30,10 @@ namespace ObneZa.AI.Goals
 			}
 			var droplist = mOwner.ObjectMgrReference.AdvWorldRef
 				.DropManager.DropList_Get(AIProfile.DropListNames[2]);
+			if (droplist == null)
+			{
+				return;
+			}
 			foreach (BlueprintObject bo in droplist.mDropList)
 			{
 				foreach (ObjectBase ob in mOwner.ContainerParent.Container.ContainerList)

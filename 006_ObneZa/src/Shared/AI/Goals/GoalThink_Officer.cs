@@ -19,6 +19,9 @@ namespace ObneZa.AI.Goals {
             // Find Healer
             DropList grouplist =
                 mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[(int)DropListRef.Healers]);
+            if (grouplist == null) {
+                return;
+            }
             foreach (BlueprintObject blueobj in grouplist.mDropList) {
                 foreach (ObjectBase groupobj in mOwner.ContainerParent.Container.ContainerList) {
                     if (groupobj != mOwner) {
