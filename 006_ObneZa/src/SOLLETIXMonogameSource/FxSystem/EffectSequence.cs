@@ -117,7 +117,7 @@ namespace ObneZa.FxSystem
 		override
 		float GetTotalTime()
 		{
-			float sum = 0f;
+			float sum = (mCurrentEffect != null) ? mCurrentEffect.GetTotalTime() : 0f;
 			
 			foreach (Effect effect in mEffects)
 			{
