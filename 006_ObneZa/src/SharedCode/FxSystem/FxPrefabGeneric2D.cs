@@ -209,6 +209,8 @@ namespace ObneZa.FxSystem
 			// Fade In
 			if (mFadeInLength > 0.0f)
 				mBmp.AddAlphaAnimator(0.0f, mFadeInLength, 0.0f, mAlpha);
+			else
+				mBmp.Color.Value = new ColorHDR(mBmp.Color.Value.R, mBmp.Color.Value.G, mBmp.Color.Value.B, mAlpha);
 
 			// fade-out is optional (may be animated via other effect call)			 
 			ResetFadeOut();
