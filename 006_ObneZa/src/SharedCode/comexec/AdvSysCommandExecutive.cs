@@ -1664,9 +1664,12 @@ namespace ObneZa.comexec
             if (ply.Figur.mMoneyValue < trade.MoneyValue) {
                 return;
             }
+            AdvObject newObj = mAdvWorld.CreateAdvObjectFromTemplate(trade.TemplateToken, null, null);
+            if (newObj == null) {
+                return;
+            }
             ply.Figur.ChangeMoney(-trade.MoneyValue);
 
-            AdvObject newObj = mAdvWorld.CreateAdvObjectFromTemplate(trade.TemplateToken, null, null);
             newObj.mIsCreatedByResultScript = true;
             newObj.PlayerDetectedObject();
             AdvSysComExecObjectPlayerGetItem adct = new AdvSysComExecObjectPlayerGetItem(ply, newObj);
