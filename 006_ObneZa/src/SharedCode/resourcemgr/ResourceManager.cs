@@ -397,7 +397,7 @@ namespace ObneZa.res
 				}
 	            System.IO.File.WriteAllBytes(_filename, data);
 	        }
-			catch { }
+			catch { throw; }
 			
 		}
 
