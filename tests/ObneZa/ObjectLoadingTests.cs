@@ -35,11 +35,13 @@ namespace Game.Tests.ObneZa {
 			Directory.CreateDirectory (dir);
 			File.WriteAllText (Path.Combine (dir, "types.xml"), TypesXml);
 			File.WriteAllText (Path.Combine (dir, "object.xml"), ObjectsXml);
+			File.WriteAllText (Path.Combine (dir, "system.xml"), "<AdvSysData><mUniqueIDCounter>7</mUniqueIDCounter></AdvSysData>");
 			var sys = new AdvSystem ();
 			try {
-				// AdvSystem: without BasicSystem there is no graphics; Load reads the types
+				// AdvSystem: without BasicSystem there is no graphics; Load reads the types and the system file
 				sys.Startup (AdvSystem.AdvSysTargetPlatform.MobileLayered2D, null, false, AdvSysSettingData.MetaSetting.IgnoreMeta, null);
 				sys.Load (Path.Combine (dir, "types.xml"), Path.Combine (dir, "system.xml"));
+				Assert.Equal ("ITEM_DYN7", sys.CreateDynamicToken ("ITEM"));	// the system file's counter goes on
 
 				// as AdvWorld.StartUp joins the object managers (the world itself needs game data and a screen)
 				var objects = new AdvObjectManager ();

@@ -348,7 +348,7 @@ namespace ObneZa.AdvSys
             // Create type objects
             mTypeObjectMgr.LoadFromXML(adv_syscontext, _typesregisterfile);
 
-            SaveToXML(_systemfilename);
+            LoadFromXML(_systemfilename);
         }
         // LPR END
 
