@@ -62,8 +62,8 @@ namespace ObneZa.res
 			mResourceID = _obj.mResourceID;
             mResourceToken = _obj.mResourceToken;
             mRealFilename = _obj.mRealFilename;
-            mResourceType = _obj.ResourceType.CopyMe();
-            mLocation = _obj.mLocation.CopyMe();
+            mResourceType = _obj.ResourceType == null ? null : _obj.ResourceType.CopyMe();
+            mLocation = _obj.mLocation == null ? null : _obj.mLocation.CopyMe();
         }
 
         virtual public ResourceBasicObject CopyMe()
