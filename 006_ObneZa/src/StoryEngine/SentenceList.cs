@@ -183,7 +183,7 @@ namespace ObneZa.Storyengine
 					{
 						try
 						{
-							sec = float.Parse(args[0]);
+							sec = float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						catch (Exception)
 						{
