@@ -153,7 +153,11 @@ namespace ObneZa.Visual2D
                 lKeyText2 = VisualContext.TexidMgr.GetTextForToken(lUseObject.GetShortDescription());
             }
 
-            if (lKeyText2 == "") return;
+            if (lKeyText2 == "")
+            {
+                RemoveOldBubble();
+                return;
+            }
 
             //lock text
             string lKeyText3 = "";
