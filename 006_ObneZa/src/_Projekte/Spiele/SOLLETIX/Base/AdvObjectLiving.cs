@@ -434,7 +434,7 @@ namespace ObneZa.AdvObjects {
 
 			switch (waffe.mWaffenTyp) {
 				case AdvObjectItemWaffe.WaffenTyp.FireBullet:
-					if ((waffe.GetUsagePerShot() > 0) && (GetAmmunitionEquippedWeaponTotal() < waffe.GetUsagePerShot())) {
+					if ((waffe.GetUsagePerShot() > 0) && ((GetAmmunitionInventoryCount(waffe) + waffe.mAmmoCountActual) < waffe.GetUsagePerShot())) {
 						mObjectMgrReference.AdvWorldRef.VisDefaultContextRef.EffectManager.PlaySimpleEffect(mObjectMgrReference.AdvWorldRef.ComExec,
 							EffectManager.EffectSpecification.PressedTriggerButNoAmmunitionLeft);
 						return;
