@@ -236,7 +236,9 @@ namespace ObneZa.libfunc
 		/// <returns></returns>
 		public MetaInformation CreateOriginalObject()
 		{
-			return new MetaInformation();
+			MetaInformation _obj = new MetaInformation();
+			_obj.RelocateFromDataObject(null, this);
+			return _obj;
 		}
 	}
 }
