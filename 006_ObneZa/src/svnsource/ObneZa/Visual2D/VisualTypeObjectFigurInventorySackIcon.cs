@@ -79,7 +79,7 @@ namespace ObneZa.Visual2D
                         if (((AdvObject)_obj).mIsCreatedByResultScript ||
                            ((AdvObjectItem)_obj).mSeltenheit >= Seltenheit.SeltenType.Uncommen)
                         {
-                            mNewItemQueue.Add(_obj as AdvObjectItem);
+                            CreateItemNotification(_obj as AdvObjectItem);
                         }
                     }
                 }
@@ -224,6 +224,7 @@ namespace ObneZa.Visual2D
             // Absolute Referenzposition setzen, aber Bitmap ist zentriert an Referenzposition..
             Fx.Position.Position = mIconGfx.Position;
             Fx.DeletedOn = ObneZa.FxSystem.DeletedOn.StateChange;
+            VisualContext.Director.QueueEffect(Fx, "PickupItemMiniIcon");
 
             return bmp;
         }
