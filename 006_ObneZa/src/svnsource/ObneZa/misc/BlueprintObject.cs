@@ -44,6 +44,10 @@ namespace ObneZa.misc
 
         public BlueprintObjectData CreateDataObject()
         {
+            BlueprintObjectItem itemObj = this as BlueprintObjectItem;
+            if (itemObj != null)
+                return itemObj.CreateDataObject();
+
             BlueprintObjectData newData = new BlueprintObjectData();
             WriteDataObject(newData);
             return newData;
