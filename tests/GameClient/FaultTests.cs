@@ -13,7 +13,7 @@ using Keyboard = Microsoft.Xna.Framework.Input.Keyboard;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
 
 namespace Game.Tests.GameClient {
-	// faults found playing the game (issue 13)
+	// faults found playing the game
 	public class FaultTests {
 		const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
 

@@ -15,7 +15,7 @@ namespace Game.Tests.GameClient {
 			return _g.World.Quests.GetQuest (_quest).State;
 		}
 
-		// the staffs (the w10b quests' reward) lying in the room
+		// the staffs (the Q_W10B quests' reward) lying in the room
 		static int Staffs (ItemGame _g, string _room) {
 			return _g.World.AdvObjectMgr.GetRoomForToken (_room).Container.ContainerList.OfType<AdvObjectItem> ().Count (o => o.GetTemplateObjectReferenceToken () == "TMPL_ITEM_STAFF");
 		}
