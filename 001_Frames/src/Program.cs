@@ -7,7 +7,7 @@ using System.Globalization;
 
 namespace GameClient
 {
-    public static class Watermark
+    public static class Program
     {
         public static int Main(string[] args)
         {
