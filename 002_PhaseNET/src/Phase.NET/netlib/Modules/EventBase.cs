@@ -106,8 +106,8 @@ namespace Phase.NET.Modules {
 	}
 
 	public abstract class KeyEventBase : EventBase {
-		private const int LeftModifierMask = 0x000F;
-		private const int RightModifierMask = 0x0FF0;
+		private const int BothSidesModifierMask = (int)KeyModifiers.BothMask;
+		private const int OneSideModifierMask = (int)KeyModifiers.LRMask;
 		private KeyCodes mKeyCode;
 		private KeyModifiers mModifiers;
 		public KeyCodes KeyCode { get { return this.mKeyCode; } }
@@ -129,15 +129,15 @@ namespace Phase.NET.Modules {
 			if (this.Modifers != KeyModifiers.NotSet && other.Modifers != KeyModifiers.NotSet) {
 				// Check if either has any modifiers
 				if ((int)this.Modifers != 0 || (int)other.Modifers != 0) {
-					checkModifiers = ((int)this.Modifers & ~(LeftModifierMask | RightModifierMask)) == ((int)other.Modifers & ~(LeftModifierMask | RightModifierMask));
+					checkModifiers = ((int)this.Modifers & ~(BothSidesModifierMask | OneSideModifierMask)) == ((int)other.Modifers & ~(BothSidesModifierMask | OneSideModifierMask));
 				}
-				// Check if left side modifiers are set
-				if ((((int)this.Modifers | (int)other.Modifers) & LeftModifierMask) > 0) {
-					checkModifiers &= ((int)this.Modifers & LeftModifierMask) == ((int)other.Modifers & LeftModifierMask);
+				// Check if modifiers of either side (Shift, Ctrl, Alt, Win) are set
+				if ((((int)this.Modifers | (int)other.Modifers) & BothSidesModifierMask) > 0) {
+					checkModifiers &= ((int)this.Modifers & BothSidesModifierMask) == ((int)other.Modifers & BothSidesModifierMask);
 				}
-				// Check if right side modifiers are set
-				if ((((int)this.Modifers | (int)other.Modifers) & RightModifierMask) > 0) {
-					checkModifiers &= ((int)this.Modifers & RightModifierMask) == ((int)other.Modifers & RightModifierMask);
+				// Check if modifiers of one side (LShift, RShift, ...) are set
+				if ((((int)this.Modifers | (int)other.Modifers) & OneSideModifierMask) > 0) {
+					checkModifiers &= ((int)this.Modifers & OneSideModifierMask) == ((int)other.Modifers & OneSideModifierMask);
 				}
 			}
 			if (this.KeyCode == other.KeyCode) {
