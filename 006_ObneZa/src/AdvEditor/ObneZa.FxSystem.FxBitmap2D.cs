@@ -116,7 +116,7 @@ namespace ObneZa.FxSystem
       {
         if (this.mBitmap == null)
           return 0.0f;
-        return this.mScaleX.Value * (float) this.mBitmap.Width;
+        return this.mScaleX.Value * this.mBitmap.Width;
       }
     }
 
@@ -126,7 +126,7 @@ namespace ObneZa.FxSystem
       {
         if (this.mBitmap == null)
           return 0.0f;
-        return this.mScaleY.Value * (float) this.mBitmap.Height;
+        return this.mScaleY.Value * this.mBitmap.Height;
       }
     }
 
@@ -190,10 +190,8 @@ namespace ObneZa.FxSystem
       this.TimeOut = _time;
       this.PreDelay = _predelay;
       this.mBitmap = _bmp;
-      Position2D<float> pos = new Position2D<float>(_xpos, _ypos);
-      this.mPos = new AnimatablePosition2D(pos);
-      ColorHDR colorHdr = ColorHDR.White;
-      this.mColor = new AnimatableColor(colorHdr);
+      this.mPos = new AnimatablePosition2D(new Position2D<float>(_xpos, _ypos));
+      this.mColor = new AnimatableColor(ColorHDR.White);
       this.mScaleX = new AnimatableFloat(1f);
       this.mScaleY = new AnimatableFloat(1f);
       this.mDarken = new AnimatableFloat(0.0f);
@@ -235,38 +233,38 @@ namespace ObneZa.FxSystem
         if (this.mBitmap == null)
           return;
       }
-      float width = (float) this.mBitmap.Width * this.mScaleX.Value;
-      float height = (float) this.mBitmap.Height * this.mScaleY.Value;
-      float num2;
-      float num3;
+      float width = this.mBitmap.Width * this.mScaleX.Value;
+      float height = this.mBitmap.Height * this.mScaleY.Value;
+      float x;
+      float y;
       if (this.mCoordMode == CoordMode.Absolute)
       {
-        num2 = this.mPos.Value.X;
-        num3 = this.mPos.Value.Y;
+        x = this.mPos.Value.X;
+        y = this.mPos.Value.Y;
       }
       else
       {
-        num2 = this.mPos.Value.X * (float) this.Director.Context.GfxSys.Screen.Width;
-        num3 = this.mPos.Value.Y * (float) this.Director.Context.GfxSys.Screen.Height;
+        x = this.mPos.Value.X * this.Director.Context.GfxSys.Screen.Width;
+        y = this.mPos.Value.Y * this.Director.Context.GfxSys.Screen.Height;
       }
       switch (this.mOrigin)
       {
         case Origin.TopLeft:
-          num2 += width / 2f;
-          num3 += height / 2f;
+          x += width / 2f;
+          y += height / 2f;
           break;
         case Origin.Top:
-          num3 += height / 2f;
+          y += height / 2f;
           break;
         case Origin.Bottom:
-          num3 -= height / 2f;
+          y -= height / 2f;
           break;
       }
-      float num4 = num2 - width / 2f;
-      float num5 = num3 - height / 2f;
-      Rectangle2D<float> posDest = new Rectangle2D<float>(num4, num5, width, height);
+      float left = x - width / 2f;
+      float top = y - height / 2f;
+      Rectangle2D<float> posDest = new Rectangle2D<float>(left, top, width, height);
       _gfx.Screen.DrawSprite(this.mBitmap, this.mBitmap.Area, posDest, this.mColor.Value, this.mRotation.Value);
-      if ((double) this.mDarken.Value == 0.0)
+      if (this.mDarken.Value == 0.0f)
         return;
       _gfx.Screen.DrawFilledRectangle(posDest, new ColorHDR(0.0f, 0.0f, 0.0f, this.mDarken.Value));
     }
@@ -345,8 +343,8 @@ namespace ObneZa.FxSystem
     {
       if (this.mBitmap == null)
         return;
-      this.mScaleX.Value = _width / (float) this.mBitmap.Width;
-      this.mScaleY.Value = _height / (float) this.mBitmap.Height;
+      this.mScaleX.Value = _width / this.mBitmap.Width;
+      this.mScaleY.Value = _height / this.mBitmap.Height;
     }
   }
 }

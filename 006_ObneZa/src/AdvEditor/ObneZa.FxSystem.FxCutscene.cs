@@ -37,22 +37,22 @@ namespace ObneZa.FxSystem
     protected override void _OnQueued()
     {
       this.IsGuiEffect = true;
-      float num1 = 0.0f;
-      foreach (Screen mScreen in this.Screens)
+      float preDelay = 0.0f;
+      foreach (Screen screen in this.Screens)
       {
         FxText2D fxText2D = new FxText2D();
-        fxText2D.BitmapToken = mScreen.BitmapToken;
-        fxText2D.TextToken = mScreen.TextToken;
-        fxText2D.TextRect = new Rectangle2D<float>(mScreen.TextPos, mScreen.TextSize);
+        fxText2D.BitmapToken = screen.BitmapToken;
+        fxText2D.TextToken = screen.TextToken;
+        fxText2D.TextRect = new Rectangle2D<float>(screen.TextPos, screen.TextSize);
         fxText2D.IsGuiEffect = false;
-        fxText2D.TimeOut = mScreen.ScreenTime + 0.4f;
+        fxText2D.TimeOut = screen.ScreenTime + 0.4f;
         fxText2D.AddAlphaAnimator(0.0f, 0.2f, 0.0f, 1f);
-        fxText2D.AddAlphaAnimator(mScreen.ScreenTime + 0.2f, 0.2f, 1f, 0.0f);
-        fxText2D.PreDelay = num1;
+        fxText2D.AddAlphaAnimator(screen.ScreenTime + 0.2f, 0.2f, 1f, 0.0f);
+        fxText2D.PreDelay = preDelay;
         fxText2D.Origin = Origin.Center;
-        fxText2D.Position = new Position2D<float>((float) this.Director.Context.GfxSys.Screen.Width / 2f, (float) this.Director.Context.GfxSys.Screen.Height / 2f);
-        this.AddEffect((Effect) fxText2D);
-        num1 += mScreen.ScreenTime + 0.2f;
+        fxText2D.Position = new Position2D<float>(this.Director.Context.GfxSys.Screen.Width / 2f, this.Director.Context.GfxSys.Screen.Height / 2f);
+        this.AddEffect(fxText2D);
+        preDelay += screen.ScreenTime + 0.2f;
       }
     }
 
@@ -62,7 +62,7 @@ namespace ObneZa.FxSystem
       this.Director.AdvWorldRef.GUIScreenPause = true;
       int width = (int) this.Director.Context.GfxSys.Screen.Width;
       int height = (int) this.Director.Context.GfxSys.Screen.Height;
-      this.mSkipButton = new Button((float) (width - 200), (float) (height - 30), 200f, 30f);
+      this.mSkipButton = new Button(width - 200, height - 30, 200f, 30f);
       this.mSkipButton.Text = this.Director.TexId.GetTextForToken("TXTSYSTEM_SKIP_BUTTON");
       this.mSkipButton.Activated += new ActivatedHandler(e => this.OnIsDone());
       this.Director.Context.GuiManager.Add(this.mSkipButton);

@@ -116,12 +116,11 @@ namespace ObneZa.FxSystem
     list.Add(typeof(PositionData2D));
     list.Add(typeof(PositionData3D));
     list.Add(typeof(Effect.OverridableParameters));
-    Type[] array = types;
-    foreach (Type type2 in array)
+    foreach (Type type in types)
     {
-        if (type2.IsClass && type2.IsSubclassOf(typeof(Effect.OverridableParameters)))
+        if (type.IsClass && type.IsSubclassOf(typeof(Effect.OverridableParameters)))
         {
-            list.Add(type2);
+            list.Add(type);
         }
     }
     sAllEffectTypesCache = list.ToArray();
@@ -139,10 +138,9 @@ internal static XmlSerializer GetEffectSerializer(Type type)
     }
     Type[] allEffectTypes = GetAllEffectTypes();
     XmlAttributeOverrides xmlAttributeOverrides = new XmlAttributeOverrides();
-    Type[] array = allEffectTypes;
-    foreach (Type type2 in array)
+    foreach (Type effectType in allEffectTypes)
 {
-        GetDefaultValuesOverrides(xmlAttributeOverrides, type2);
+        GetDefaultValuesOverrides(xmlAttributeOverrides, effectType);
     }
     XmlSerializer result = new XmlSerializer(type, xmlAttributeOverrides, allEffectTypes, null, null);
     sEffectSerializerCache[type] = result;

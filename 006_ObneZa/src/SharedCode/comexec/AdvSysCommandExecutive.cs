@@ -1465,8 +1465,8 @@ namespace ObneZa.comexec
                     break;
                 case SwitchAIProfileResult.Target.CreatedBy:
                     // find out creator type
-                    AdvObject obj2 = mAdvWorld.AdvObjectMgr.GetAdvObject(_targetToken);
-                    if (obj2 == null) {
+                    AdvObject creator = mAdvWorld.AdvObjectMgr.GetAdvObject(_targetToken);
+                    if (creator == null) {
                         BLLog.DefaultLogsys.LogWarning("SwitchAIProfile: creator object with token " + _targetToken +
                                                        " not found or not an adv object");
                     } else {
@@ -1474,7 +1474,7 @@ namespace ObneZa.comexec
                             mAdvWorld.AdvObjectMgr.GetFilteredTokenList(AdvObjectManager.FilterObjectTypes.Living);
                         foreach (string tok in monsters) {
                             AdvObjectAIControlled mon = mAdvWorld.AdvObjectMgr.GetAdvObject(tok) as AdvObjectAIControlled;
-                            if (mon != null && mon.mCreatorObjectLink != null && mon.mCreatorObjectLink.LinkedObject == obj2) {
+                            if (mon != null && mon.mCreatorObjectLink != null && mon.mCreatorObjectLink.LinkedObject == creator) {
                                 mon.AIProfileSelector.ActiveAIProfile = _newProfile;
                             }
                         }

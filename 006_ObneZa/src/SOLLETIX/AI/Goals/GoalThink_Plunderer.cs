@@ -83,8 +83,8 @@ namespace ObneZa.AI.Goals
 			p.SetNowhere();
 			pos.Pos = p.Pos;
 
-			int num = 2;
-			while (num-- > 0)
+			int spawnCount = 2;
+			while (spawnCount-- > 0)
 			{
 				string templatename = droplist.mDropList[Baselib.Zufall.Next(droplist.mDropList.Count)].mObjectTemplateToken;
 				AdvSysComExecObjectSpawnMonster be =

@@ -66,10 +66,9 @@ namespace Phase.NET.GUI
                 return;
             }
             RadioButton[] childrenOfType = this.Parent.GetChildrenOfType<RadioButton>();
-            RadioButton[] array = childrenOfType;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < childrenOfType.Length; i++)
             {
-                RadioButton child = array[i];
+                RadioButton child = childrenOfType[i];
                 if (child != this)
                 {
                     child.Checked = false;

@@ -20,15 +20,15 @@ namespace ObneZa.FxSystem
 
         public override float GetTotalTime()
         {
-            float num = 0f;
+            float maxTime = 0f;
             foreach (Effect effect in base.mEffects)
             {
-                if (effect.GetTotalTime() > num)
+                if (effect.GetTotalTime() > maxTime)
                 {
-                    num = effect.GetTotalTime();
+                    maxTime = effect.GetTotalTime();
                 }
             }
-            return num;
+            return maxTime;
         }
 
         protected override void _OnQueued()
@@ -48,13 +48,13 @@ namespace ObneZa.FxSystem
         public override void _Process(float _timedelta)
         {
             base._Process(_timedelta);
-            bool flag = true;
+            bool done = true;
             if (this.mChosen != null)
             {
                 this.mChosen.Process(_timedelta);
-                flag = this.mChosen.IsDone;
+                done = this.mChosen.IsDone;
             }
-            if (flag)
+            if (done)
             {
                 base.OnIsDone();
             }
