@@ -16,7 +16,7 @@ namespace ObneZa.FxSystem
       }
       set
       {
-        this.mAccessor.Set(this.mTargetObject, (object) value);
+        this.mAccessor.Set(this.mTargetObject, value);
       }
     }
 

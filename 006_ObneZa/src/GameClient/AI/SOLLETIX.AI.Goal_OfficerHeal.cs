@@ -27,7 +27,7 @@ namespace ObneZa.AI.Goals
       this.ActivateIfInactive();
       if (this.ProcessSubgoals() == Goal.State.Active)
         return Goal.State.Active;
-      bool _flag = false;
+      bool memberFound = false;
       foreach (ObneZa.misc.BlueprintObject blueprintObject in this.mOwner.ObjectMgrReference.AdvWorldRef.DropManager.DropList_Get(AIProfile.DropListNames[2]).mDropList)
       {
         foreach (ObneZa.AdvSys.ObjectBase container in this.mOwner.ContainerParent.Container.ContainerList)
@@ -37,17 +37,16 @@ namespace ObneZa.AI.Goals
             AdvObjectAIControlled advObjectAiControlled = container as AdvObjectAIControlled;
             if (advObjectAiControlled != null && advObjectAiControlled.GetTemplateObjectReferenceToken() == blueprintObject.mObjectTemplateToken)
             {
-              _flag = true;
-              if ((double) advObjectAiControlled.LifeValue.PercentageFull() < 80.0)
+              memberFound = true;
+              if (advObjectAiControlled.LifeValue.PercentageFull() < 80.0)
               {
-                AdvSysComExecObjectAddModifierFromTemplateToObject _cex = new AdvSysComExecObjectAddModifierFromTemplateToObject(advObjectAiControlled, this.mOwner, "TMPL_999_MOD_OFFICER_HEALBUFF", "AI_OFFICER_HEAL");
-                this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject((ObneZa.comexec.AdvSysComExecObj) _cex);
+                this.mOwner.ObjectMgrReference.AdvWorldRef.ComExec.QueueAddObject(new AdvSysComExecObjectAddModifierFromTemplateToObject(advObjectAiControlled, this.mOwner, "TMPL_999_MOD_OFFICER_HEALBUFF", "AI_OFFICER_HEAL"));
               }
             }
           }
         }
       }
-      if (!_flag)
+      if (!memberFound)
       {
         this.mOwner.ActiveAIProfile.AttackTrigger = AttackTrigger.OnEnemyInSameRoom;
         this.mState = Goal.State.Completed;
@@ -55,7 +54,7 @@ namespace ObneZa.AI.Goals
       else
       {
         this.mOwner.Midenor_StartCombatRound(0);
-        this.AddSubgoalToFront((Goal) new GoalIdle(this.mOwner, 8f));
+        this.AddSubgoalToFront(new GoalIdle(this.mOwner, 8f));
       }
       return this.mState;
     }
