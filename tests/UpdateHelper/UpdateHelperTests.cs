@@ -31,15 +31,22 @@ namespace Game.Tests.UpdateHelper {
 			return dir;
 		}
 
+		// runs UpdateHelper.exe in its own process from the launcher folder; returns its exit code
+		static int RunHelper (string _dir) {
+			var psi = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "UpdateHelper.exe") + "\"");
+			psi.WorkingDirectory = _dir;
+			psi.UseShellExecute = false;
+			var proc = Process.Start (psi);
+			bool exited = proc.WaitForExit (30000);
+			if (!exited) { proc.Kill (); }	// a message box waits for a click
+			Assert.True (exited);
+			return proc.ExitCode;
+		}
+
 		[Fact]
 		public void ReplacesListedFilesAndStartsTheLauncher () {
 			var dir = LauncherFolder (true);
-			var psi = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "UpdateHelper.exe") + "\"");
-			psi.WorkingDirectory = dir;
-			psi.UseShellExecute = false;
-			var proc = Process.Start (psi);
-			Assert.True (proc.WaitForExit (30000));
-			Assert.Equal (0, proc.ExitCode);
+			Assert.Equal (0, RunHelper (dir));
 			Assert.Equal ("new", File.ReadAllText (Path.Combine (dir, "cygz.dll")));
 			Assert.True (File.Exists (Path.Combine (dir, "data/starter/new.txt")));
 			Assert.False (File.Exists (Path.Combine (dir, "data/starter/old.txt")));
@@ -51,14 +58,7 @@ namespace Game.Tests.UpdateHelper {
 		public void WithoutDataUpdateTheFilesComeFromStupdate () {
 			var dir = LauncherFolder (true);
 			Directory.Move (Path.Combine (dir, "data/update"), Path.Combine (dir, "stupdate"));
-			var psi = new ProcessStartInfo ("mono", "\"" + Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "UpdateHelper.exe") + "\"");
-			psi.WorkingDirectory = dir;
-			psi.UseShellExecute = false;
-			var proc = Process.Start (psi);
-			bool exited = proc.WaitForExit (30000);
-			if (!exited) { proc.Kill (); }	// its message box waits for a click
-			Assert.True (exited);
-			Assert.Equal (0, proc.ExitCode);
+			Assert.Equal (0, RunHelper (dir));
 			Assert.Equal ("new", File.ReadAllText (Path.Combine (dir, "cygz.dll")));
 		}
 
