@@ -116,7 +116,9 @@ namespace ObneZa.AdvObjects
 		/// <param name="_object"></param>
 		public override void ModifyObject(object _object, int _actualtimems, double _frameTime)
 		{
+			double timepassed = mTimeDeltaPassed;
 			base.ModifyObject(_object, _actualtimems, _frameTime);
+			_frameTime = mTimeDeltaPassed - timepassed;	// the frame time as the base corrected it to the modifier's lifetime
 			IModifierLifeChange objlifechange = _object as IModifierLifeChange;
 			IModifierActionChange objactchange = _object as IModifierActionChange;
 
