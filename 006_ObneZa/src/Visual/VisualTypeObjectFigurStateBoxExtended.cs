@@ -66,7 +66,7 @@ namespace ObneZa.Visual
 
             mFrameBitmap = VisualContext.ResMan.GetBitmap2D(this.mGfxBoxFrameToken);
             mFinalBitmap = null;
-            mFinalSprite = null;
+            mFinalSprite = GfxFactory.Instance.CreateSpriteObject();
 
             mFinalSprite.X = 10;
             mFinalSprite.Y = 10;

@@ -48,7 +48,7 @@ namespace ObneZa.Visual
                 return;
             }
 
-            mGroundIconSprite = null;
+            mGroundIconSprite = GfxFactory.Instance.CreateSpriteObject();
 
             mGroundIconSprite.X = -1;  // = nicht aktiv
             mGroundIconSprite.Y = -1;  // = nicht aktiv

@@ -61,7 +61,7 @@ namespace ObneZa.Visual
                 return;
             }
 
-            mSprite = null;
+            mSprite = GfxFactory.Instance.CreateSpriteObject();
 
             mSprite.Reference = _referencetoken; 
             mSprite.Layer = GameLayer.TileLayerTwo + 100;

@@ -47,6 +47,7 @@ namespace ObneZa.libfunc
 		/// copy ctor
 		/// </summary>
 		public ProjectResourceContentFile(ProjectResourceContentFile _obj)
+			: base(_obj)
 		{
 			mResourceLocation = _obj.mResourceLocation;
 		}

@@ -278,7 +278,8 @@ namespace ObneZa.main
 			string _gfxtoken, int _xpos, int _ypos,
 			CollisionObjectTypes _coltype, string _referencetoken, GameLayer _layer)
 		{
-            ISpriteObject sp = null;
+            ISpriteObject sp = GfxFactory.Instance.CreateSpriteObject();
+			sp.SetSprite(mResMgr.GetBitmap2D(_gfxtoken));
 
 			sp.X = (float)_xpos;
 			sp.Y = (float)_ypos;
