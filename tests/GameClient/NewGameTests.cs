@@ -108,7 +108,7 @@ namespace Game.Tests.GameClient {
 		}
 
 		[Fact]
-		public void SavingWritesTheSlotsFilesAndLoadingItFromTheMainMenuPutsThePlayerBackInTheSavedRoomWithTheSavedInventory () {
+		public void SavingWritesTheSlotsFilesAndLoadingItFromTheMainMenuPutsThePlayerBackInTheSavedRoomWithTheSavedInventoryAndExperienceLevel () {
 			string[] before = Directory.Exists (Saves) ? Directory.GetFiles (Saves) : new string[0];
 			try {
 				using (var run = new GameRun ("-nointro")) {
@@ -116,6 +116,7 @@ namespace Game.Tests.GameClient {
 					UseDoor (run, world, "100_DOOR_1_TO_2", "100_ROOM_2");
 					var figur = world.ActualPlayer.Figur;
 					run.App.Win.Invoke ((Action)(() => figur.ContainerAdd (world.AdvObjectMgr.GetObject ("100_ITEM_COIN"))));
+					run.App.Win.Invoke ((Action)(() => figur.mExperienceLevel.SetLevel (3)));
 					int slot = run.App.BasicSystem.LoadSaveMgr.GetNextFreeSlot ();
 					run.Key (Keys.F1);
 					run.Click (run.TopWindow.FindWidget ("TXTSYSTEM_MENU_SAVEGAME"));
@@ -139,6 +140,7 @@ namespace Game.Tests.GameClient {
 					Assert.Equal (FrameGame.eGameState.Running, game.GameState);
 					Assert.Equal ("100_ROOM_2", Room (game.AdvWorld));
 					Assert.Equal (new[] { "100_ITEM_COIN" }, game.AdvWorld.ActualPlayer.Figur.Container.ContainerList.OfType<AdvObjectItem> ().Select (o => o.Token));
+					Assert.Equal (3, game.AdvWorld.ActualPlayer.Figur.mExperienceLevel.Level.Value);
 				}
 			} finally {
 				foreach (var f in Directory.GetFiles (Saves).Except (before)) { File.Delete (f); }

@@ -808,6 +808,7 @@ namespace ObneZa.AdvObjects {
 
 			advobjlivingdata.mLifePoints = new LifeValue(mLifePoints);
 			advobjlivingdata.mActionPoints = new LifeValue(mActionPoints);
+			advobjlivingdata.mExperienceLevel = new Experience(mExperienceLevel);
             
 			advobjlivingdata.mFireDataPos = new Position3D<int>(mFireDataPos);
 			advobjlivingdata.mPlayerControllerValues = new ObneZa.Defines.PlayerControllerValues(mPlayerControllerValues);
@@ -842,6 +843,7 @@ namespace ObneZa.AdvObjects {
 
 			mLifePoints = new LifeValue(advobjlivingdata.mLifePoints);
 			mActionPoints = new LifeValue(advobjlivingdata.mActionPoints);
+			mExperienceLevel = new Experience(advobjlivingdata.mExperienceLevel);
 			mFireDataPos = new Position3D<int>(advobjlivingdata.mFireDataPos);
 			mPlayerControllerValues = new ObneZa.Defines.PlayerControllerValues(advobjlivingdata.mPlayerControllerValues);
 			PlayDialogInfoValue = new PlayDialogInfo(advobjlivingdata.PlayDialogInfoValue);

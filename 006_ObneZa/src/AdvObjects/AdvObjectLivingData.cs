@@ -9,12 +9,13 @@ using ObneZa.FxSystem;
 #endregion
 namespace ObneZa.AdvObjects {
 	/// <summary>
-	/// Data object of AdvObjectLiving: life and action points, combat values, effects and equipment.
+	/// Data object of AdvObjectLiving: life and action points, experience level, combat values, effects and equipment.
 	/// </summary>
 	[Serializable]
 	public class AdvObjectLivingData : AdvObjectGameData {
 		public LifeValue mLifePoints;
 		public LifeValue mActionPoints;
+		public Experience mExperienceLevel;
 		public Position3D<int> mFireDataPos;
 		public PlayerControllerValues mPlayerControllerValues;
 		public PlayDialogInfo PlayDialogInfoValue { get; set; }
@@ -33,6 +34,7 @@ namespace ObneZa.AdvObjects {
 			mObjectType = AdvObjectManager.AdvObjectType.Living;
 			mLifePoints = new LifeValue(0);
 			mActionPoints = new LifeValue(0);
+			mExperienceLevel = new Experience(1, 25);
 			mFireDataPos = new Position3D<int>();
 			mPlayerControllerValues = new PlayerControllerValues();
 			PlayDialogInfoValue = new PlayDialogInfo();
